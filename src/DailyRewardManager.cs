@@ -33,17 +33,17 @@ public class DailyRewardManager : MonoBehaviour {
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.acorn, (int)objectTypes.acorn, (int)objectTypes.leaf, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 1, 1 }} }, //0
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //1
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryFreeze, (int)objectTypes.inventoryShuffle, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 10, 10 }} }, //2
-		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryBlast, (int)objectTypes.inventoryHammer, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 2, 2, 25, 50 }} }, //3
+		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMelon, (int)objectTypes.inventoryBurger, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 2, 2, 25, 50 }} }, //3
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //4
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //5
-		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryFreeze, (int)objectTypes.inventoryHammer, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 2, 2, 50, 50 }} }, //6
+		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryFreeze, (int)objectTypes.inventoryBurger, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 2, 2, 50, 50 }} }, //6
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //7
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //8
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //9
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //10
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //11
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //12
-		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryShuffle, (int)objectTypes.inventoryBlast, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 2, 2, 100, 50 }} }, //13
+		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryShuffle, (int)objectTypes.inventoryMelon, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 2, 2, 100, 50 }} }, //13
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //14
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //15
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //16
@@ -53,7 +53,7 @@ public class DailyRewardManager : MonoBehaviour {
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //20
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //21
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //22
-		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryFreeze, (int)objectTypes.inventoryHammer, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 2, 2, 150, 100 }} }, //23
+		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryFreeze, (int)objectTypes.inventoryBurger, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 2, 2, 150, 100 }} }, //23
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //24
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //25
 		new Dictionary<string, int[]>(){ {"reward", new int[]{ (int)objectTypes.inventoryMushroom, (int)objectTypes.inventoryBlueJelly, (int)objectTypes.acorn, (int)objectTypes.leaf }}, {"amount", new int[]{ 1, 1, 5, 5 }} }, //26
@@ -485,7 +485,7 @@ public class DailyRewardManager : MonoBehaviour {
 					DataManager.instance.UpdateLeafAmount ();
 					continue;
 				} else if (todayRewards [i1] == (int)objectTypes.acorn) {
-					DataManager.acornAchieved += todayAmounts [i1];
+					DataManager.acornAC += todayAmounts [i1];
 					DataManager.instance.UpdateAcornAmount (true);
 					continue;
 				} 

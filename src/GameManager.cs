@@ -75,6 +75,10 @@ public class GameManager : MonoBehaviour
   internal bool powerTime;
   
   internal static int level = 1;
+  // Input layers: buttons that take touches, hidden ones, and pop-ups over the others.
+  internal static int layerButtons = 25;
+  internal static int layerButtonsNonActive = 1;
+  internal static int layerPopup = 29;
   public Transform mainCamera;
   
   internal int melonConsumed;
@@ -1605,10 +1609,10 @@ public class GameManager : MonoBehaviour
       ropeController.pointB.transform.position = new Vector2(DataManager.levelTreePos[level][i] - 1.15f, 5.91f);
       ropeController.BuildRope();
 
-  		((HingeJoint)treeControllerTable[levelTreeList[i]].rightJoint).connectedBody = ropeController.ropeRigidbodies[0];
+  		((Joint)treeControllerTable[levelTreeList[i]].rightJoint).connectedBody = ropeController.ropeRigidbodies[0];
       if(i < levelTreeList.Count - 1)
       {
-  		((HingeJoint)treeControllerTable[levelTreeList[i+1]].leftJoint).connectedBody = ropeController.ropeRigidbodies[ropeController.ropeRigidbodies.Length -1];
+  		((Joint)treeControllerTable[levelTreeList[i+1]].leftJoint).connectedBody = ropeController.ropeRigidbodies[ropeController.ropeRigidbodies.Length -1];
       }
       
       ropeControllerTable.Add (ropeController.thisTransform, ropeController);

@@ -4,28 +4,6 @@ using System.Collections.Generic;
 
 public partial class GuiManager : MonoBehaviour {
 
-	internal static GuiManager instance;
-	internal bool galleryWindowOpen = false;
-	public Transform thisTransform;
-	internal Transform tempPortrait;
-	private Transform upgradeDetailsPortrait;
-	internal float cameraHOffset = 0;
-	internal float cameraVOffset = 0;
-
-	// Upgrade Window
-	internal bool upgradeWindowOpen = false;
-	private List<Transform> upgradeSelectButtonList;
-	internal Dictionary<Transform, ButtonController> buttonList;
-
-	// Colors
-	internal static readonly Color colorBrown = new Color(0.35f, 0.22f, 0.08f, 1);
-	internal static readonly Color colorYellow = new Color(0.8f, 0.61f, 0.1f, 1);
-	internal static readonly Color colorMilk = new Color(0.85f, 0.81f, 0.73f, 1);
-	internal static readonly Color colorGreen = new Color(0.48f, 0.64f, 0.32f, 1);
-	internal static readonly Color colorNormal = new Color(0.5f, 0.5f, 0.5f, 1);
-	internal static readonly Color colorUnitLight = new Color(0f / 255f, 195f / 255f, 35f / 255f, 1);
-	internal static readonly Color colorEpicLight = new Color(200f / 255f, 25f / 255f, 225f / 255f, 1);
-
 	private void CreateUpgradeWindow () {
 		// Create Colors
 		PrefabManager.instance.upgradeWindowTitle.GetComponent<Renderer>().material.color = colorBrown;
@@ -253,7 +231,7 @@ public partial class GuiManager : MonoBehaviour {
 		PrefabManager.instance.upgradeResetConfirm.objectType = (objectTypes)objectType;
 		// The display is clamped to 0..99 so the "x" counter stays two digits at most and never
 		// shows a negative value.
-		PrefabManager.instance.upgradeResetAmount.text = "x" + (Mathf.Clamp(DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)unlockables.resetOnce)]["amount"], 0, 99));
+		PrefabManager.instance.upgradeResetAmount.text = "x" + (Mathf.Clamp(DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)objectTypes.upgradeReset)]["amount"], 0, 99));
 		if (PrefabManager.instance.upgradeResetButton != null) {
 			if (buttonList.ContainsKey(PrefabManager.instance.upgradeResetButton.transform)) {
 				// A reset is only offered after at least one paid upgrade (lv above 1). It is also

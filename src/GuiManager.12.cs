@@ -23,7 +23,7 @@ public partial class GuiManager : MonoBehaviour {
 				if(buttonList.ContainsKey(PrefabManager.instance.upgradeTabUnits.parent))
 					buttonList[PrefabManager.instance.upgradeTabUnits.parent].upgradeTabActive();
 				
-				ToggleUpgradeDetails(kind, (int)objectTypes.placeMandrill);
+				ToggleUpgradeDetails(kind, (int)objectTypes.player);
 				
 				break;
 			case (int)objectKinds.action:
@@ -50,7 +50,7 @@ public partial class GuiManager : MonoBehaviour {
 			// closed.
 			buttonLayer = GameManager.layerPopup;
 			
-			if(DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)actionTypes.upgradeReset)]["amount"] > 0) {
+			if(DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)objectTypes.upgradeReset)]["amount"] > 0) {
 				PrefabManager.instance.upgradeResetText.text = TextManager.GetText("reset upgrades question");
 			}
 			else {
@@ -93,7 +93,7 @@ public partial class GuiManager : MonoBehaviour {
 	internal void UpgradeReset(int objectKind, int objectType) {
 		// Nothing happens without at least one reset left; the popup shown by UpgradeResetConfirm
 		// is what steers the player to buying more.
-		if(DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)actionTypes.upgradeReset)]["amount"] > 0) {
+		if(DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)objectTypes.upgradeReset)]["amount"] > 0) {
 			int level = 0;
 			int ret = 0;
 
@@ -125,7 +125,7 @@ public partial class GuiManager : MonoBehaviour {
 			
 			// Uses up one reset. The clamp floors the count at zero; the outer check already
 			// requires it to be above zero, so normally this is a plain decrement.
-			DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)actionTypes.upgradeReset)]["amount"] = Mathf.Clamp(DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)actionTypes.upgradeReset)]["amount"] - 1, 0, DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)actionTypes.upgradeReset)]["amount"]);
+			DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)objectTypes.upgradeReset)]["amount"] = Mathf.Clamp(DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)objectTypes.upgradeReset)]["amount"] - 1, 0, DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)objectTypes.upgradeReset)]["amount"]);
 			
 			// The details pane is redrawn from the currently selected upgrade button, not from the
 			// arguments, so the refreshed view follows whatever the player has selected.
@@ -250,7 +250,7 @@ public partial class GuiManager : MonoBehaviour {
 				tempPortraitAnim.Play("idle");
 
 				switch(objectType) {
-					case (int)objectTypes.placeMandrill:
+					case (int)objectTypes.player:
 						tempPortrait.localPosition = new Vector2(-0.33f, -0.7f);
 				
 						tempPortrait.Find("PlayerBig").gameObject.SetActive(false);
@@ -258,7 +258,7 @@ public partial class GuiManager : MonoBehaviour {
 				
 						// Of the normal and capped models, only one stays visible, decided by
 						// whether the mandrill unlock is owned.
-						if(DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)upgradesTypes.mandrill)]["amount"] > 0) {
+						if(DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)objectTypes.playerCap)]["amount"] > 0) {
 							tempPortrait.Find("Player").gameObject.SetActive(false);
 						}
 						else {
@@ -269,7 +269,7 @@ public partial class GuiManager : MonoBehaviour {
 						shadowTransform2.localScale = new Vector3(1.7f, 0.65f, 1f);
 						shadowTransform2.parent = tempPortrait;
 						break;
-					case (int)objectTypes.placeTongueBaby:
+					case (int)objectTypes.ape:
 						tempPortrait.localPosition = new Vector2(-0.33f, -0.57f);
 						break;
 					case (int)objectTypes.frog:
@@ -296,7 +296,7 @@ public partial class GuiManager : MonoBehaviour {
 					case (int)objectTypes.macaw:
 						tempPortrait.localPosition = new Vector2(-0.48f, -0.42f);
 						break;
-					case (int)objectTypes.placeCrocodile:
+					case (int)objectTypes.crocodile:
 						tempPortrait.localPosition = new Vector2(-0.93f, -0.23f);
 						break;
 				}
@@ -324,10 +324,10 @@ public partial class GuiManager : MonoBehaviour {
 						break;
 					// These cases compare action-type values against an objectType switch, so they
 					// match only where the numbers coincide.
-					case (int)actionTypes.rateUs:
+					case (int)objectTypes.rateUs:
 						tempPortrait.localPosition = new Vector3(0f, -0.75f, 0f);
 						break;
-					case (int)actionTypes.shareScreen:
+					case (int)objectTypes.shareScreen:
 						tempPortrait.localPosition = new Vector3(0f, -0.76f, 0f);
 						break;
 					default:
@@ -368,18 +368,18 @@ public partial class GuiManager : MonoBehaviour {
 			tempPortrait3 = tempPortrait;
 
 			if(objectType == (int)objectTypes.placeApeCoconut) {
-				localKind = (int)objectTypes.placeTongueBaby;
+				localKind = (int)objectTypes.ape;
 				localType = (int)objectTypes.apeCoconut;
 				tempPortrait3 = tempPortrait2;
 			} else if(objectType == (int)objectTypes.placeApeStick) {
-				localKind = (int)objectTypes.placeTongueBaby;
+				localKind = (int)objectTypes.ape;
 				localType = (int)objectTypes.apeStick;
 				tempPortrait3 = tempPortrait2;
 			}
 
 			if(GameManager.instance.gameScene == gameScenes.mapMenu) {
-				if(objectType == (int)objectTypes.placeMandrill)
-					localKind = (int)upgradesTypes.mandrill;
+				if(objectType == (int)objectTypes.player)
+					localKind = (int)objectTypes.playerCap;
 
 				if(GameManager.IntArrayContains(DataManager.unlockList, localKind)) {
 					if(DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, localKind)]["amount"] > 0) {

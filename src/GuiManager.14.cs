@@ -511,7 +511,7 @@ public partial class GuiManager : MonoBehaviour
 					}
 					else
 					{
-						GameManager.SetLayer(PrefabManager.instance.buyUnlockMapButton.transform);
+						GameManager.SetLayer(PrefabManager.instance.buyUnlockMapButton.transform, 1);
 					}
 				}
 				else if(sItem.objectType == objectTypes.upgradeReset || sItem.objectType == objectTypes.playerCap || sItem.objectType == objectTypes.unitSlotAdd || sItem.objectType == objectTypes.actionSlotAdd)
@@ -568,7 +568,7 @@ public partial class GuiManager : MonoBehaviour
 				case Scat.i:
 					
 					// Survival bags get no label.
-					if(sItem.objectType != objectTypes.survivalbag) {
+					if(sItem.objectType != objectTypes.bagBundleO) {
 					if(sItem.objectType == objectTypes.inventoryMelon || sItem.objectType == objectTypes.inventoryMushroom)
 					{
 						sItem.textMesh2.text = TextManager.GetText("sLabel consumable");

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using JsLibrary;
 
-using StoreKit;
 
 public partial class GuiManager:MonoBehaviour {
 

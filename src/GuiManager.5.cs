@@ -223,9 +223,9 @@ public partial class GuiManager : MonoBehaviour {
 
     void PreparePowerUpSelect() {
         // This only ever sets the flag to true. Having any one of the four items is enough.
-        if (DataManager.inventoryData[(GameManager.IndexOfInt(DataManager.inventoryList, (int)InventoryItemType.ancientScroll))]["amount"] > 0 || DataManager.inventoryData[(GameManager.IndexOfInt(DataManager.inventoryList, (int)InventoryItemType.speedPotion))]["amount"] > 0
-            || DataManager.inventoryData[(GameManager.IndexOfInt(DataManager.inventoryList, (int)InventoryItemType.power64))]["amount"] > 0
-            || DataManager.inventoryData[(GameManager.IndexOfInt(DataManager.inventoryList, (int)InventoryItemType.power32))]["amount"] > 0) powerUpAvailable = true;
+        if (DataManager.inventoryData[(GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryBlueJelly))]["amount"] > 0 || DataManager.inventoryData[(GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryFreeze))]["amount"] > 0
+            || DataManager.inventoryData[(GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryBurger))]["amount"] > 0
+            || DataManager.inventoryData[(GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryShuffle))]["amount"] > 0) powerUpAvailable = true;
     }
 
     void SetPowerUpIcons() {
@@ -286,7 +286,7 @@ public partial class GuiManager : MonoBehaviour {
             if (PrefabManager.instance.saleIcon != null) PrefabManager.instance.saleIcon.gameObject.layer = 25;                      // show sale banner in top left corner
 
             for (int i = 0; i < sItemList.Count; i++) {                                     // sell items for coins (not berry)
-                if (sItemList[i].sCat == saleIndexCategories.normal) {
+                if (sItemList[i].sCat == Scat.i) {
                     // A sale value of 6 marks every normal item. Any other value is the 1-based
                     // position of the one sale item in sList.
                     if (SManager.sale == 6 || GameManager.IndexOfInt(SManager.sList, (int)sItemList[i].objectType) + 1 == SManager.sale) {                    // sale item
@@ -455,7 +455,7 @@ public partial class GuiManager : MonoBehaviour {
             float offsetIndex = 0.65f;
 
             if (PrefabManager.instance.consumeMelonButton != null) {
-                itemIndex = GameManager.IndexOfInt(DataManager.inventoryList, (int)InventoryItemType.melon);
+                itemIndex = GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryMelon);
                 // This guards against an index past the inventory table or an empty entry before
                 // the amount is read.
                 if (DataManager.inventoryData.Length > itemIndex && DataManager.inventoryData[itemIndex] != null) {
@@ -481,7 +481,7 @@ public partial class GuiManager : MonoBehaviour {
             }
 
             if (PrefabManager.instance.consumeMushroomButton != null) {
-                itemIndex = GameManager.IndexOfInt(DataManager.inventoryList, (int)InventoryItemType.mushroom);
+                itemIndex = GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryMushroom);
                 if (DataManager.inventoryData.Length > itemIndex && DataManager.inventoryData[itemIndex] != null) {
                     itemAmount = DataManager.inventoryData[itemIndex]["amount"];
 

@@ -4,17 +4,17 @@ using System.Collections;
 public partial class GuiManager : MonoBehaviour {
 #region toggle quit window
     internal void ToggleQuitWindow(bool state, bool startSound = true) {
-        int layer = (int) GameScreen.quitWindow;
+        int layer = (int) guiLayer.quitWindow;
 
         // On the map with the scores window open, the quit window goes on a layer drawn over the
         // scores.
         if(GameManager.instance.gameScene == gameScenes.mapMenu && sWindowOpen) 
-            layer = (int) GameScreen.quitWindowOverScores;
+            layer = (int) guiLayer.quitWindowOverScores;
             
         // Show Quti Window
         if(state && PrefabManager.instance.quitWindow != null && 
             PrefabManager.instance.quitWindow.gameObject.layer == 1 &&
-            buttonLayer != (int) GameScreen.none &&
+            buttonLayer != (int) guiLayer.none &&
             PrefabManager.instance.loadingScreen.gameObject.layer == 1) {
 
             oldButtonLayer = buttonLayer;
@@ -34,7 +34,7 @@ public partial class GuiManager : MonoBehaviour {
                             !sWindowOpen) {
                     fadeWasShowing = false;
                     PrefabManager.instance.fadeScreen.GetComponent<Renderer>().sharedMaterial.SetFloat("_Fade", 0.5f);
-                    PrefabManager.instance.fadeScreen.gameObject.layer = (int)GameScreen.fakeFade;
+                    PrefabManager.instance.fadeScreen.gameObject.layer = (int)guiLayer.fakeFade;
                 } else {
                     fadeWasShowing = true;
                 }
@@ -67,7 +67,7 @@ public partial class GuiManager : MonoBehaviour {
             // stopped and sound muted.
             if (GameManager.instance.gameScene == gameScenes.level && 
                             PrefabManager.instance.pauseWindow.gameObject.activeSelf) {
-                buttonLayer = (int) GameScreen.pauseMenuLevel;
+                buttonLayer = (int) guiLayer.pauseMenuLevel;
                 Time.timeScale = 0;
             } else if (startSound) {
                 buttonLayer = oldButtonLayer;
@@ -84,11 +84,11 @@ public partial class GuiManager : MonoBehaviour {
         instance.ToggleQuitWindow(false, false);
         // Layer none blocks all buttons and also stops the quit window from reopening during the
         // half-second delay.
-        buttonLayer = (int) GameScreen.none;
+        buttonLayer = (int) guiLayer.none;
 
         if (PrefabManager.instance.loadingScreen != null) {
             PrefabManager.instance.loadingScreen.sharedMaterial.SetFloat("_Fade", 1f);
-            PrefabManager.instance.loadingScreen.gameObject.layer = (int) GameScreen.fakeFade;
+            PrefabManager.instance.loadingScreen.gameObject.layer = (int) guiLayer.fakeFade;
         }
 
         if (PrefabManager.instance.sCamera != null && 
@@ -110,7 +110,7 @@ public partial class GuiManager : MonoBehaviour {
             if (DataManager.tooltipStatus.Length > i){
                 // Each tooltip shows once, unless on level 1, forced, or the pump-up skill
                 // tooltip.
-                if (GameManager.level == 1 || DataManager.tooltipStatus[i] == 0 || i == (int)Tooltips.pumpUpSkill || forceShow) {  // Pump up skill can have many spawns.
+                if (GameManager.level == 1 || DataManager.tooltipStatus[i] == 0 || i == (int)tooltipTypes.pumpUpSkill || forceShow) {  // Pump up skill can have many spawns.
                     StopCoroutine("ShowTooltip");
                     StartCoroutine("ShowTooltip", i);
                     DataManager.tooltipStatus[i] = 1;

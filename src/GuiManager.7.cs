@@ -27,7 +27,7 @@ public partial class GuiManager : MonoBehaviour
         GameManager.SetLayer(PrefabManager.instance.tooltipHead, 25);
 
         // The cap is shown only when the tCap unlock entry has an amount above zero.
-        if (DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)unlockTypes.tCap)]["amount"] > 0 && PrefabManager.instance.tooltipCap != null)
+        if (DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)objectTypes.playerCap)]["amount"] > 0 && PrefabManager.instance.tooltipCap != null)
         {
           PrefabManager.instance.tooltipCap.gameObject.SetActive(true);
         }
@@ -316,10 +316,10 @@ public partial class GuiManager : MonoBehaviour
         {
           // Without an ape button in selectedUnitButtonTable, the hint is just hidden and no units
           // tutorial runs.
-          if (selectedUnitButtonTable.ContainsKey((int)unitTypes.ape))
+          if (selectedUnitButtonTable.ContainsKey((int)objectTypes.ape))
           {
             foodButton.gameObject.layer = 26;
-            selectedUnitButtonTable[(int)unitTypes.ape].gameObject.layer = 26;
+            selectedUnitButtonTable[(int)objectTypes.ape].gameObject.layer = 26;
             if (tooltipObjective != null)
             {
               tooltipObjective.gameObject.layer = 1;
@@ -329,7 +329,7 @@ public partial class GuiManager : MonoBehaviour
 
             // The ape button is moved 2 units back in z here and restored by +2 after the press.
             // The two shifts must stay paired.
-            selectedUnitButtonTable[(int)unitTypes.ape].transform.position = new Vector3(selectedUnitButtonTable[(int)unitTypes.ape].transform.position.x, selectedUnitButtonTable[(int)unitTypes.ape].transform.position.y, selectedUnitButtonTable[(int)unitTypes.ape].transform.position.z - 2f);
+            selectedUnitButtonTable[(int)objectTypes.ape].transform.position = new Vector3(selectedUnitButtonTable[(int)objectTypes.ape].transform.position.x, selectedUnitButtonTable[(int)objectTypes.ape].transform.position.y, selectedUnitButtonTable[(int)objectTypes.ape].transform.position.z - 2f);
             yield return new WaitForSeconds(0.5f);
             // The food button effect is stopped while the ape step runs. The useFood step starts
             // it again.
@@ -350,14 +350,14 @@ public partial class GuiManager : MonoBehaviour
 
             // One-shot hook on the ape button: the first release un-pauses and puts the original
             // handler back.
-            Procedure apeButtonprocedure = selectedUnitButtonTable[(int)unitTypes.ape].onReleaseProcedure;
-            selectedUnitButtonTable[(int)unitTypes.ape].onReleaseProcedure += delegate
+            Procedure apeButtonprocedure = selectedUnitButtonTable[(int)objectTypes.ape].onReleaseProcedure;
+            selectedUnitButtonTable[(int)objectTypes.ape].onReleaseProcedure += delegate
             {
               Time.timeScale = 1;
-              selectedUnitButtonTable[(int)unitTypes.ape].onReleaseProcedure = apeButtonprocedure;
+              selectedUnitButtonTable[(int)objectTypes.ape].onReleaseProcedure = apeButtonprocedure;
             };
 
-            selectedUnitButtonTable[(int)unitTypes.ape].gameObject.layer = 25;
+            selectedUnitButtonTable[(int)objectTypes.ape].gameObject.layer = 25;
             PrefabManager.instance.tooltipHandGesture.GetComponent<Animation>().Stop();
             // Pauses play. The wait below ends only once the ape release hook restores timeScale.
             Time.timeScale = 0;
@@ -366,7 +366,7 @@ public partial class GuiManager : MonoBehaviour
             GameManager.SetLayer(PrefabManager.instance.tooltipWindow, 1);
             GameManager.SetLayer(PrefabManager.instance.tooltipHandGesture, 1);
 
-            selectedUnitButtonTable[(int)unitTypes.ape].transform.position = new Vector3(selectedUnitButtonTable[(int)unitTypes.ape].transform.position.x, selectedUnitButtonTable[(int)unitTypes.ape].transform.position.y, selectedUnitButtonTable[(int)unitTypes.ape].transform.position.z + 2f);
+            selectedUnitButtonTable[(int)objectTypes.ape].transform.position = new Vector3(selectedUnitButtonTable[(int)objectTypes.ape].transform.position.x, selectedUnitButtonTable[(int)objectTypes.ape].transform.position.y, selectedUnitButtonTable[(int)objectTypes.ape].transform.position.z + 2f);
             yield return new WaitForSeconds(0.8f);
             NewTooltip((int)tooltipTypes.useFood);
           }
@@ -746,14 +746,14 @@ public partial class GuiManager : MonoBehaviour
           {
             // English keeps the preset labels. Other languages get the localized word with "!"
             // appended.
-            if (DataManager.language != languageTypes.English)
+            if (DataManager.language != languages.en)
             {
               PrefabManager.instance.toolTipAnimal.text = TextManager.GetText("animals") + "!";
             }
             PrefabManager.instance.toolTipAnimal.GetComponent<Renderer>().material.color = colorUnitLight;
             GameManager.SetLayer(PrefabManager.instance.toolTipAnimal.transform.parent.parent, 25);
 
-            if (DataManager.language != languageTypes.English)
+            if (DataManager.language != languages.en)
             {
               PrefabManager.instance.toolTipItem.text = TextManager.GetText("items") + "!";
             }
@@ -834,7 +834,7 @@ public partial class GuiManager : MonoBehaviour
           // at.
           foreach (KeyValuePair<Transform, ButtonController> button in buttonList)
           {
-            if (button.Value.buttonType == buttonTypes.aItem && button.Value.aType == (int)achieveTypes.tShield)
+            if (button.Value.buttonType == buttonTypes.aItem && button.Value.aType == (int)achievementTypes.tShield)
             {
               aTutorialButton = button.Value;
             }

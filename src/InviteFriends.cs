@@ -319,7 +319,7 @@ public class InviteFriends : MonoBehaviour {
 			if (!FB.IsLoggedIn || ScoreManager.instance.facebookFullInitComplete && !ScoreManager.instance.facebookFriendsPermission){
 				
 				if (DataManager.settings["facebook"] == 0 && DataManager.settings["facebookGift"] == 0){
-					GuiManager.instance.PopUpShow(popUps.facebook, -1);
+					GuiManager.instance.PopUpShow((int)popUpTypes.facebook, -1);
 				} else {
 					ScoreManager.instance.showFacebookLoginWindow = true;
 					ScoreManager.instance.CallFBLogin();

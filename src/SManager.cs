@@ -1,4 +1,3 @@
-using Bellelix.GameSaveData.Models;
 using SmartIAPLib;
 using System;
 using System.Collections;
@@ -469,7 +468,7 @@ public class SManager : MonoBehaviour {
 							float tempFloat = 0;
 							for(int i = 0; i < tempArrayList.Count; i++) {
 								tempFloat = Convert.ToSingle(tempArrayList[i]);
-								if(savedP.Length > i && tempFloat > 0 && sList.Length > i && (int)sData[i]["cat"] != Scat.a) {
+								if(savedP.Length > i && tempFloat > 0 && sList.Length > i && (Scat)sData[i]["cat"] != Scat.a) {
 									savedP[i] = tempFloat;
 								}
 							}
@@ -493,7 +492,7 @@ public class SManager : MonoBehaviour {
 			float tempFloat = (float)sData[GameManager.IndexOfInt(sList, type)]["p"];
 			float tempFloat2 = tempFloat;
 			if((int)sData[GameManager.IndexOfInt(sList, type)]["curr"] == Curr.soft) {
-				if((int)sData[GameManager.IndexOfInt(sList, type)]["cat"] == Scat.u || (int)sData[GameManager.IndexOfInt(sList, type)]["cat"] == Scat.s) {
+				if((Scat)sData[GameManager.IndexOfInt(sList, type)]["cat"] == Scat.u || (Scat)sData[GameManager.IndexOfInt(sList, type)]["cat"] == Scat.s) {
 					int tempInt = DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, type)]["amount"];
 					if(tempInt > 0) {
 						int tempInt2 = DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, type)]["max"];
@@ -590,10 +589,10 @@ public class SManager : MonoBehaviour {
 				DataManager.acornAS = DataManager.acornAS + Convert.ToInt32(addP);
 				tempInt2 = GameManager.IndexOfInt(sList, objectType);
 				if(sData.Length > tempInt2 && sData[tempInt2] != null) {
-					if((int)sData[tempInt2]["cat"] == Scat.l) {
+					if((Scat)sData[tempInt2]["cat"] == Scat.l) {
 						DataManager.leafAmountBuy = DataManager.leafAmountBuy + (int)sData[tempInt2]["amount"];
 						DataManager.instance.UpdateLeafAmount();
-					} else if((int)sData[tempInt2]["cat"] == Scat.i) {
+					} else if((Scat)sData[tempInt2]["cat"] == Scat.i) {
 						if(GameManager.IntArrayContains(DataManager.inventoryList, objectType)) {
 							tempInt = GameManager.IndexOfInt(DataManager.inventoryList, objectType);
 							if(DataManager.inventoryData.Length > tempInt && DataManager.inventoryData[tempInt] != null) {
@@ -605,7 +604,7 @@ public class SManager : MonoBehaviour {
 								}
 							}
 						}
-					} else if((int)sData[tempInt2]["cat"] == Scat.u || (int)sData[tempInt2]["cat"] == Scat.s) {
+					} else if((Scat)sData[tempInt2]["cat"] == Scat.u || (Scat)sData[tempInt2]["cat"] == Scat.s) {
 						if(objectKind == 11) {
 							if(GameManager.IntArrayContains(DataManager.specialUnlockList, objectType)) {
 								tempInt = GameManager.IndexOfInt(DataManager.specialUnlockList, objectType);
@@ -723,7 +722,7 @@ public class SManager : MonoBehaviour {
 				}
 				if(tempBool) {
 					GuiManager.instance.ToggleSWaitWindow(false);
-					if((int)sData[GameManager.IndexOfInt(sList, tempInt)]["cat"] == Scat.i) {
+					if((Scat)sData[GameManager.IndexOfInt(sList, tempInt)]["cat"] == Scat.i) {
 						if(tempInt == 73) {
 							for(int i = 0; i < DataManager.inventoryData.Length; i++) {
 								DataManager.inventoryData[i]["amount"] = DataManager.inventoryData[i]["amount"] + (int)sData[GameManager.IndexOfInt(sList, tempInt)]["amount"];
@@ -735,7 +734,7 @@ public class SManager : MonoBehaviour {
 							AchieveManager.CheckAStatus(12);
 							AchieveManager.CheckAStatus(14);
 						}
-					} else if((int)sData[GameManager.IndexOfInt(sList, tempInt)]["cat"] == Scat.a) {
+					} else if((Scat)sData[GameManager.IndexOfInt(sList, tempInt)]["cat"] == Scat.a) {
 						DataManager.acornAB = DataManager.acornAB + (int)sData[GameManager.IndexOfInt(sList, tempInt)]["amount"];
 						DataManager.instance.UpdateAcornAmount(true);
 					}

@@ -1179,7 +1179,7 @@ public class ScoreManager : MonoBehaviour {
 		
 		// only enable with English language for now
 		
-		if (DataManager.language == gameLanguage.English && FB.IsInitialized && FB.IsLoggedIn) {
+		if (DataManager.language == languages.en && FB.IsInitialized && FB.IsLoggedIn) {
 			
 			// publish information for open graph
 			if (facebookPublishPermission) {
@@ -1192,7 +1192,7 @@ public class ScoreManager : MonoBehaviour {
 				}
 				else {
 
-					unlock.Add("achievement","http://www.forest-game.example/achievements/?kind=new&acat="+(achievementCat)cat+"&type="+(achievement)type+"&title="+Uri.EscapeDataString(title)+"&text="+Uri.EscapeDataString(text));
+					unlock.Add("achievement","http://www.forest-game.example/achievements/?kind=new&acat="+(achievementCat)cat+"&type="+(achievementTypes)type+"&title="+Uri.EscapeDataString(title)+"&text="+Uri.EscapeDataString(text));
 				}
 
 				FB.API("/me/lumberwhack:unlock", HttpMethod.POST, PostCallback, unlock);
@@ -1206,7 +1206,7 @@ public class ScoreManager : MonoBehaviour {
 			} 
 			else {
 
-				achievements.Add("achievement","http://www.forest-game.example/achievements/?realA=1&kind=new&acat="+(achievementCat)cat+"&type="+(achievement)type+"&title="+Uri.EscapeDataString(title)+"&text="+Uri.EscapeDataString(text));
+				achievements.Add("achievement","http://www.forest-game.example/achievements/?realA=1&kind=new&acat="+(achievementCat)cat+"&type="+(achievementTypes)type+"&title="+Uri.EscapeDataString(title)+"&text="+Uri.EscapeDataString(text));
 			}
 			
 			FB.API("/me/achievements", HttpMethod.POST, PostCallbackAchievement, achievements);
@@ -1217,7 +1217,7 @@ public class ScoreManager : MonoBehaviour {
 		
 		// only enable with English language for now
 		
-		if (DataManager.language == gameLanguage.English && FB.IsInitialized && FB.IsLoggedIn && facebookActionPermission) {
+		if (DataManager.language == languages.en && FB.IsInitialized && FB.IsLoggedIn && facebookActionPermission) {
 			
 			//Publish information for open graph
 			Dictionary<string,string> score = new Dictionary<string,string> ();
@@ -1245,7 +1245,7 @@ public class ScoreManager : MonoBehaviour {
 	internal void FacebookPostLuckyDraw(int type, int amount) {
 		
 		// only enable with English language for now
-		if (DataManager.language == gameLanguage.English && FB.IsInitialized && FB.IsLoggedIn && facebookActionPermission) {
+		if (DataManager.language == languages.en && FB.IsInitialized && FB.IsLoggedIn && facebookActionPermission) {
 
 			Dictionary<string,string> reward = new Dictionary<string,string> ();
 			reward.Add("reward", "http://www.forest-game.example/achievements/?kind=win&type=" + (objectTypes)type + "&amount=" + amount);
@@ -1295,7 +1295,7 @@ public class ScoreManager : MonoBehaviour {
 	
 	internal void DBFacebookShare() {
 	
-		if(DataManager.language == gameLanguage.English) {
+		if(DataManager.language == languages.en) {
 			
 		}
 	}
@@ -1478,7 +1478,7 @@ public class ScoreManager : MonoBehaviour {
 	private void FBGiveLoginReward () {
 
 		FBLoginReward = false;
-		DataManager.acornAchieved += 50;
+		DataManager.acornAC += 50;
 		DataManager.instance.UpdateAcornAmount(true);
 		DataManager.settings["facebookGift"] = 1;
 		DataManager.instance.SaveData();

@@ -1,0 +1,128 @@
+// The host's hands on the running game, for the start (Program.cs) and the tests: load a scene, let time pass, tap
+// an object, press the back key, read what is shown.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class Host
+{
+	static bool registered;
+	static int urlsSeen;
+
+	// Frames per second of the engine's step.
+	const int FramesPerSecond = 30;
+	// Frames a tap holds the button down and then waits after the release.
+	const int TapFrames = 3;
+
+	/// <summary>Registers the scene table (once), loads the scene and runs one frame.</summary>
+	public static void Start(string scene)
+	{
+		if (!registered)
+		{
+			Scenes.Register();
+			registered = true;
+		}
+		Engine.LoadScene(scene);
+		Engine.Step();
+	}
+
+	/// <summary>Runs the frames of that many seconds (30 a second).</summary>
+	public static void Wait(float seconds)
+	{
+		Steps((int)Math.Round(seconds * FramesPerSecond));
+	}
+
+	static void Steps(int frames)
+	{
+		for (int i = 0; i < frames; i++) Engine.Step();
+	}
+
+	/// <summary>
+	/// Presses and releases the mouse on the active object of that name, at its screen point through the camera that
+	/// shows its layer (GuiManager's touch camera first). False when no active object has the name.
+	/// </summary>
+	public static bool Tap(string name)
+	{
+		GameObject target = GameObject.Find(name);
+		if (target == null) return false;
+		Camera camera = CameraFor(target.layer);
+		if (camera == null) return false;
+		Collider collider = Scenes.Own<Collider>(target);
+		Vector3 world = collider != null ? collider.bounds.center : target.transform.position;
+		Vector3 point = camera.WorldToScreenPoint(world);
+		point = new Vector3(point.x, point.y, 0f);
+		Input.SetMouse(point, true);
+		Steps(TapFrames);
+		Input.SetMouse(point, false);
+		Steps(TapFrames);
+		return true;
+	}
+
+	/// <summary>The back key (Escape): held one frame, then released.</summary>
+	public static void Back()
+	{
+		Input.SetKey(KeyCode.Escape, true);
+		Engine.Step();
+		Input.SetKey(KeyCode.Escape, false);
+		Steps(TapFrames);
+	}
+
+	/// <summary>The texts of the active TextMeshes on layers an enabled camera shows, in object order.</summary>
+	public static List<string> Texts()
+	{
+		List<string> texts = new List<string>();
+		List<Camera> cameras = Cameras();
+		foreach (GameObject go in Engine.Objects)
+		{
+			if (!go.activeInHierarchy) continue;
+			TextMesh text = Scenes.Own<TextMesh>(go);
+			if (text == null || string.IsNullOrEmpty(text.text)) continue;
+			foreach (Camera camera in cameras)
+			{
+				if ((camera.cullingMask & (1 << go.layer)) != 0)
+				{
+					texts.Add(text.text);
+					break;
+				}
+			}
+		}
+		return texts;
+	}
+
+	/// <summary>The scene's name, the texts shown, and the URLs opened since the last call.</summary>
+	public static string Describe()
+	{
+		StringBuilder b = new StringBuilder();
+		b.Append("scene: ").Append(Application.loadedLevelName).Append('\n');
+		foreach (string text in Texts()) b.Append("  ").Append(text.Replace("\n", " / ")).Append('\n');
+		if (urlsSeen > Application.openedURLs.Count) urlsSeen = 0;
+		for (; urlsSeen < Application.openedURLs.Count; urlsSeen++) b.Append("URL: ").Append(Application.openedURLs[urlsSeen]).Append('\n');
+		return b.ToString().TrimEnd('\n');
+	}
+
+	// The enabled cameras on active objects.
+	static List<Camera> Cameras()
+	{
+		List<Camera> cameras = new List<Camera>();
+		foreach (GameObject go in Engine.Objects)
+		{
+			if (!go.activeInHierarchy) continue;
+			Camera camera = Scenes.Own<Camera>(go);
+			if (camera != null && camera.enabled) cameras.Add(camera);
+		}
+		return cameras;
+	}
+
+	// GuiManager's touch camera when it shows the layer, else the first enabled camera that does.
+	static Camera CameraFor(int layer)
+	{
+		Type gui = typeof(GuiManager);
+		object manager = gui.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
+		Camera touch = manager != null && (GuiManager)manager != null ? ((GuiManager)manager).touchCamera : null;
+		if (touch != null && touch.enabled && touch.gameObject.activeInHierarchy && (touch.cullingMask & (1 << layer)) != 0) return touch;
+		foreach (Camera camera in Cameras()) if ((camera.cullingMask & (1 << layer)) != 0) return camera;
+		return null;
+	}
+}

@@ -1,0 +1,42 @@
+// The start: plays the engine's part (the scene table in Scenes.cs, frames, input) and runs the game.
+// Reads one command a line on standard input: "tap NAME", "back", "wait SECONDS"; after each it prints
+// the scene's name, the texts now shown and any URL opened. At the end of input it stops.
+using System;
+using System.Globalization;
+
+public static class Program
+{
+	public static void Main()
+	{
+		Host.Start("Intro");
+		Console.WriteLine(Host.Describe());
+		// The intro fades its logo and loads the main menu by itself.
+		Host.Wait(5f);
+		Console.WriteLine(Host.Describe());
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0) continue;
+			int space = line.IndexOf(' ');
+			string command = space < 0 ? line : line.Substring(0, space);
+			string argument = space < 0 ? "" : line.Substring(space + 1).Trim();
+			switch (command)
+			{
+			case "tap":
+				if (!Host.Tap(argument)) Console.WriteLine("no active object named " + argument);
+				break;
+			case "back":
+				Host.Back();
+				break;
+			case "wait":
+				Host.Wait(float.Parse(argument, CultureInfo.InvariantCulture));
+				break;
+			default:
+				Console.WriteLine("commands: tap NAME, back, wait SECONDS");
+				continue;
+			}
+			Console.WriteLine(Host.Describe());
+		}
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// How a lumberjack attacks: up close or by shooting.
+/// </summary>
+public enum attackTypes
+{
+	melee,
+	ranged
+}

@@ -1,0 +1,52 @@
+// Stands in for the engine's UnityEngine.Social: forwards to the active social platform (by default the local one, where nobody is signed in).
+using System;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine
+{
+	public static class Social
+	{
+		static ISocialPlatform active;
+
+		public static ISocialPlatform Active
+		{
+			get
+			{
+				if (active == null)
+					active = new Local();
+				return active;
+			}
+			set { active = value; }
+		}
+
+		public static ILocalUser localUser
+		{
+			get { return Active.localUser; }
+		}
+
+		public static void ReportScore(long score, string board, Action<bool> callback)
+		{
+			Active.ReportScore(score, board, callback);
+		}
+
+		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		{
+			Active.ReportProgress(achievementID, progress, callback);
+		}
+
+		public static void LoadAchievements(Action<IAchievement[]> callback)
+		{
+			Active.LoadAchievements(callback);
+		}
+
+		public static void ShowAchievementsUI()
+		{
+			Active.ShowAchievementsUI();
+		}
+
+		public static void ShowLeaderboardUI()
+		{
+			Active.ShowLeaderboardUI();
+		}
+	}
+}
