@@ -121,7 +121,17 @@ public static class Scenes
 		PrefabManager pm = null;
 		Values(delegate { PrefabValues(pm); });
 		pm = Managers();
+		// The hero prefab (prefabTable[33], which GuiManager.LevelUIRoutine copies into the level) carries
+		// PlayerController. A prefab is an asset, not a scene object: Resources.Load gives one (out of the scene,
+		// its scripts asleep; Instantiate makes live copies). A new path each build, as each load of the scene has
+		// its own.
+		GameObject hero = (GameObject)Resources.Load("Prefabs/player" + (++heroes), typeof(GameObject));
+		hero.name = "player";
+		hero.AddComponent<PlayerController>();
+		pm.player = hero.transform;
 	}
+
+	static int heroes;
 
 	// The lucky draw after some victories: its component shows the acorns; the back key opens the quit window.
 	static void BuildLuckyDraw()
@@ -297,6 +307,12 @@ public static class Scenes
 		// levels down: DailyRewardManager.CreateItem moves the number's parent.parent.parent, the whole badge.
 		GameObject badge = Child(Child(pm.notifAmount.gameObject, "Badge", ButtonLayer), "BadgeMesh", ButtonLayer);
 		Child(badge, "Amount", ButtonLayer).AddComponent<TextMesh>();
+		// The refresh timer template of the level's buttons holds its Animation (GuiManager.CreateFadeTimer).
+		if (Own<Animation>(pm.fadeTimer.gameObject) == null) pm.fadeTimer.gameObject.AddComponent<Animation>();
+		// The final wave banner sits two levels into its frame (LevelUI scales finalWave.parent.parent).
+		Hold(pm.finalWave.transform.parent, Hidden);
+		// The pause window starts off (CatchQuit and TogglePauseWindow read activeSelf).
+		pm.pauseWindow.gameObject.SetActive(false);
 		// The home tree prefab is told apart by its tag (TreeController.OwnAwake).
 		pm.homeTree.tag = "homeTree";
 
@@ -444,6 +460,23 @@ public static class Scenes
 		}
 	}
 
+	// A script's "thisTransform" is its own transform (the scripts fall back to it when the field is unset; the
+	// placeholder rule would give them a blank of their own instead, shared by every copy of a prefab).
+	internal static void OwnTransforms()
+	{
+		foreach (GameObject go in Engine.Objects)
+		{
+			foreach (MonoBehaviour script in go.GetComponentsInChildren<MonoBehaviour>())
+			{
+				if (script.gameObject != go) continue;
+				FieldInfo field = script.GetType().GetField("thisTransform");
+				if (field == null || field.FieldType != typeof(Transform)) continue;
+				Transform value = (Transform)field.GetValue(script);
+				if (value != null && value != script.transform && value.name == "thisTransform") field.SetValue(script, script.transform);
+			}
+		}
+	}
+
 	internal static Transform Field(object owner, string name)
 	{
 		object value = owner.GetType().GetField(name).GetValue(owner);
@@ -464,6 +497,7 @@ public class SceneValues : MonoBehaviour
 
 	void Awake()
 	{
+		Scenes.OwnTransforms();
 		if (values != null) values();
 	}
 }

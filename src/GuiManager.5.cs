@@ -202,7 +202,7 @@ public partial class GuiManager : MonoBehaviour {
         if (PlayerController.instance.thisTransform.position.y < 4.0f) PlayerController.instance.thisTransform.position = new Vector3(0.0f, 5.2f, 0.0f);      // reset player position
 
         // detect player input
-        if (DataManager.swipeControl) StartCoroutine("DetectTouchLevelSwipe");
+        if (DataManager.swipeControl) StartCoroutine("DetectTouchLevel");
         else StartCoroutine("DetectTouchLevel");
 
         // run level
