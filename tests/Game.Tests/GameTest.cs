@@ -19,9 +19,13 @@ public abstract class GameTest : IDisposable
 		Engine.Reset();
 	}
 
+	// A test fails when the game's own code threw in a message, coroutine or invoke on the way.
 	public void Dispose()
 	{
+		var errors = string.Join("\n", Engine.Errors);
 		Engine.Reset();
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
 		try { Directory.Delete(dataDir, true); } catch (IOException) { }
+		Assert.True(errors.Length == 0, errors);
 	}
 }
