@@ -45,7 +45,12 @@ public static class Host
 	/// </summary>
 	public static bool Tap(string name)
 	{
-		GameObject target = GameObject.Find(name);
+		return Tap(GameObject.Find(name));
+	}
+
+	/// <summary>The same on this object (copies of one template share a name); false when it is null.</summary>
+	public static bool Tap(GameObject target)
+	{
 		if (target == null) return false;
 		Camera camera = CameraFor(target.layer);
 		if (camera == null) return false;
@@ -60,6 +65,24 @@ public static class Host
 		return true;
 	}
 
+	/// <summary>
+	/// A finger pressed at a screen point (pixels from the bottom left), moved by the offset over ten frames, held a
+	/// second and released: what drags the map and the scrolled lists.
+	/// </summary>
+	public static void Drag(Vector3 from, Vector3 by)
+	{
+		Input.SetMouse(from, true);
+		Steps(TapFrames);
+		for (int i = 1; i <= 10; i++)
+		{
+			Input.SetMouse(from + by * (i / 10f), true);
+			Engine.Step();
+		}
+		Steps(FramesPerSecond);
+		Input.SetMouse(from + by, false);
+		Steps(TapFrames);
+	}
+
 	/// <summary>The back key (Escape): held one frame, then released.</summary>
 	public static void Back()
 	{
@@ -69,7 +92,10 @@ public static class Host
 		Steps(TapFrames);
 	}
 
-	/// <summary>The texts of the active TextMeshes on layers an enabled camera shows, in object order.</summary>
+	/// <summary>
+	/// The texts of the active TextMeshes on layers an enabled camera shows, inside that camera's view (a window slid
+	/// out of the view shows nothing), in object order.
+	/// </summary>
 	public static List<string> Texts()
 	{
 		List<string> texts = new List<string>();
@@ -81,7 +107,8 @@ public static class Host
 			if (text == null || string.IsNullOrEmpty(text.text)) continue;
 			foreach (Camera camera in cameras)
 			{
-				if ((camera.cullingMask & (1 << go.layer)) != 0)
+				Vector3 view = camera.WorldToViewportPoint(go.transform.position);
+				if ((camera.cullingMask & (1 << go.layer)) != 0 && view.x >= 0f && view.x <= 1f && view.y >= 0f && view.y <= 1f)
 				{
 					texts.Add(text.text);
 					break;

@@ -1,5 +1,6 @@
 // The start: plays the engine's part (the scene table in Scenes.cs, frames, input) and runs the game.
-// Reads one command a line on standard input: "tap NAME", "back", "wait SECONDS"; after each it prints
+// Reads one command a line on standard input: "tap NAME", "back", "wait SECONDS", "drag X Y DX DY" (a finger
+// pressed at screen pixel X, Y from the bottom left and moved by DX, DY: the map's drag); after each it prints
 // the scene's name, the texts now shown and any URL opened. At the end of input it stops.
 using System;
 using System.Globalization;
@@ -8,6 +9,8 @@ public static class Program
 {
 	public static void Main()
 	{
+		// The build's language (DataManager.language): GAME_LANGUAGE=cn runs the Chinese build.
+		if (Environment.GetEnvironmentVariable("GAME_LANGUAGE") == "cn") DataManager.language = languages.cn;
 		Host.Start("Intro");
 		Console.WriteLine(Host.Describe());
 		// The intro fades its logo and loads the main menu by itself.
@@ -29,11 +32,17 @@ public static class Program
 			case "back":
 				Host.Back();
 				break;
+			case "drag":
+				string[] numbers = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				float[] n = new float[4];
+				for (int i = 0; i < 4; i++) n[i] = i < numbers.Length ? float.Parse(numbers[i], CultureInfo.InvariantCulture) : 0f;
+				Host.Drag(new UnityEngine.Vector3(n[0], n[1], 0f), new UnityEngine.Vector3(n[2], n[3], 0f));
+				break;
 			case "wait":
 				Host.Wait(float.Parse(argument, CultureInfo.InvariantCulture));
 				break;
 			default:
-				Console.WriteLine("commands: tap NAME, back, wait SECONDS");
+				Console.WriteLine("commands: tap NAME, back, wait SECONDS, drag X Y DX DY");
 				continue;
 			}
 			Console.WriteLine(Host.Describe());

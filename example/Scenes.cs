@@ -41,7 +41,8 @@ public static class Scenes
 	static void BuildIntro()
 	{
 		Values(null);
-		Data();
+		// No DataManager here: the first one wakes in the main menu, where TextManager.SetLanguage (run from its
+		// Start in a build of another language) finds the GameManager that its restyling of the labels reads.
 		WorldCamera();
 		GameObject loading = new GameObject("LoadingScreen");
 		loading.AddComponent<MeshRenderer>();
@@ -61,8 +62,22 @@ public static class Scenes
 	static void BuildMainMenu()
 	{
 		PrefabManager pm = null;
-		Values(delegate { PrefabValues(pm); });
+		Values(delegate { PrefabValues(pm); MenuValues(pm); });
 		pm = Managers();
+	}
+
+	// The main menu's buttons apart: the play button in the middle, the social buttons along the bottom (MainMenuUI
+	// moves the left ones further left and the right ones further right by the screen's width offset).
+	static void MenuValues(PrefabManager pm)
+	{
+		pm.mainMenuPlayButton.transform.position = new Vector3(0f, -1f, 0f);
+		Transform[] left = { pm.settingsButton.transform, pm.mailFeedbackButton, pm.googlePlayButton, pm.googlePlayConnectButton, pm.amazonButton, pm.amazonConnectButton, pm.gamecenterButton };
+		for (int i = 0; i < left.Length; i++) left[i].position = new Vector3(-5f + 1.5f * (i % 3), -3.5f - 1.2f * (i / 3), 0f);
+		pm.facebookButton.position = new Vector3(3f, -3.5f, 0f);
+		pm.twitterButton.position = new Vector3(4.5f, -3.5f, 0f);
+		pm.facebookShare.position = new Vector3(3f, -4.7f, 0f);
+		// The share bubble waits hidden until GuiManager.ShowMessageBubble finds a saved game.
+		pm.facebookShare.gameObject.layer = Hidden;
 	}
 
 	// The intro movie of a new game: MovieController plays its four scenes, then loads Loader.nextScene.
@@ -97,11 +112,26 @@ public static class Scenes
 		GalleryManager galleryManager = null;
 		Values(delegate { PrefabValues(pm); MapValues(pm, galleryManager); });
 		pm = Managers();
+		// The upgrade window's two tab buttons (UpgradeValues puts them in the window): made with the scene, so they
+		// are in GuiManager's button table when its Start builds the window and looks them up.
+		new GameObject("upgradeTabUnits").AddComponent<ButtonController>();
+		new GameObject("upgradeTabActions").AddComponent<ButtonController>();
 		GameObject gallery = new GameObject("GalleryManager");
 		galleryManager = gallery.AddComponent<GalleryManager>();
-		// The thumbnail template the gallery copies for each item is a button (CreateSliderButton takes its
-		// ButtonController).
-		galleryManager.sliderItemPrefab = new GameObject("sliderItemPrefab").AddComponent<ButtonController>().transform;
+		// The thumbnail template the gallery copies for each item is a prefab button (CreateSliderButton takes its
+		// ButtonController): an asset (Resources.Load, a new path each build; its script asleep, the copies live) on
+		// the list layer, which the touch code scrolls (sLayer), holding its own separator (thisMesh, moved to its
+		// right edge) and lock marker (thisMesh2, hidden until its item shows locked), so that each copy has its own.
+		GameObject thumb = (GameObject)Resources.Load("Prefabs/sliderItem" + (++thumbs), typeof(GameObject));
+		thumb.name = "sliderItemPrefab";
+		thumb.layer = List;
+		thumb.AddComponent<BoxCollider>();
+		ButtonController thumbButton = thumb.AddComponent<ButtonController>();
+		thumbButton.thisMesh = thumb.transform.Find("Separator").GetComponent<MeshFilter>();
+		thumbButton.thisMesh.gameObject.layer = List;
+		thumbButton.thisMesh2 = thumb.transform.Find("Lock").GetComponent<MeshFilter>();
+		thumbButton.thisMesh2.gameObject.layer = Hidden;
+		galleryManager.sliderItemPrefab = thumb.transform;
 		// The gallery's three tabs, in the order CatSwitch(tabControllers[0]) opens the first: animals, skills, enemies.
 		galleryManager.tabControllers = new ButtonController[] {
 			Tab("galleryTabUnits", objectKinds.unit), Tab("galleryTabActions", objectKinds.action), Tab("galleryTabEnemies", objectKinds.enemy)
@@ -115,11 +145,13 @@ public static class Scenes
 		Shop("shopLeaf", objectTypes.leaf, objectTypes.leaf250, objectTypes.leaf420, objectTypes.leaf1000, objectTypes.leaf1800, objectTypes.leaf4200, objectTypes.leaf7000);
 	}
 
+	static int thumbs;
+
 	// A level: the pick screen (GameManager's selectMenu), then the fight; the level itself is built by the code.
 	static void BuildLevel()
 	{
 		PrefabManager pm = null;
-		Values(delegate { PrefabValues(pm); });
+		Values(delegate { PrefabValues(pm); PickValues(pm); LevelValues(pm); });
 		pm = Managers();
 		// The hero prefab (prefabTable[33], which GuiManager.LevelUIRoutine copies into the level) carries
 		// PlayerController. A prefab is an asset, not a scene object: Resources.Load gives one (out of the scene,
@@ -129,9 +161,214 @@ public static class Scenes
 		hero.name = "player";
 		hero.AddComponent<PlayerController>();
 		pm.player = hero.transform;
+		LevelPrefabs(pm, heroes);
+		EndlessTimer(pm, heroes);
 	}
 
-	static int heroes;
+	static int heroes, parts;
+
+	// The end-of-level buttons (continue, retry, brag) wait hidden in one holder, which VictoryUI and DefeatUI show
+	// (layer 26) and play "GameOverButtons" on.
+	static void LevelValues(PrefabManager pm)
+	{
+		Transform buttons = pm.gameOverContinue.transform.parent;
+		buttons.gameObject.AddComponent<Animation>();
+		ButtonController[] row = { pm.facebookBrag, pm.gameOverReplay, pm.gameOverContinue };
+		for (int i = 0; i < row.Length; i++)
+		{
+			row[i].transform.parent = buttons;
+			row[i].transform.localPosition = new Vector3(-3f + 3f * i, -3.5f, -1f);
+		}
+		GameManager.SetLayer(buttons, Hidden);
+	}
+
+	// The level's other prefabs (PrefabManager.OwnStart's table), assets like the hero: each carries the game's
+	// component of its pool kind (GameManager.PrepareObject: 0 animals and 1 lumberjacks NpcController, 2 pickups
+	// CollectController, 4 projectiles BulletController, 8 skills ActionController) with the objectType it is pooled
+	// under; the ranged ones shoot their bulletType. The trees carry their trunk (collider on layer 18, the
+	// lumberjacks' TreeCheck ray) and its seven stages.
+	static void LevelPrefabs(PrefabManager pm, int n)
+	{
+		pm.ape = Unit(n, objectTypes.ape, false);
+		pm.apeCoconut = Ranged(Unit(n, objectTypes.apeCoconut, false), objectTypes.coconut);
+		pm.apeStick = Unit(n, objectTypes.apeStick, false);
+		pm.gorilla = Unit(n, objectTypes.gorilla, false);
+		pm.tiger = Unit(n, objectTypes.tiger, false);
+		pm.cobra = Ranged(Unit(n, objectTypes.cobra, false), objectTypes.cobraSpit);
+		pm.crocodile = Unit(n, objectTypes.crocodile, false);
+		pm.panda = Unit(n, objectTypes.panda, false);
+		pm.kangaroo = Unit(n, objectTypes.kangaroo, false);
+		pm.lion = Unit(n, objectTypes.lion, false);
+		pm.deer = Unit(n, objectTypes.deer, false);
+		pm.rhino = Unit(n, objectTypes.rhino, false);
+		pm.jackAxe = Unit(n, objectTypes.jackAxe, true);
+		pm.jackSaw = Unit(n, objectTypes.jackSaw, true);
+		pm.jackAxeHelmet = Unit(n, objectTypes.jackAxeHelmet, true);
+		pm.jackSawHelmet = Unit(n, objectTypes.jackSawHelmet, true);
+		pm.jackChainsaw = Unit(n, objectTypes.jackChainsaw, true);
+		pm.jackMedic = Unit(n, objectTypes.jackMedic, true);
+		pm.jackMedic.GetComponent<NpcController>().healPower = 5f;
+		pm.jackRifle = Ranged(Unit(n, objectTypes.jackRifle, true), objectTypes.bullet);
+		pm.jackBoss = Unit(n, objectTypes.jackBoss, true);
+		pm.jackBigAxe = Unit(n, objectTypes.jackBigAxe, true);
+		pm.jackTruck = Unit(n, objectTypes.jackTruck, true);
+		pm.jackRunner = Unit(n, objectTypes.jackRunner, true);
+		pm.jackParachute = Unit(n, objectTypes.jackParachute, true);
+		pm.jackDynamite = Ranged(Unit(n, objectTypes.jackDynamite, true), objectTypes.dynamite);
+		pm.jackGun = Ranged(Unit(n, objectTypes.jackGun, true), objectTypes.bulletGun);
+		pm.jackNinja = Unit(n, objectTypes.jackNinja, true);
+		// The big truck's effects and broken parts each sit in a holder (EnemyController moves the holders under
+		// its head).
+		pm.jackBigTruck = Unit(n, objectTypes.jackBigTruck, true);
+		EnemyController truck = pm.jackBigTruck.GetComponent<EnemyController>();
+		truck.truckSmoke = Held(pm.jackBigTruck, n, "TruckSmoke");
+		truck.bigTruckSleepEffect = Held(pm.jackBigTruck, n, "BigTruckSleepEffect");
+		truck.bigTruckSleepCover = Held(pm.jackBigTruck, n, "BigTruckSleepCover");
+		truck.bigTruckBroken1 = Part(pm.jackBigTruck, n, "BigTruckBroken1");
+		truck.bigTruckBroken2 = Part(pm.jackBigTruck, n, "BigTruckBroken2");
+		truck.truckExplotion1 = Held(pm.jackBigTruck, n, "TruckExplotion1").gameObject.AddComponent<Animator>();
+		truck.truckExplotion2 = Held(pm.jackBigTruck, n, "TruckExplotion2");
+		// The skills of the skill bar, by the field that holds each (the ids of DataManager.actionList).
+		string[] actionFields = { "coconut", "coconuts", "instantBanana", "playerBig", "bambooSticks", "beeHive", "beaver", "fish" };
+		objectTypes[] actions = { objectTypes.placeCoconutCatapult, objectTypes.placeApeCoconut, objectTypes.instantBanana, objectTypes.playerBig,
+			objectTypes.placeApeStick, objectTypes.beeHive, objectTypes.beaver, objectTypes.placeMegaCatapult };
+		for (int i = 0; i < actions.Length; i++)
+		{
+			Transform action = Part(null, n, actionFields[i]);
+			action.gameObject.AddComponent<ActionController>().objectType = actions[i];
+			typeof(PrefabManager).GetField(actionFields[i]).SetValue(pm, action);
+		}
+		// The coconut answers to two ids (31 the boost skill, 19 the hero's and the apes' throw): it carries both.
+		Bullet(pm.coconut, objectTypes.coconut);
+		pm.bullet = Bullet(Part(null, n, "bullet"), objectTypes.bullet);
+		pm.bulletGun = Bullet(Part(null, n, "bulletGun"), objectTypes.bulletGun);
+		pm.cobraSpit = Bullet(Part(null, n, "cobraSpit"), objectTypes.cobraSpit);
+		pm.dynamite = Bullet(Part(null, n, "dynamite"), objectTypes.dynamite);
+		pm.banana = Pickup(n, "banana", objectTypes.banana);
+		pm.meat = Pickup(n, "meat", objectTypes.meat);
+		pm.meatBig = Pickup(n, "meatBig", objectTypes.meatBig);
+		pm.acorn = Pickup(n, "acorn", objectTypes.acorn);
+		pm.dropLeaf = Pickup(n, "dropLeaf", objectTypes.leaf);
+		pm.dropSmallBurger = Pickup(n, "dropSmallBurger", objectTypes.smallBurger);
+		pm.dropMelon = Pickup(n, "dropMelon", objectTypes.inventoryMelon);
+		pm.dropMushroom = Pickup(n, "dropMushroom", objectTypes.inventoryMushroom);
+		pm.dropBigBurger = Pickup(n, "dropBigBurger", objectTypes.inventoryBurger);
+		pm.dropTimeTrick = Pickup(n, "dropTimeTrick", objectTypes.inventoryBlueJelly);
+		pm.dropPepper = Pickup(n, "dropPepper", objectTypes.inventoryFreeze);
+		pm.dropMagnet = Pickup(n, "dropMagnet", objectTypes.inventoryShuffle);
+		pm.tree = Tree(n, "tree", "TreeMesh");
+		pm.homeTree = Tree(n, "homeTree", "HomeTreeMesh");
+	}
+
+	// An asset part: a blank prefab object, under parent when given (a new path for each).
+	static Transform Part(Transform parent, int n, string name)
+	{
+		Transform part = ((GameObject)Resources.Load("Prefabs/" + name + n + "." + (++parts), typeof(GameObject))).transform;
+		part.name = name;
+		if (parent != null) part.parent = parent;
+		return part;
+	}
+
+	static Transform Held(Transform parent, int n, string name)
+	{
+		return Part(Part(parent, n, name + "Holder"), n, name);
+	}
+
+	// An animal or a lumberjack: its head and shadow are its own.
+	static Transform Unit(int n, objectTypes type, bool enemy)
+	{
+		Transform unit = Part(null, n, type.ToString());
+		NpcController npc = enemy ? unit.gameObject.AddComponent<EnemyController>() : unit.gameObject.AddComponent<NpcController>();
+		npc.objectType = type;
+		npc.thisHead = unit;
+		npc.thisShadow = Part(unit, n, "Shadow");
+		npc.dmgEffects = Part(unit, n, "DmgEffects");
+		npc.thisAudioLoop = unit.gameObject.AddComponent<AudioSource>();
+		return unit;
+	}
+
+	static Transform Ranged(Transform unit, objectTypes bullet)
+	{
+		NpcController npc = unit.GetComponent<NpcController>();
+		npc.attackType = attackTypes.ranged;
+		npc.bulletType = bullet;
+		npc.attackRange = 5f;
+		return unit;
+	}
+
+	static Transform Bullet(Transform bullet, objectTypes type)
+	{
+		BulletController script = bullet.gameObject.AddComponent<BulletController>();
+		script.objectType = type;
+		script.thisMesh = bullet;
+		return bullet;
+	}
+
+	static Transform Pickup(int n, string name, objectTypes type)
+	{
+		Transform pickup = Part(null, n, name);
+		CollectController script = pickup.gameObject.AddComponent<CollectController>();
+		script.objectType = type;
+		script.thisMesh = pickup;
+		return pickup;
+	}
+
+	static TreeController Tree(int n, string name, string mesh)
+	{
+		Transform tree = Part(null, n, name);
+		TreeController script = tree.gameObject.AddComponent<TreeController>();
+		script.thisTransform = tree;
+		script.thisCollider = tree.gameObject.AddComponent<BoxCollider>();
+		// The ray's hit gives the tree's root (GameManager.treeControllerTable's key) through its body.
+		tree.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		script.trunk = Part(tree, n, "Trunk");
+		script.trunk.gameObject.layer = 18;
+		// From the crown (where GameManager places the tree, y 3 to 4) down to the ground the lumberjacks walk on.
+		script.trunk.localPosition = new Vector3(0f, -2f, 0f);
+		// Six shrink steps take 2.2 off the trunk's width (TreeController.ShrinkTrunk).
+		script.trunk.localScale = new Vector3(2.4f, 5f, 1f);
+		script.trunkCollider = script.trunk.gameObject.AddComponent<BoxCollider>();
+		script.trunkCollider.size = new Vector3(0.25f, 1f, 1f);
+		script.treeTrunk = new Transform[7];
+		for (int i = 0; i < 7; i++) script.treeTrunk[i] = Part(script.trunk, n, "TrunkStage" + i);
+		script.thisMesh = Part(tree, n, mesh);
+		script.thisAnimation = script.thisMesh.gameObject.AddComponent<Animation>();
+		script.visibleRenderer = script.thisMesh.gameObject.AddComponent<MeshRenderer>();
+		script.thisLeafFront = Part(script.thisMesh, n, "LeafFront");
+		script.leftJoint = Part(tree, n, "LeftJoint").gameObject.AddComponent<FixedJoint>();
+		script.leftJoint.transform.localPosition = new Vector3(-0.8f, 5f, 0f);
+		script.leftJointCollider = script.leftJoint.gameObject.AddComponent<BoxCollider>();
+		script.rightJoint = Part(tree, n, "RightJoint").gameObject.AddComponent<FixedJoint>();
+		script.rightJoint.transform.localPosition = new Vector3(0.8f, 5f, 0f);
+		script.rightJointCollider = script.rightJoint.gameObject.AddComponent<BoxCollider>();
+		script.homeTreeLeafBack = Part(script.thisMesh, n, "HomeTreeLeafBack");
+		script.homeTreeBranch = Part(script.thisMesh, n, "HomeTreeBranch");
+		script.homeTreeBroken = Part(tree, n, "HomeTreeBroken");
+		return script;
+	}
+
+	// The survival clock (GuiManager.CreateEndlessTimer copies it into the level's top bar): its label, the clock's six
+	// digit slots hh:mm:ss ("Number0" tens of hours .. "Number5" seconds) and the four of the lumberjacks knocked down
+	// ("Jack0" units .. "Jack3" thousands, each popping with its Animation). A slot holds ten meshes
+	// "UIFoodNumber<d>Mesh"; the one shown is on layer 25, the others hidden: the clock starts at 00:00:00, the count
+	// at 0.
+	static void EndlessTimer(PrefabManager pm, int n)
+	{
+		Transform timer = Part(null, n, "endlessTimer");
+		Part(timer, n, "UIEndlessTimerMesh").gameObject.AddComponent<MeshRenderer>();
+		for (int slot = 0; slot < 10; slot++)
+		{
+			bool jack = slot >= 6;
+			Transform digits = Part(timer, n, jack ? "Jack" + (slot - 6) : "Number" + slot);
+			if (jack) digits.gameObject.AddComponent<Animation>();
+			for (int d = 0; d < 10; d++)
+			{
+				bool shown = d == 0 && (!jack || slot == 6);
+				Part(digits, n, "UIFoodNumber" + d + "Mesh").gameObject.layer = shown ? ButtonLayer : Hidden;
+			}
+		}
+		pm.endlessTimer = timer;
+	}
 
 	// The lucky draw after some victories: its component shows the acorns; the back key opens the quit window.
 	static void BuildLuckyDraw()
@@ -268,7 +505,7 @@ public static class Scenes
 	static readonly string[] FieldButtons = {
 		"mainMenuPlayButton", "facebookButton", "twitterButton", "gamecenterButton", "mailFeedbackButton", "facebookShare",
 		"googlePlayButton", "googlePlayConnectButton", "amazonButton", "amazonConnectButton", "inviteFriendsButton",
-		"credits", "upgradeTabUnits", "upgradeTabActions"
+		"credits"
 	};
 
 	// Fields whose parent the code reads (x.transform.parent): each sits in a holder of its own. Those that stand
@@ -277,11 +514,11 @@ public static class Scenes
 		"buyUnlockMapButton", "collectedAmountText", "defeatWindow", "finalWave", "gameOverContinue", "jacksWhackedAmountText",
 		"mapAchievementButton", "mapAcornAmount", "mapEndlessButton", "mapLeafAmount", "mapMenuBottomBar", "mapMenuTopBar",
 		"mapShopButton", "mapUpgradeButton", "powerupNext", "sAAmount", "timeAmountText", "toolTipAnimal", "toolTipItem",
-		"treesSavedAmountText", "upgradeAcornAmount", "upgradeDetailsSpecialTitle", "upgradeLeafAmount", "upgradeTabActions",
-		"upgradeTabUnits", "victoryButton", "victoryWindow"
+		"treesSavedAmountText", "upgradeAcornAmount", "upgradeDetailsSpecialTitle", "upgradeLeafAmount", "victoryButton",
+		"victoryWindow"
 	};
 	static readonly string[] HiddenHeldFields = {
-		"sWaitText", "sFailedRetry", "rateSubmitYes", "windowBuyAcorn", "popUpButton", "facebookLoginWindowText", "sConfirmText",
+		"sWaitText", "sFailedRetry", "rateSubmitYes", "windowBuyAcorn", "facebookLoginWindowText", "sConfirmText",
 		"upgradeResetText", "tooltipWindow"
 	};
 
@@ -306,6 +543,8 @@ public static class Scenes
 		// The badge template holds its number (GuiManager.CreateNotifAmount takes the TextMesh in its children) three
 		// levels down: DailyRewardManager.CreateItem moves the number's parent.parent.parent, the whole badge.
 		GameObject badge = Child(Child(pm.notifAmount.gameObject, "Badge", ButtonLayer), "BadgeMesh", ButtonLayer);
+		// The whole badge bounces when its number is doubled (DailyRewardManager.DoubleReward plays its Animation).
+		badge.transform.parent.gameObject.AddComponent<Animation>();
 		Child(badge, "Amount", ButtonLayer).AddComponent<TextMesh>();
 		// The refresh timer template of the level's buttons holds its Animation (GuiManager.CreateFadeTimer).
 		if (Own<Animation>(pm.fadeTimer.gameObject) == null) pm.fadeTimer.gameObject.AddComponent<Animation>();
@@ -326,6 +565,20 @@ public static class Scenes
 		// The small windows (ToggleSmallWindow): hidden at y 10 or more, their buttons on the pop-up layer 26.
 		SmallWindow(pm.saveSlotWindow);
 		for (int i = 1; i <= 3; i++) ChildButton(pm.saveSlotWindow, "saveSlot" + i, Popup, -5f + 2.5f * i, 0f);
+		// The save-slot window's delete button, and its confirm window (the text with its delete and cancel
+		// buttons, hidden until a slot is picked to delete; ButtonController shows it on the button layer).
+		AddButton(pm.deleteSaveSlot);
+		pm.deleteSaveSlot.parent = pm.saveSlotWindow;
+		pm.deleteSaveSlot.gameObject.layer = Popup;
+		pm.deleteSaveSlot.localPosition = new Vector3(0f, -2f, 0f);
+		Transform confirm = Child(pm.saveSlotWindow.gameObject, "saveSlotConfirm", Hidden).transform;
+		confirm.localPosition = new Vector3(0f, 0f, -1f);
+		Label(pm.saveSlotConfirmText, confirm, "delete confirm text", 0f, 1f);
+		pm.saveSlotConfirmText.gameObject.layer = Hidden;
+		foreach (ButtonController b in new ButtonController[] { pm.saveSlotConfirmDelete, pm.saveSlotConfirmCancel }) b.transform.parent = confirm;
+		pm.saveSlotConfirmDelete.transform.localPosition = new Vector3(-2f, -1.5f, -1f);
+		pm.saveSlotConfirmCancel.transform.localPosition = new Vector3(2f, -1.5f, -1f);
+		foreach (ButtonController b in new ButtonController[] { pm.saveSlotConfirmDelete, pm.saveSlotConfirmCancel }) b.gameObject.layer = Hidden;
 		SmallWindow(pm.settingsWindow);
 		// One "<key>SettingsButton" per setting the player switches (DataManager.settings keys), then the credits.
 		string[] settings = { "music", "sfx", "tooltip", "analytics" };
@@ -340,6 +593,20 @@ public static class Scenes
 		pm.facebookSettingsButton.localPosition = new Vector3(-3f, -1f, 0f);
 		pm.leaderboardSettingsButton.localPosition = new Vector3(0f, -1f, 0f);
 		pm.facebookSignIn.transform.localPosition = new Vector3(3f, -1f, 0f);
+		// The sign-in button's label, which its connecting dots and a failed login write on.
+		pm.facebookSignIn.textMesh = Child(pm.facebookSignIn.gameObject, "facebookSignInText", Popup).AddComponent<TextMesh>();
+		// The labels the scene's art holds, in the windows that show them, in English (the keys TextManager's
+		// TranslateStaticText swaps for another language). The credits start off (ShowCredits turns them on).
+		Label(pm.saveSlotTitle, pm.saveSlotWindow, "pick save slot", 0f, 2.5f);
+		Label(pm.settingsTitle, pm.settingsWindow, "settings", 0f, 3f);
+		Label(pm.settingsText, pm.settingsWindow, "settings text", 0f, 2f);
+		pm.quitWindowText.text = TextManager.GetText("quit question");
+		pm.credits.gameObject.SetActive(false);
+		pm.credits.position = new Vector3(0f, 0f, 5f);
+		string[] credits = { "credits", "credits text", "legal", "legal text", "about", "about text" };
+		TextMesh[] creditTexts = { pm.creditsTitleCredits, pm.creditsTextCredits, pm.creditsTitleLegal, pm.creditsTextLegal, pm.creditsTitleAbout, pm.creditsTextAbout };
+		for (int i = 0; i < credits.Length; i++) Label(creditTexts[i], pm.credits, credits[i], -4f + 4f * (i / 2), 2f - 2f * (i % 2));
+		pm.creditsTextBoldCredits.transform.parent = pm.credits;
 
 		// The shop's three tabs, in the order GuiManager.ToggleSWindow indexes them: items, animals, specials.
 		pm.sTabsControllers = new ButtonController[] { ShopTab("sTabItems", Scat.i), ShopTab("sTabUnits", Scat.u), ShopTab("sTabSpecials", Scat.s) };
@@ -352,11 +619,35 @@ public static class Scenes
 			pm.sInventoryIcons[i] = new GameObject("sInventoryIcon" + i).transform;
 			pm.sInventoryAmounts[i] = new GameObject("sInventoryAmount" + i).AddComponent<TextMesh>();
 		}
-		// The rate window's five stars, in their window (hidden until ToggleRateWindow shows it).
-		Transform rate = new GameObject("rateWindow").transform;
-		rate.gameObject.layer = Hidden;
+		// The rate window (rateSubmitYes's holder, hidden until ToggleRateWindow shows it on layer 26): its text, its
+		// five stars in a holder of their own (RateWindowSubmit hides them), and the yes and no buttons, which
+		// RateWindowSubmit brings out once a star is picked.
+		Transform rateWindow = pm.rateSubmitYes.transform.parent;
+		Transform rate = Child(rateWindow.gameObject, "rateStars", Hidden).transform;
 		pm.rateStars = new ButtonController[5];
-		for (int i = 0; i < 5; i++) pm.rateStars[i] = ChildButton(rate, "rateStar" + (i + 1), Hidden, -4f + 2f * i, 0f);
+		for (int i = 0; i < 5; i++) pm.rateStars[i] = ChildButton(rate, "rateStar" + (i + 1), Hidden, -4f + 2f * i, 0.5f);
+		foreach (Component c in new Component[] { pm.rateText, pm.rateSubmitNo })
+		{
+			c.transform.parent = rateWindow;
+			c.gameObject.layer = Hidden;
+		}
+		pm.rateSubmitYes.gameObject.SetActive(false);
+		pm.rateSubmitNo.gameObject.SetActive(false);
+		// The map pop-up (GuiManager.PopUpShow): its picture button, its close button and its feedback button in one
+		// window on the pop-up layer, waiting above the view at y 22 until PopUpShow brings it to y 0; the feedback
+		// button shows only with the rate and version pop-ups.
+		Transform popUp = new GameObject("popUpWindow").transform;
+		popUp.gameObject.layer = Popup;
+		popUp.position = new Vector3(0f, 22f, -2f);
+		float[] popUpY = { 0.5f, 3f, -3f };
+		ButtonController[] popUpButtons = { pm.popUpButton, pm.popUpCloseButton, pm.popUpFeedback };
+		for (int i = 0; i < popUpButtons.Length; i++)
+		{
+			popUpButtons[i].transform.parent = popUp;
+			popUpButtons[i].gameObject.layer = Popup;
+			popUpButtons[i].transform.localPosition = new Vector3(i == 1 ? 4f : 0f, popUpY[i], 0f);
+		}
+		pm.popUpFeedback.gameObject.SetActive(false);
 		// Fade materials for units fading in or out together (NpcController.NpcFadeMaterial takes the next one).
 		pm.unitMaterialFade = new Material[4];
 		for (int i = 0; i < 4; i++) pm.unitMaterialFade[i] = new Material();
@@ -376,6 +667,8 @@ public static class Scenes
 		// number from the name), waiting hidden on layer 1 until a path opens it; mapButtons moves with the map.
 		// They are laid out in rows of nine, 2 units apart, from the top left of the view.
 		pm.mapButtons.parent = pm.map;
+		// The map lies in the map menu, which the full-screen windows switch off while they are open (ToggleWindow).
+		pm.map.parent = pm.mapMenu;
 		int levels = ((Array)Static(typeof(DataManager), "levelDataList")).Length;
 		for (int level = 1; level < levels; level++)
 		{
@@ -385,11 +678,13 @@ public static class Scenes
 		AchieveManager achieve = Find<AchieveManager>();
 		DailyRewardManager daily = Find<DailyRewardManager>();
 		InviteFriends invite = Find<InviteFriends>();
+		GalleryValues(pm, gallery);
 		// Their windows wait above the view like the others GuiManager.ToggleWindow shows at y 0.
 		Away(gallery.window);
 		Away(achieve.window);
 		Away(daily.window);
 		Away(invite.window);
+		InviteValues(pm, invite);
 		foreach (GameObject go in Engine.Objects)
 		{
 			ShopController shop = Own<ShopController>(go);
@@ -398,7 +693,386 @@ public static class Scenes
 		SpecialCamera(gallery.galleryCamera);
 		// The daily row's banner mesh has two material slots (DailyRewardManager.SetItemFutureClaim writes both).
 		daily.dailyItem.thisMeshRenderer.sharedMaterials = new Material[] { new Material(), new Material() };
+		// The rows start inactive: DailyRewardManager.CreateItem turns on only today's row, once it may be claimed.
+		daily.dailyItem.buttonActive = false;
+		// The claim windows of the daily gift and the achievements hold their buttons, which show with them on the
+		// layer their ToggleClaimWindow sets (29); they start hidden.
+		ClaimWindow(daily.claimWindow, daily.claimAcceptButton, daily.doubleFreeButton, daily.doublePayButton);
+		ClaimWindow(achieve.claimWindow, achieve.claimAcceptButton, achieve.doubleFreeButton, achieve.doublePayButton);
+		// The lists of the daily gift and the achievements are dragged by their container's holder in the window
+		// (SetDrag moves itemContainer.parent).
+		foreach (Transform container in new Transform[] { daily.itemContainer, achieve.itemContainer })
+		{
+			container.parent = new GameObject(container.name + "List").transform;
+		}
+		daily.itemContainer.parent.parent = daily.window;
+		achieve.itemContainer.parent.parent = achieve.window;
+		// The map unlock offer (GuiManager.3.cs step 4, buyUnlockMapButton) sells the next continent; its count sits in a
+		// badge (sAmount's parent).
+		pm.buyUnlockMapItem.objectKind = objectKinds.sUnlock;
+		pm.buyUnlockMapItem.objectType = objectTypes.mapUnlock;
+		Hold(pm.buyUnlockMapItem.sAmount.transform, Hidden);
+		// The acorn and leaf fields of the map pop up with their FieldPopup clip (GuiManager.7.cs tutorial steps).
+		foreach (Transform field in new Transform[] { pm.mapAcornAmount.transform.parent, pm.mapLeafAmount.transform.parent })
+		{
+			if (Own<Animation>(field.gameObject) == null) field.gameObject.AddComponent<Animation>();
+		}
+		// The survival button sits in the bottom bar at the right, in front of the map's level markers.
+		pm.mapEndlessButton.transform.position = new Vector3(6f, -4.5f, -1f);
+		UpgradeValues(pm);
+		ShopValues(pm);
 		Buttons();
+	}
+
+	// The pick screen before a level (GuiManager.13.cs) and the power-up choice (GuiManager.5.cs LevelUIRoutine).
+	static void PickValues(PrefabManager pm)
+	{
+		// The animal and skill windows wait above the view (GuiManager.selectWindowStartPos, y 10); their
+		// SmallWindowShow and SmallWindowHide clips bring them in and take them out again.
+		pm.selectWindow.gameObject.AddComponent<WindowSlide>();
+		// The GUI's prefabs are on the GUI's layer: the texts, the bars, the window with its title and its button grid.
+		foreach (Transform t in new Transform[] { pm.fontBold.transform, pm.fontTitle.transform, pm.topBar, pm.bottomBar, pm.selectWindow }) t.gameObject.layer = ButtonLayer;
+		Child(pm.selectWindow.gameObject, "fontTitle", ButtonLayer).AddComponent<TextMesh>();
+		Child(pm.selectWindow.gameObject, "SelectButtons", ButtonLayer);
+		pm.bottomBar.gameObject.AddComponent<BarSlide>().home = pm.bottomBar.position;
+		// The slot button's prefab is a buy-slot button (the skill bar's copy is marked as an action), out of the view.
+		pm.buySlotButton.buttonType = buttonTypes.buySlot;
+		pm.buySlotButton.transform.position = new Vector3(0f, -40f, 0f);
+		// It shows no count of its own (GuiManager.sItemAmountCheck, after SManager.Ba, skips an item without one).
+		pm.buySlotButton.sAmount = null;
+		// The power-up window (powerupNext's holder) stays hidden until LevelUIRoutine shows it, with one shop item
+		// of each power-up GameManager.SetpowerUps knows, each with its price and its count (in a badge, which
+		// GuiManager.sItemAmountCheck shows while some are owned).
+		Transform window = pm.powerupNext.transform.parent;
+		window.gameObject.layer = Hidden;
+		pm.powerupNext.gameObject.layer = Hidden;
+		objectTypes[] powerUps = { objectTypes.inventoryBurger, objectTypes.inventoryBlueJelly, objectTypes.inventoryFreeze, objectTypes.inventoryShuffle };
+		for (int i = 0; i < powerUps.Length; i++)
+		{
+			ButtonController item = ChildButton(window, powerUps[i].ToString(), Hidden, -4.5f + 3f * i, 1.5f);
+			item.buttonType = buttonTypes.sItem;
+			item.objectKind = objectKinds.powerup;
+			item.objectType = powerUps[i];
+			item.textMesh = Child(item.gameObject, "title", Hidden).AddComponent<TextMesh>();
+			item.sp = Child(item.gameObject, "price", Hidden).AddComponent<TextMesh>();
+			item.thisMesh2 = Child(item.gameObject, "priceIcon", Hidden).AddComponent<MeshFilter>();
+			item.sAmount = Child(Child(item.gameObject, "badge", Hidden), "amount", Hidden).AddComponent<TextMesh>();
+		}
+	}
+
+	// The gallery window holds its parts, so that they go with it: the tabs in a row at the top; each tab's strip
+	// along the bottom (scTransform, shown by CatSwitch, holds scSliderTransform, dragged, which holds
+	// scContainerTransform, the thumbnails' parent); the texts, portraits and buttons of the shown item. The parts the
+	// code shows and hides through their parent have a holder of their own: the special texts, the stars with the
+	// portrait's lock (SetItemText hides them all first), the epic bar; the values sit in their labels.
+	static void GalleryValues(PrefabManager pm, GalleryManager gallery)
+	{
+		Transform window = gallery.window;
+		// The window lies over the map, a little in front of the map's buttons and of the other lists (z 0).
+		window.position = new Vector3(0f, 0f, -1f);
+		Transform tabs = Child(window.gameObject, "galleryTabs", ButtonLayer).transform;
+		tabs.localPosition = new Vector3(-4f, 4f, 0f);
+		for (int i = 0; i < gallery.tabControllers.Length; i++)
+		{
+			ButtonController tab = gallery.tabControllers[i];
+			Place(tab.transform, tabs, 3f * i, 0f);
+			Place(tab.scTransform, window, 0f, -3.5f);
+			Place(tab.scSliderTransform, tab.scTransform, 0f, 0f);
+			// The first thumbnail's centre, half its width in from the left of the 13 units the strip shows.
+			Place(tab.scContainerTransform, tab.scSliderTransform, -5.2f, 0f);
+		}
+		Transform special = Child(window.gameObject, "gallerySpecial", ButtonLayer).transform;
+		Transform stars = Child(window.gameObject, "galleryStars", ButtonLayer).transform;
+		Transform epicBar = Child(window.gameObject, "galleryEpicBar", ButtonLayer).transform;
+		foreach (Component c in new Component[] { gallery.specialTitle, gallery.specialText }) Place(c.transform, special, 0f, 0f);
+		foreach (Transform t in new Transform[] { gallery.portraitStar1, gallery.portraitStar2, gallery.portraitStar3, gallery.portraitEmptyStar, gallery.portraitLock })
+			Place(t, stars, 0f, 0f);
+		foreach (Component c in new Component[] { gallery.epicSliderTop, gallery.epicSliderBG, gallery.epicProgressText, gallery.epicProgressAmountText })
+			Place(c.transform, epicBar, 0f, 0f);
+		Place(gallery.toughnessValue.transform, gallery.toughness.transform, 0f, 0f);
+		Place(gallery.damageValue.transform, gallery.damage.transform, 0f, 0f);
+		// The enemies' damage label is the scene's own text (the code only shows and hides it).
+		gallery.damage.text = "Damage:";
+		foreach (Component c in new Component[] { gallery.title, gallery.byline, gallery.toughness, gallery.damage, gallery.text, gallery.ProgressText,
+			gallery.ProgressAmountText, gallery.sliderTop, gallery.sliderBG, gallery.portraitContainer })
+			Place(c.transform, window, 0f, 0f);
+		// The buttons of the shown item, each with its label: unlock or buy (SetItemText places it), normal or elite.
+		Place(gallery.unlockButton.transform, window, -5.8f, 1.26f);
+		Place(gallery.specialButton.transform, window, -4f, -1.34f);
+		foreach (ButtonController button in new ButtonController[] { gallery.unlockButton, gallery.specialButton })
+			Place(button.textMesh.transform, button.transform, 0f, 0f);
+		// The animals' art: each prefab's "<Name>Mesh" holds the body "<Name>" and its elite look "<Name>Unlock", both
+		// in the unit material (the gallery greys the locked ones and tells the unlocked by this material).
+		foreach (int type in (int[])Static(typeof(DataManager), "unitList"))
+		{
+			string name = ((objectTypes)type).ToString();
+			name = char.ToUpper(name[0]) + name.Substring(1);
+			Transform mesh = Field(pm, ((objectTypes)type).ToString()).Find(name + "Mesh");
+			mesh.Find(name).GetComponent<Renderer>().sharedMaterial = pm.unitMaterial;
+			mesh.Find(name + "Unlock").GetComponent<Renderer>().sharedMaterial = pm.unitMaterial;
+		}
+	}
+
+	static void Place(Transform t, Transform parent, float x, float y)
+	{
+		t.parent = parent;
+		t.localPosition = new Vector3(x, y, 0f);
+	}
+
+	// ---- the Facebook windows (map) ----
+
+	static int inviteItems;
+
+	// The Facebook login window (the confirm window holding facebookLoginWindowText) holds its Cancel button and its
+	// reward badge, so that they show and hide with it. The invite window holds its texts and buttons; the friends'
+	// list (itemContainer, hidden until CreateList fills it) sits in the scroller SetDrag drags (its parent). The
+	// reward window is a window over the others (ToggleRewardWindow puts it on layer 29), hidden at first, with its
+	// Retry and Close (shown on an error) and the reward display (shown on a success) holding the amount and Accept.
+	// A friend's row is a prefab button (an asset: its script asleep, the copies live) holding its name and its check
+	// mark (thisMesh5, shown while the friend is selected), so that each copy has its own.
+	static void InviteValues(PrefabManager pm, InviteFriends invite)
+	{
+		Transform login = pm.facebookLoginWindowText.transform.parent;
+		Into(pm.facebookLoginWindowCancel, login, 0f, -1.5f, Hidden);
+		Place(pm.facebookLoginWindowReward, login, 0f, 1.5f);
+		pm.facebookLoginWindowReward.gameObject.layer = Hidden;
+
+		Transform window = invite.window;
+		Place(invite.title.transform, window, 0f, 4.5f);
+		Place(invite.retrieveFriendsText.transform, window, 0f, 0f);
+		Place(invite.selectedFriendsAmountText.transform, window, -4f, -4.5f);
+		Place(invite.rewardAmountText.transform, window, -1.5f, -4.5f);
+		invite.selectedFriendsAmountText.gameObject.layer = ButtonLayer;
+		invite.rewardAmountText.gameObject.layer = ButtonLayer;
+		Into(invite.selectAllButton, window, 1.5f, -4.5f, ButtonLayer);
+		Into(invite.inviteButton, window, 4f, -4.5f, ButtonLayer);
+		Into(invite.closeButton, window, 7f, 4.5f, ButtonLayer);
+		Transform scroller = Child(window.gameObject, "inviteScroller", ButtonLayer).transform;
+		scroller.localPosition = new Vector3(0f, 2.5f, 0f);
+		Place(invite.itemContainer, scroller, 0f, 0f);
+		invite.itemContainer.gameObject.layer = Hidden;
+
+		Transform reward = invite.rewardWindow;
+		reward.gameObject.layer = Hidden;
+		Place(invite.rewardWindowText.transform, reward, 0f, 1.5f);
+		invite.rewardWindowText.gameObject.layer = Hidden;
+		Into(invite.rewardWindowRetry, reward, -2f, -2f, Hidden);
+		Into(invite.rewardWindowClose, reward, 2f, -2f, Hidden);
+		invite.rewardWindowRetry.gameObject.SetActive(false);
+		invite.rewardWindowClose.gameObject.SetActive(false);
+		Transform display = invite.rewardWindowsRewardDisplay;
+		Place(display, reward, 0f, 0f);
+		display.gameObject.layer = Hidden;
+		Place(invite.rewardWindowAmountText.transform, display, 0f, 0f);
+		invite.rewardWindowAmountText.gameObject.layer = Hidden;
+		Into(invite.rewardWindowAccept, display, 0f, -2f, Hidden);
+		display.gameObject.SetActive(false);
+
+		GameObject row = (GameObject)Resources.Load("Prefabs/inviteItem" + (++inviteItems), typeof(GameObject));
+		row.name = "inviteItem";
+		row.AddComponent<BoxCollider>();
+		ButtonController item = row.AddComponent<ButtonController>();
+		item.textMesh = Child(row, "name", Hidden).AddComponent<TextMesh>();
+		// A row's name fits 3.1 units (CreateItem cuts longer ones): about 15 letters.
+		item.textMesh.characterSize = 0.2f;
+		item.textMeshRenderer = item.textMesh.GetComponent<Renderer>();
+		item.thisMesh5 = Child(row, "check", Hidden).AddComponent<MeshFilter>();
+		item.thisMesh5.gameObject.SetActive(false);
+		UnityEngine.Object.Destroy(invite.inviteItem.gameObject);
+		invite.inviteItem = item;
+	}
+
+	// ---- the upgrade window and the shops (map) ----
+
+	// The upgrade window (GuiManager.11/12.cs). Each tab is a button holding its two meshes (the front one shown
+	// while the tab is chosen, the behind one while it is not): the code finds the tab's button as the front
+	// mesh's parent and hangs the tab's select buttons under it. The window's buttons sit in it, on the right
+	// (the select buttons fill its left); the reset question is a pop-up holding its three buttons.
+	static void UpgradeValues(PrefabManager pm)
+	{
+		Transform window = pm.upgradeWindow;
+		UpgradeTab(window, "upgradeTabUnits", pm.upgradeTabUnits, pm.upgradeTabUnitsBehind, -5f);
+		UpgradeTab(window, "upgradeTabActions", pm.upgradeTabActions, pm.upgradeTabActionsBehind, -2f);
+		Into(pm.upgradeButtonController, window, 4f, -3f, ButtonLayer);
+		Into(pm.upgradeUnlockButton, window, 6f, -3f, ButtonLayer);
+		Into(pm.upgradeResetButton, window, 2f, -3f, ButtonLayer);
+		Into(pm.upgradeDone, window, 7f, 4f, ButtonLayer);
+		Into(pm.sUnitBuyButton, window, 6f, -1.5f, ButtonLayer);
+		// The elite buy button's count badge (the shop code shows and hides sAmount's parent) and its three stars
+		// (ToggleUpgradeDetails shows one per star bought).
+		Place(pm.sUnitBuyButton.sAmount.transform, LocalChild(pm.sUnitBuyButton.gameObject, "AmountBadge", ButtonLayer).transform, 0f, ButtonLayer);
+		pm.sUnitBuyButton.stars = new Transform[3];
+		for (int i = 0; i < 3; i++)
+		{
+			pm.sUnitBuyButton.stars[i] = LocalChild(pm.sUnitBuyButton.gameObject, "Star" + (i + 1), ButtonLayer).transform;
+			pm.sUnitBuyButton.stars[i].localPosition = new Vector3(0.5f * i, 0.6f, 0f);
+		}
+		Transform reset = pm.upgradeResetText.transform.parent;
+		reset.position = new Vector3(0f, 0f, -5f);
+		Into(pm.upgradeResetCancel, reset, -1.5f, -1.5f, Hidden);
+		Into(pm.upgradeResetConfirm, reset, 1.5f, -1.5f, Hidden);
+		Into(pm.upgradeResetBuy, reset, 1.5f, -1.5f, Hidden);
+		// The buy button stands in the confirm button's place while no reset is left (UpgradeResetConfirm).
+		pm.upgradeResetBuy.gameObject.SetActive(false);
+	}
+
+	static void UpgradeTab(Transform window, string name, Transform front, Transform behind, float x)
+	{
+		GameObject tab = null;
+		foreach (GameObject go in Engine.Objects) if (go.name == name && Own<ButtonController>(go) != null) tab = go;
+		tab.transform.parent = window;
+		tab.transform.localPosition = new Vector3(x, 4f, -1f);
+		tab.layer = ButtonLayer;
+		tab.AddComponent<BoxCollider>().size = new Vector3(2.5f, 1f, 1f);
+		front.name = name + "Front";
+		front.parent = tab.transform;
+		behind.parent = tab.transform;
+	}
+
+	// The item shop (GuiManager.14/15.cs, sWindow): each tab holds its strip (shown while the tab is chosen), the
+	// strip its slider (dragged), the slider the items of the tab's category (SManager.sData "cat"), a row on the
+	// list layer the shop's camera shows. The confirm, wait and failed windows hold their buttons, so that they
+	// take the window's layer with it. The acorn and leaf shops (ShopController) hold their packs on the pop-up
+	// layer (ShopController.ToggleWindow sets buttonLayer 26).
+	static void ShopValues(PrefabManager pm)
+	{
+		Transform window = pm.sWindow;
+		ButtonController[] tabs = pm.sTabsControllers;
+		for (int t = 0; t < tabs.Length; t++)
+		{
+			Into(tabs[t], window, -4f + 3f * t, 4f, ButtonLayer);
+			GameObject strip = LocalChild(window.gameObject, tabs[t].name + "Strip", List);
+			GameObject slider = LocalChild(strip, tabs[t].name + "Slider", List);
+			tabs[t].scTransform = strip.transform;
+			tabs[t].scSliderTransform = slider.transform;
+			tabs[t].scContainerTransform = LocalChild(slider, tabs[t].name + "Items", List).transform;
+		}
+		Into(pm.sDoneButton, window, 7f, 4f, ButtonLayer);
+		int[] sList = (int[])Static(typeof(SManager), "sList");
+		System.Collections.Hashtable[] sData = (System.Collections.Hashtable[])Static(typeof(SManager), "sData");
+		int[] count = new int[tabs.Length];
+		for (int i = 0; i < sList.Length; i++)
+		{
+			Scat cat = (Scat)sData[i]["cat"];
+			if ((int)cat >= tabs.Length) continue;
+			ButtonController item = ShopItem(tabs[(int)cat].scContainerTransform, (objectTypes)sList[i], cat, List);
+			item.transform.localPosition = new Vector3(-6.5f + 3f * count[(int)cat]++, 0f, 0f);
+			// Unlocks (the hero's cap, slots, map regions, the animals' elite stars, food and tree upgrades) are
+			// bought as unlock items (SManager.Ba kind 12); consumables and power-ups keep the default kind.
+			if (cat != Scat.i) item.objectKind = objectKinds.sUnlock;
+		}
+
+		Transform confirm = pm.sConfirmText.transform.parent;
+		confirm.position = new Vector3(0f, 0f, -5f);
+		Into(pm.sConfirmCancel, confirm, -1.55f, -1.5f, Hidden);
+		Into(pm.sConfirmBuy, confirm, 1.55f, -1.5f, Hidden);
+		Into(pm.sConfirmBuyAcorn, confirm, 1.88f, -1.5f, Hidden);
+		pm.sConfirmBuyAcorn.gameObject.SetActive(false);
+		Transform wait = pm.sWaitText.transform.parent;
+		wait.position = new Vector3(0f, 0f, -5f);
+		Into(pm.sWaitCancel, wait, 0f, -1.5f, Hidden);
+		pm.sWaitCancel.gameObject.SetActive(false);
+		Transform failed = pm.sFailedRetry.transform.parent;
+		failed.position = new Vector3(0f, 0f, -5f);
+		pm.sFailedText.transform.parent = failed;
+		pm.sFailedText.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+		pm.sFailedText.gameObject.layer = Hidden;
+		Into(pm.sFailedRetry, failed, 1.5f, -1.5f, Hidden);
+		// Its close button (no field holds it; ButtonController knows it by name): the back key is off while it shows.
+		ChildButton(failed, "sFailedClose", Hidden, -1.5f, -1.5f).transform.localPosition = new Vector3(-1.5f, -1.5f, -1f);
+		// The "not enough acorns" window outside the shop: go to the acorn shop, or cancel.
+		Transform buyAcorn = pm.windowBuyAcorn.transform.parent;
+		buyAcorn.position = new Vector3(0f, 0f, -5f);
+		Into(pm.windowBuyAcorn, buyAcorn, 1.5f, -1.5f, Hidden);
+		Into(pm.windowBuyAcornCancel, buyAcorn, -1.5f, -1.5f, Hidden);
+
+		foreach (GameObject go in Engine.Objects)
+		{
+			ShopController shop = Own<ShopController>(go);
+			if (shop == null) continue;
+			for (int i = 0; i < shop.shopButtons.Length; i++)
+			{
+				ButtonController pack = shop.shopButtons[i];
+				Into(pack, shop.window, -6f + 2.4f * i, 0f, Popup);
+				ShopItemParts(pack);
+			}
+		}
+	}
+
+	// A shop item: its icon, title, price, description, count badge, and three stars (the animals' elite levels).
+	static ButtonController ShopItem(Transform parent, objectTypes type, Scat cat, int layer)
+	{
+		GameObject go = LocalChild(parent.gameObject, type + "Item", layer);
+		go.AddComponent<BoxCollider>().size = new Vector3(2.5f, 3f, 1f);
+		ButtonController item = go.AddComponent<ButtonController>();
+		item.buttonType = buttonTypes.sItem;
+		item.objectType = type;
+		item.sCat = cat;
+		ShopItemParts(item);
+		// The title and the price the shop's prefab shows (GuiManager.SetSItemText refreshes them from the store's
+		// data, once a run and after a purchase).
+		System.Collections.Hashtable data = ((System.Collections.Hashtable[])Static(typeof(SManager), "sData"))[Array.IndexOf((int[])Static(typeof(SManager), "sList"), (int)type)];
+		item.textMesh.text = (string)data["title"];
+		item.sp.text = ((int)data["curr"] == Curr.hard ? "$" : "") + data["p"];
+		return item;
+	}
+
+	static void ShopItemParts(ButtonController item)
+	{
+		GameObject go = item.gameObject;
+		int layer = go.layer;
+		if (item.thisMesh == null) item.thisMesh = LocalChild(go, "Icon", layer).AddComponent<MeshFilter>();
+		Place(item.thisMesh.transform, go.transform, 0f, layer);
+		if (item.thisMesh.GetComponent<Renderer>() == null) item.thisMesh.gameObject.AddComponent<MeshRenderer>();
+		item.thisMeshRenderer = item.thisMesh.GetComponent<Renderer>();
+		item.textMesh = Text(item.textMesh, go.transform, "Title", 1f, layer);
+		item.sd = Text(item.sd, go.transform, "Description", -0.5f, layer);
+		item.sp = Text(item.sp, go.transform, "Price", -1.2f, layer);
+		// The count sits in a badge the code shows and hides (sAmount's parent).
+		item.sAmount = Text(item.sAmount, LocalChild(go, "AmountBadge", layer).transform, "Amount", 0f, layer);
+		item.stars = new Transform[3];
+		for (int i = 0; i < 3; i++) item.stars[i] = LocalChild(go, "Star" + (i + 1), layer).transform;
+	}
+
+	static TextMesh Text(TextMesh text, Transform parent, string name, float y, int layer)
+	{
+		if (text == null) text = new GameObject(name).AddComponent<TextMesh>();
+		Place(text.transform, parent, y, layer);
+		return text;
+	}
+
+	static void Place(Transform t, Transform parent, float y, int layer)
+	{
+		t.parent = parent;
+		t.localPosition = new Vector3(0f, y, 0f);
+		t.gameObject.layer = layer;
+	}
+
+	// A child at its parent's place.
+	static GameObject LocalChild(GameObject parent, string name, int layer)
+	{
+		GameObject go = Child(parent, name, layer);
+		go.transform.localPosition = Vector3.zero;
+		return go;
+	}
+
+	// Puts a scene button into its window at a place of its own, with a collider.
+	static void Into(ButtonController button, Transform window, float x, float y, int layer)
+	{
+		button.transform.parent = window;
+		button.transform.localPosition = new Vector3(x, y, -1f);
+		button.gameObject.layer = layer;
+		if (Own<BoxCollider>(button.gameObject) == null) button.gameObject.AddComponent<BoxCollider>();
+	}
+
+	static void ClaimWindow(Transform window, params ButtonController[] buttons)
+	{
+		window.gameObject.layer = Hidden;
+		foreach (ButtonController button in buttons)
+		{
+			button.transform.parent = window;
+			button.gameObject.layer = Hidden;
+		}
 	}
 
 	static ButtonController ShopTab(string name, Scat cat)
@@ -406,6 +1080,14 @@ public static class Scenes
 		ButtonController tab = new GameObject(name).AddComponent<ButtonController>();
 		tab.sCat = cat;
 		return tab;
+	}
+
+	static void Label(TextMesh text, Transform window, string key, float x, float y)
+	{
+		text.text = TextManager.GetText(key);
+		text.transform.parent = window;
+		text.gameObject.layer = ButtonLayer;
+		text.transform.localPosition = new Vector3(x, y, 0f);
 	}
 
 	static void SpecialCamera(Camera camera)
@@ -519,5 +1201,31 @@ public class WindowSlide : MonoBehaviour
 		Vector3 p = transform.position;
 		if (clips["SmallWindowShow"].enabled) transform.position = new Vector3(p.x, 0f, p.z);
 		else if (clips["SmallWindowHide"].enabled) transform.position = new Vector3(p.x, 20f, p.z);
+	}
+}
+
+// Stands for a bottom bar's clips: the bar waits below the view until "BottomBarShow" brings it to its place, and
+// "BottomBarHide" takes it down again (the pick screen's animal and skill bars share one place).
+public class BarSlide : MonoBehaviour
+{
+	// The bar's place in the view (the prefab's; copies keep it).
+	public Vector3 home;
+	Animation clips;
+
+	void Awake()
+	{
+		clips = GetComponent<Animation>();
+		if (clips == null) clips = gameObject.AddComponent<Animation>();
+	}
+
+	void Start()
+	{
+		transform.position = home + new Vector3(0f, -20f, 0f);
+	}
+
+	void Update()
+	{
+		if (clips["BottomBarShow"].enabled) transform.position = home;
+		else if (clips["BottomBarHide"].enabled) transform.position = home + new Vector3(0f, -20f, 0f);
 	}
 }

@@ -82,6 +82,10 @@ public class ButtonController : MonoBehaviour {
 	public TextMesh aClaimButtonText;
 	public Renderer aClaimButtonTextRenderer;
 
+	// The save-slot window's delete button: -1 while it waits for the slot to delete, then that slot until the
+	// delete is confirmed or cancelled.
+	internal int deleteSlot;
+
 	private Vector3 pressScale;
 	private bool pressed;
 	private bool continueToUnlock;
@@ -104,6 +108,20 @@ public class ButtonController : MonoBehaviour {
 		}
 		if (thisCollider == null) {
 			thisCollider = GetComponent<BoxCollider>();
+		}
+		// The power-up items of the level's power-up choice show their title, price and count (the shop refreshes
+		// its own items as it opens).
+		if (buttonType == buttonTypes.sItem && objectKind == objectKinds.powerup && GameManager.instance != null && GameManager.instance.gameScene == gameScenes.selectMenu) {
+			GuiManager.instance.SetSItemText(this);
+			GuiManager.instance.sItemAmountCheck(this);
+		}
+		// The map's survival button stays hidden until the survival mode (special unlock 48) is had: won at level 16
+		// (GuiManager.VictoryUI) or bought (SManager.Ba shows it then).
+		if (PrefabManager.instance != null && this == PrefabManager.instance.mapEndlessButton) {
+			int index = GameManager.IndexOfInt(DataManager.specialUnlockList, 48);
+			if (DataManager.specialUnlockDataList[index]["lv"] == 0) {
+				GameManager.SetLayer(thisTransform, 1);
+			}
 		}
 	}
 
@@ -173,6 +191,15 @@ public class ButtonController : MonoBehaviour {
 				gui.ToggleUpgradeDetails((int)objectKind, (int)objectType);
 				break;
 			case buttonTypes.sItem:
+				// A power-up of the level's power-up choice: one owned (or chosen) is chosen or unchosen; one not owned is
+				// bought below, and SManager.Ba then chooses it (TogglePowerUp).
+				int owned = GameManager.IndexOfInt(DataManager.inventoryList, (int)objectType);
+				if (objectKind == objectKinds.powerup && GameManager.instance.gameScene == gameScenes.level && owned >= 0
+					&& (DataManager.inventoryData[owned]["amount"] > 0 || GameManager.instance.selectedPowerUps.Contains((int)objectType))) {
+					powerUpAmount = DataManager.inventoryData[owned]["amount"];
+					TogglePowerUp();
+					break;
+				}
 				// Real-money packs go to the store; the rest are paid in acorns after a confirm.
 				int index = GameManager.IndexOfInt(SManager.sList, (int)objectType);
 				if (index >= 0 && (int)SManager.sData[index]["curr"] == Curr.hard) {
@@ -185,17 +212,9 @@ public class ButtonController : MonoBehaviour {
 				AchieveManager.instance.ToggleClaimWindow(this);
 				break;
 			case buttonTypes.buySlot:
-				// The buy-slot button sits on the unit bar or the skill bar of the select screen.
-				bool unitBar = false;
-				foreach (KeyValuePair<int, ButtonController> entry in gui.selectedUnitButtonTable) {
-					if (entry.Value != null && entry.Value.thisTransform.parent != null && entry.Value.thisTransform.parent.parent == thisTransform.parent) {
-						unitBar = true;
-					}
-				}
-				if (gui.selectedUnitButtonTable.Count == 0 && gui.selectedActionButtonTable.Count == 0) {
-					unitBar = true;
-				}
-				gui.ToggleSConfirmWindow(true, this, (int)objectKinds.sUnlock, unitBar ? (int)objectTypes.unitSlotAdd : (int)objectTypes.actionSlotAdd);
+				// The buy-slot button of the skill bar is marked as an action (GuiManager.CreateActionSelectBar); the
+				// unit bar's keeps the prefab's kind.
+				gui.ToggleSConfirmWindow(true, this, (int)objectKinds.sUnlock, objectKind == objectKinds.action ? (int)objectTypes.actionSlotAdd : (int)objectTypes.unitSlotAdd);
 				break;
 			case buttonTypes.selectBack:
 				gui.SelectWindowBack();
@@ -261,6 +280,13 @@ public class ButtonController : MonoBehaviour {
 			return;
 		}
 		if (buttonName.StartsWith("saveSlot") && buttonName.Length == 9 && char.IsDigit(buttonName[8])) {
+			// After the delete button, the slot picked is the one to delete: its confirm window shows.
+			ButtonController delete = pm.deleteSaveSlot.GetComponent<ButtonController>();
+			if (delete.deleteSlot < 0) {
+				delete.deleteSlot = buttonName[8] - '0';
+				GameManager.SetLayer(pm.saveSlotConfirmText.transform.parent, gui.buttonLayer);
+				return;
+			}
 			gui.StartCoroutine(gui.SetSaveSlot(buttonName[8] - '0'));
 			return;
 		}
@@ -284,6 +310,18 @@ public class ButtonController : MonoBehaviour {
 			case "settingsButton":
 			case "mapSettingsButton":
 				gui.StartCoroutine(gui.ToggleSmallWindow(pm.settingsWindow));
+				break;
+			case "deleteSaveSlot":
+				deleteSlot = deleteSlot < 0 ? 0 : -1;
+				break;
+			case "saveSlotConfirmDelete":
+				ButtonController deleteButton = pm.deleteSaveSlot.GetComponent<ButtonController>();
+				DataManager.instance.DeleteSlot(deleteButton.deleteSlot);
+				TrackManager.Track(trackEventNames.deleteSaveSlot, deleteButton.deleteSlot);
+				goto case "saveSlotConfirmCancel";
+			case "saveSlotConfirmCancel":
+				pm.deleteSaveSlot.GetComponent<ButtonController>().deleteSlot = 0;
+				GameManager.SetLayer(pm.saveSlotConfirmText.transform.parent, 1);
 				break;
 			case "creditsButton":
 				gui.StartCoroutine(gui.ShowCredits());
@@ -369,10 +407,14 @@ public class ButtonController : MonoBehaviour {
 				gui.ToggleSConfirmWindow(true, pm.buyUnlockMapItem, (int)pm.buyUnlockMapItem.objectKind, (int)pm.buyUnlockMapItem.objectType);
 				break;
 			case "buyUnlockMapItem":
-			case "sUnitBuyButton":
 			case "buyUnitSlotItem":
 			case "buyActionSlotItem":
 				gui.ToggleSConfirmWindow(true, this, (int)objectKind, (int)objectType);
+				break;
+			case "sUnitBuyButton":
+				// An animal's elite star is an unlock item (its count in DataManager.unlockDataList); the window
+				// writes only the animal's type (and, for a locked one, kind unit) on this button.
+				gui.ToggleSConfirmWindow(true, this, (int)objectKinds.sUnlock, (int)objectType);
 				break;
 			case "buyUnlockMapItemClose":
 				gui.ToggleSConfirmWindow(false, pm.buyUnlockMapItem, (int)pm.buyUnlockMapItem.objectKind, (int)pm.buyUnlockMapItem.objectType);
@@ -442,11 +484,18 @@ public class ButtonController : MonoBehaviour {
 				gui.ToggleSFailedWindow(false);
 				SManager.B(sItem);
 				break;
+			case "sFailedClose":
+				gui.ToggleSFailedWindow(false);
+				break;
 			case "sWaitCancel":
 				SManager.PCancelled();
 				break;
 
 			// Level
+			case "powerupNext":
+				// The power-ups chosen, the level starts.
+				gui.StartCoroutine(gui.LevelUIRoutine2());
+				break;
 			case "pauseButton":
 				gui.TogglePauseWindow(true);
 				break;
@@ -679,7 +728,7 @@ public class ButtonController : MonoBehaviour {
 
 	internal void FaceboookTryAgain() {
 		if (textMesh != null) {
-			textMesh.text = TextManager.GetText("try again");
+			textMesh.text = TextManager.GetText("facebook connect failed");
 		}
 	}
 	#endregion
@@ -786,10 +835,22 @@ public class ButtonController : MonoBehaviour {
 		DeActivateButton();
 	}
 
-	// A power-up shop item shows how many are owned.
+	// A power-up item shows how many are owned; in the level's power-up choice it is chosen for the level or unchosen
+	// (GameManager.selectedPowerUps, which GameManager.SetpowerUps uses up), and looks pressed while chosen.
 	internal void TogglePowerUp() {
 		if (sAmount != null) {
 			sAmount.text = "" + powerUpAmount;
+		}
+		if (GameManager.instance == null || GameManager.instance.gameScene != gameScenes.level) {
+			return;
+		}
+		List<int> chosen = GameManager.instance.selectedPowerUps;
+		if (chosen.Contains((int)objectType)) {
+			chosen.Remove((int)objectType);
+			SetColor(GuiManager.colorNormal);
+		} else if (powerUpAmount > 0) {
+			chosen.Add((int)objectType);
+			SetColor(colorInactive);
 		}
 	}
 

@@ -976,12 +976,14 @@ public class GalleryManager: MonoBehaviour{
 	/// <summary>
 	/// The first call after an unlock restores the normal material on the portrait and thumbnail
 	/// and hides the lock marker. Later calls (after an epic purchase) refresh the special text and
-	/// colour the special mesh. Both paths need entries for currentType in portraitsNormal and
-	/// sliderButtons, and the second also needs one in portraitsSpecial.
+	/// colour the special mesh. Only units have entries in portraitsNormal and portraitsSpecial, so
+	/// a skill always takes the first path.
 	/// </summary>
 	internal void Unlock(){
-		if (portraitsNormal[currentType].GetComponent<Renderer>().sharedMaterial != PrefabManager.instance.unitMaterial){
-			portraitsNormal[currentType].GetComponent<Renderer>().sharedMaterial = PrefabManager.instance.unitMaterial;
+		if (!portraitsNormal.ContainsKey(currentType) || portraitsNormal[currentType].GetComponent<Renderer>().sharedMaterial != PrefabManager.instance.unitMaterial){
+			if (portraitsNormal.ContainsKey(currentType)){
+				portraitsNormal[currentType].GetComponent<Renderer>().sharedMaterial = PrefabManager.instance.unitMaterial;
+			}
 			sliderButtons[currentType].notif.GetComponent<Renderer>().sharedMaterial = PrefabManager.instance.unitMaterial;
 			sliderButtons[currentType].thisMesh2.gameObject.layer = 1;	
 			SetItemText(currentKind, currentType);
@@ -992,7 +994,7 @@ public class GalleryManager: MonoBehaviour{
 			}
 		}
 		GuiManager.instance.buttonLayer = 25;
-		UnlockAnimate();
+		UnlockAnimate(currentType);
 		AudioManager.instance.PlayCollection(audioTypes.upgrade);
 	}
 
@@ -1049,6 +1051,7 @@ public class GalleryManager: MonoBehaviour{
 						}else if (m > 2){
 							specialTitle.text = TextManager.GetText("max epic effect");
 							specialText.text = unitSpecialText[j]["epic3"];
+							GameManager.SetLayer(unlockButton.transform, 1);
 						}
 						SetStars(m);
 					}

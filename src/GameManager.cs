@@ -1027,11 +1027,11 @@ public class GameManager : MonoBehaviour
       float dropBase = DataManager.endlessDropDataListBase[enemyIndex][objectIndex];
       float dropCurrent = DataManager.endlessDropDataListCurrent[enemyIndex][objectIndex];
       
-      // randomChance runs from 1 to 100, and the test is strict "<", so a chance of 100 succeeds
-      // 99 times in 100, and a chance of 1 never does.
+      // randomChance runs from 1 to 100, so a chance of 100 always succeeds and a chance of 1
+      // succeeds once in 100.
       int randomChance = UnityEngine.Random.Range(0, 100) + 1;
       
-      if(randomChance < dropCurrent)
+      if(randomChance <= dropCurrent)
       {
         if(dropCurrent > dropBase)
         {
@@ -1076,7 +1076,7 @@ public class GameManager : MonoBehaviour
     
     int randomChance = UnityEngine.Random.Range(0, 100) + 1;
     
-    if(randomChance < dropCurrent)
+    if(randomChance <= dropCurrent)
     {
       if(dropCurrent > dropBase)
       {
@@ -2186,7 +2186,7 @@ public class GameManager : MonoBehaviour
 	{
     if(levelTreeList.Count > 0 && DataManager.levelTreePos[level].Length > 0)
     {
-      return Mathf.RoundToInt(levelTreeList.Count / DataManager.levelTreePos[level].Length * 100);
+      return Mathf.RoundToInt((levelTreeList.Count - 1) * 100f / DataManager.levelTreePos[level].Length);
     }
     else
     {

@@ -217,7 +217,7 @@ public partial class GuiManager : MonoBehaviour {
 			PrefabManager.instance.upgradeUnlockButton.DeActivateButton();
 			PrefabManager.instance.upgradeUnlockButton.thisMesh.GetComponent<Renderer>().sharedMaterial = PrefabManager.instance.guiMaterialGreyscaleDark;
 		} else {
-			PrefabManager.instance.upgradeLevelText.text = "Level";
+			PrefabManager.instance.upgradeLevelText.text = TextManager.GetText("level");
 			PrefabManager.instance.upgradeDetailsLevel.text = "" + dic["lv"];
 			PrefabManager.instance.upgradeUnlockButton.ActivateButton();
 			PrefabManager.instance.upgradeUnlockButton.thisMesh.GetComponent<Renderer>().sharedMaterial = PrefabManager.instance.guiMaterial;

@@ -353,7 +353,7 @@ public partial class GuiManager : MonoBehaviour {
 			if ( DataManager.selectedUnits[i] == objectType ) {	//update list
 				break;
 			} else {
-				if ( DataManager.selectedUnits[i] == 0 ) {
+				if ( DataManager.selectedUnits[i] == 0 && System.Array.IndexOf(DataManager.selectedUnits, objectType) < 0 ) {
 					DataManager.selectedUnits[i] = objectType;
 					break;
 				} else if (i == selectedUnitsMax-1) {
@@ -498,7 +498,7 @@ public partial class GuiManager : MonoBehaviour {
 			if ( DataManager.selectedActions[i] == objectType ) {	//update list
 				break;
 			} else {
-				if ( DataManager.selectedActions[i] == 0 ) {
+				if ( DataManager.selectedActions[i] == 0 && System.Array.IndexOf(DataManager.selectedActions, objectType) < 0 ) {
 					DataManager.selectedActions[i] = objectType;
 					break;
 				} else if (i == selectedActionsMax-1) {

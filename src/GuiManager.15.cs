@@ -11,6 +11,9 @@ public partial class GuiManager:MonoBehaviour {
 		// nothing, so it neither opens nor closes the window.
 		if(show&&objectKind>=0&&objectType>=0)
 		{
+			// The current back-button action is saved so the hide branch can restore it with
+			// SetOldBackButtonProcedure.
+			instance.SaveBackButtonProcedure();
 			sLayer=40;
 			// The current layer is saved so the hide branch can restore it. If the window is
 			// opened twice before hiding, the first saved layer is lost.
@@ -61,10 +64,11 @@ public partial class GuiManager:MonoBehaviour {
 				}
 				else
 				{
-					// The window is closed before the purchase runs so the saved layers are
-					// restored first.
+					// The window is closed before the purchase runs so the saved layers and
+					// back button are restored first; no window is left for the back button.
 					ToggleSConfirmWindow(false,sItem,objectKind,objectType);
 					SManager.Ba(objectKind,objectType,sItem,true);
+					return;
 				}
 			}
 			else
@@ -103,9 +107,6 @@ public partial class GuiManager:MonoBehaviour {
 					}
 				}
 			}
-			// The current back-button action is saved so the hide branch can restore it with
-			// SetOldBackButtonProcedure.
-			instance.SaveBackButtonProcedure();
 			backButtonProcedure=()=>{
 				
 				ToggleSConfirmWindow(false,sItem,-1,-1);
@@ -468,15 +469,13 @@ public partial class GuiManager:MonoBehaviour {
 	{
 		for(int n=0;n<5;n++)
 		{
-			// Five frames at ×1.05 followed by five at ×0.95 leave the icon about 1.2% smaller
-			// than before (1.05^5 × 0.95^5 ≈ 0.988), so repeated highlights shrink it.
 			PrefabManager.instance.sInventoryIcons[i].transform.localScale=new Vector3(PrefabManager.instance.sInventoryIcons[i].transform.localScale.x*1.05f,PrefabManager.instance.sInventoryIcons[i].transform.localScale.y*1.05f,PrefabManager.instance.sInventoryIcons[i].transform.localScale.z);
 			yield return null;
 		}
 		yield return new WaitForSeconds(0.3f);
 		for(int n=0;n<5;n++)
 		{
-			PrefabManager.instance.sInventoryIcons[i].transform.localScale=new Vector3(PrefabManager.instance.sInventoryIcons[i].transform.localScale.x*0.95f,PrefabManager.instance.sInventoryIcons[i].transform.localScale.y*0.95f,PrefabManager.instance.sInventoryIcons[i].transform.localScale.z);
+			PrefabManager.instance.sInventoryIcons[i].transform.localScale=new Vector3(PrefabManager.instance.sInventoryIcons[i].transform.localScale.x/1.05f,PrefabManager.instance.sInventoryIcons[i].transform.localScale.y/1.05f,PrefabManager.instance.sInventoryIcons[i].transform.localScale.z);
 			yield return null;
 		}
 	}

@@ -151,7 +151,7 @@ public partial class GuiManager : MonoBehaviour {
 					cText = cText.Substring(0, cText.Length - units[i].Length);
 					cText = cText + "\n" + units[i];
 				} else {
-					cText = cText.Substring(0, cText.Length - (units[i].Length + lastUnit.Length));
+					cText = cText.Substring(0, cText.Length - (units[i].Length + lastUnit.Length + (DataManager.language == languages.cn ? 0 : 1)));
 					cText = cText + "\n" + lastUnit + units[i];
 				}
 				textMesh.text = cText;

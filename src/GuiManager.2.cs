@@ -166,7 +166,12 @@ public partial class GuiManager : MonoBehaviour
 		// GetKeyUp makes one press act once, on release.
 		if(Input.GetKeyUp(KeyCode.Escape) && backButtonAllowed && !tooltipShowing)
 		{
-			if(GameManager.instance.gameScene == gameScenes.mainMenu)
+			// An open window's own back action (backButtonProcedure, set as it shows) closes it.
+			if(backButtonProcedure != null)
+			{
+				backButtonProcedure();
+			}
+			else if(GameManager.instance.gameScene == gameScenes.mainMenu)
 			{
 				ToggleQuitWindow(true);
 			}

@@ -150,7 +150,7 @@ public partial class GuiManager : MonoBehaviour {
             endlessTimeSpan = new TimeSpan(0, 0, GameManager.instance.endlessTimer);
             // SetEndlessNumber only shows two digits of hours, so the counter stops updating once
             // the elapsed time reaches 99 hours.
-            if (endlessTimeSpan.Hours < 99) {
+            if (endlessTimeSpan.TotalHours < 99) {
                 SetEndlessNumber(endlessTimeSpan);
             }
         } else {
@@ -182,13 +182,13 @@ public partial class GuiManager : MonoBehaviour {
             ChangeEndlessNumber(3);
         }
 
-        if (time.Hours >= 10 || endlessTimeArray[1] != 0) {
-            endlessTimeArray[1] = GetDigit(time.Hours, 1);
+        if (time.TotalHours >= 10 || endlessTimeArray[1] != 0) {
+            endlessTimeArray[1] = GetDigit((int)time.TotalHours, 1);
             ChangeEndlessNumber(1);
-            endlessTimeArray[0] = GetDigit(time.Hours, 2);
+            endlessTimeArray[0] = GetDigit((int)time.TotalHours, 2);
             ChangeEndlessNumber(0);
-        } else if (time.Hours > 0) {
-            endlessTimeArray[1] = time.Hours;
+        } else if (time.TotalHours >= 1) {
+            endlessTimeArray[1] = (int)time.TotalHours;
             ChangeEndlessNumber(1);
         }
     }

@@ -329,9 +329,7 @@ public class InviteFriends : MonoBehaviour {
 				GuiManager.instance.dragTransform = null;
 				
 				GuiManager.instance.SaveBackButtonProcedure();
-				// Back from the invite window runs DailyRewardManager's ToggleWindow and not this
-				// window's.
-				GuiManager.instance.backButtonProcedure = delegate() { DailyRewardManager.instance.ToggleWindow(); };
+				GuiManager.instance.backButtonProcedure = delegate() { InviteFriends.instance.ToggleWindow(); };
 				
 				
 				
@@ -486,7 +484,7 @@ public class InviteFriends : MonoBehaviour {
 					timerText = dot;
 				}
 			} else {
-				InviteResponseError("Could not contact Facebook,\nplease try agina later.");
+				InviteResponseError("Could not contact Facebook,\nplease try again later.");
 				break;
 			}
 		}

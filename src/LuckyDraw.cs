@@ -14,4 +14,13 @@ public class LuckyDraw : MonoBehaviour {
 	public void Awake() {
 		instance = this;
 	}
+
+	public void Start() {
+		// The scene is ready: the loading text goes, and the acorn counter shows the player's acorns
+		// in its resting colour.
+		if (Loader.instance != null) {
+			Loader.instance.HideLoadText();
+		}
+		GuiManager.instance.UpdateAFields(GuiManager.colorYellow);
+	}
 }

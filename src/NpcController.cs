@@ -577,6 +577,10 @@ public class NpcController : MonoBehaviour {
 				return;
 			}
 			GameManager.instance.enemiesKilled++;
+			// The survival clock also counts the lumberjacks knocked down.
+			if (GameManager.level == 0) {
+				GuiManager.instance.SetJackNumber(GameManager.instance.enemiesKilled);
+			}
 			DropItems();
 		}
 		if (audioDead != 0) {

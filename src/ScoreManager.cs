@@ -380,7 +380,7 @@ public class ScoreManager : MonoBehaviour {
 
 		if (DataManager.settings["facebook"] == 1) {
 
-			FacebookPostScore("victory", treeSavedAmount, DataManager.enemiesKilled, leafSavedAmount, 0);
+			FacebookPostScore("victory", treeSavedAmount, leafSavedAmount, DataManager.enemiesKilled, 0);
 		}
 	}
 	
@@ -410,7 +410,7 @@ public class ScoreManager : MonoBehaviour {
 		
 		if (DataManager.settings["facebook"] == 1) {
 			
-			FacebookPostScore("defeat", 0, DataManager.enemiesKilled, leafSavedAmount, 0);
+			FacebookPostScore("defeat", 0, leafSavedAmount, DataManager.enemiesKilled, 0);
 		}
 	}
 	
@@ -442,7 +442,7 @@ public class ScoreManager : MonoBehaviour {
 		
 		if (DataManager.settings["facebook"] == 1) {
 			
-			FacebookPostScore("endless", 0, DataManager.enemiesKilled, leafSavedAmount, Mathf.FloorToInt(DataManager.endlessTimeScore/60));
+			FacebookPostScore("endless", 0, leafSavedAmount, DataManager.enemiesKilled, Mathf.FloorToInt(DataManager.endlessTimeScore/60));
 		}
 	}
 	
@@ -1113,6 +1113,8 @@ public class ScoreManager : MonoBehaviour {
 					yield return new WaitForSeconds(2.0f);
 				}
 				
+				GuiManager.instance.ToggleConfirmWindow(PrefabManager.instance.facebookLoginWindowText.transform.parent, false, (int)guiLayer.confirm);
+				
 				// activate invite friends
 				if (InviteFriends.instance != null && InviteFriends.instance.openWindowCallback && !GuiManager.instance.inviteFriendsWindowOpen) {
 
@@ -1129,8 +1131,6 @@ public class ScoreManager : MonoBehaviour {
 					PrefabManager.instance.facebookLoginWindowCancel.gameObject.SetActive(true);
 				}
 			}
-
-			GuiManager.instance.ToggleConfirmWindow(PrefabManager.instance.facebookLoginWindowText.transform.parent, false, (int)guiLayer.confirm);
 		}
 		
 		yield break;
@@ -1526,6 +1526,7 @@ public class ScoreManager : MonoBehaviour {
 				catch(Exception){}
 			}
 		}
+		facebookActionPermission = facebookPublishPermission; // the Open Graph actions (scores, lucky draw) go under publish_actions
 		
 		if (facebookPublishPermission) {
 

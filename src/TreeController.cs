@@ -277,7 +277,7 @@ public class TreeController : MonoBehaviour {
 	{
 		// The bar switches between green and yellow at 40% health and shows only the active one.
 		// hpBarSlider is null before the first hit, so the first call always picks one.
-		if (hpPercent < 0.4f && hpBarSlider == hpBarGreen) {
+		if (hpPercent < 0.4f && hpBarSlider != hpBarYellow) {
 			hpBarGreen.gameObject.layer = 1;
 			hpBarYellow.gameObject.layer = 0;
 			hpBarSlider = hpBarYellow;
@@ -325,7 +325,7 @@ public class TreeController : MonoBehaviour {
 			if (homeTree) {
 				// Tooltip 10 shows only when every tree except the home tree has been lost and the
 				// player is near the low left area.
-				if (DataManager.settings ["tooltip"] == 1 && DataManager.tooltipStatus [10] == 0 && GameManager.instance.treeLostAmount == GameManager.instance.levelTreeList.Count - 1) {
+				if (DataManager.settings ["tooltip"] == 1 && DataManager.tooltipStatus [10] == 0 && GameManager.instance.levelTreeList.Count == 1) {
 					if (PlayerController.instance.thisRigidbody.position.x < 4) {
 						if (PlayerController.instance.thisRigidbody.position.y < 1) {
 							GuiManager.instance.NewTooltip (10, false);

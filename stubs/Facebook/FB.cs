@@ -104,6 +104,17 @@ public static class FB
 		}
 	}
 
+	// Test-facing: back to a new run: not initialised, nobody set or signed in, nothing kept.
+	public static void Reset()
+	{
+		SetTestUser(null, null, null);
+		IsInitialized = false;
+		Requests.Clear();
+		Posts.Clear();
+		Feeds.Clear();
+		IncomingRequests.Clear();
+	}
+
 	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
 	{
 		IsInitialized = true;
@@ -137,8 +148,11 @@ public static class FB
 		if (!IsLoggedIn)
 			result = new FBResult(null, NotLoggedIn);
 		else if (to == null || to.Length == 0)
-			// The friend selector would open here; headless, nobody picks anyone.
+		{
+			// The friend selector would open here (the request is kept, to nobody); headless, nobody picks anyone.
+			Requests.Add(new SentRequest { Id = NewId(), Message = message, To = new string[0], Data = data, Title = title });
 			result = new FBResult(Json.Serialize(new Dictionary<string, object> { { "cancelled", true } }));
+		}
 		else
 		{
 			SentRequest request = new SentRequest { Id = NewId(), Message = message, To = (string[])to.Clone(), Data = data, Title = title };

@@ -17,6 +17,11 @@ public abstract class GameTest : IDisposable
 		Directory.CreateDirectory(dataDir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Engine.Reset();
+		// The outside services too: nobody signed in, nothing kept, the engine's default social platform.
+		FB.Reset();
+		GooglePlayGames.PlayGamesPlatform.Instance.Reset();
+		GameCircleSocial.Instance.Reset();
+		Social.Active = null;
 	}
 
 	// A test fails when the game's own code threw in a message, coroutine or invoke on the way.

@@ -102,6 +102,16 @@ namespace UnityEngine.SocialPlatforms
 				user.SignOut();
 		}
 
+		// Test-facing: back to a new run: nobody set or signed in, nothing reported or shown.
+		public void Reset()
+		{
+			SetTestUser(null, null);
+			Scores.Clear();
+			Achievements.Clear();
+			LeaderboardUIShown = 0;
+			AchievementsUIShown = 0;
+		}
+
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
 			if (user.authenticated)

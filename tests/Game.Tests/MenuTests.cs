@@ -1,0 +1,231 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The main menu's jobs from the start: save slots (new, delete, continue), settings, the Chinese build, analytics
+// consent; and the store's encoding of its price data.
+public class MenuTests : GameTest
+{
+	// Intro (about 3.5 s) and the main menu's own intro (about 2.5 s) until its buttons take taps.
+	static void MainMenu()
+	{
+		Host.Start("Intro");
+		Host.Wait(7f);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	static void WaitFor(string scene)
+	{
+		for (int i = 0; i < 30 && Application.loadedLevelName != scene; i++) Host.Wait(1f);
+		Assert.Equal(scene, Application.loadedLevelName);
+	}
+
+	static int Active(int slot)
+	{
+		return DataManager.instance.GetSaveTable(slot)["active"][0];
+	}
+
+	[Fact]
+	public void ANewSlotPlaysTheIntroMovieThenOpensTheMap()
+	{
+		MainMenu();
+		// No game saved: the play button starts slot 1 at once.
+		Assert.True(Host.Tap("mainMenuPlayButton"));
+		WaitFor("MovieIntro");
+		Assert.Equal(1, DataManager.saveSlot);
+		Assert.Equal(1, Active(1));
+		WaitFor("MapMenu");
+		Assert.Equal("MapMenu", Loader.nextScene);
+	}
+
+	[Fact]
+	public void ADeletedSlotIsEmptyAndStartsANewGameWhenPicked()
+	{
+		MainMenu();
+		DataManager.saveSlot = 1;
+		DataManager.instance.SaveData();
+		// A game saved in slot 1 alone is enough for the play button to open the save-slot window.
+		Host.Tap("mainMenuPlayButton");
+		Host.Wait(4f);
+		Assert.Contains("PICK SAVE SLOT", Host.Texts());
+		Assert.DoesNotContain(TextManager.GetText("delete confirm text"), Host.Texts());
+		Host.Tap("deleteSaveSlot");
+		Host.Tap("saveSlot1");
+		Assert.Contains(TextManager.GetText("delete confirm text"), Host.Texts());
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Host.Tap("saveSlotConfirmDelete");
+		Assert.Equal(0, Active(1));
+		Assert.DoesNotContain(TextManager.GetText("delete confirm text"), Host.Texts());
+		// Picked again, the emptied slot is a first game: the intro movie.
+		Host.Tap("saveSlot1");
+		WaitFor("MovieIntro");
+		// The deletion was kept: a new run reads slot 1 as the new game now saved, not the old one.
+		Engine.Reset();
+		MainMenu();
+		Assert.Equal(1, Active(1));
+		Assert.Equal(0, Active(2));
+	}
+
+	[Fact]
+	public void AContinuedSlotOpensTheMapWithItsProgress()
+	{
+		MainMenu();
+		DataManager.saveSlot = 2;
+		DataManager.acornAB = 40;
+		DataManager.instance.SaveData();
+		DataManager.acornAB = 0;
+		Engine.Reset();
+		MainMenu();
+		Host.Tap("mainMenuPlayButton");
+		Host.Wait(4f);
+		Host.Tap("saveSlot2");
+		WaitFor("MapMenu");
+		Host.Wait(3f);
+		Assert.Equal(2, DataManager.saveSlot);
+		Assert.Equal(40, DataManager.acornAmount);
+		Assert.Equal("40", PrefabManager.instance.mapAcornAmount.text);
+	}
+
+	[Fact]
+	public void SettingsSwitchMusicSoundTooltipsAndAnalyticsAndAreKept()
+	{
+		MainMenu();
+		Host.Tap("settingsButton");
+		Host.Wait(4f);
+		Assert.Contains("SETTINGS", Host.Texts());
+		foreach (string key in new[] { "music", "sfx", "tooltip", "analytics" })
+		{
+			Assert.Equal(1, DataManager.settings[key]);
+			Host.Tap(key + "SettingsButton");
+			Assert.Equal(0, DataManager.settings[key]);
+		}
+		Assert.True(AudioManager.instance.thisAudioSources.All(s => s.mute));
+		// The back key closes the open window (its back action), not the quit window.
+		Host.Back();
+		Host.Wait(4f);
+		Assert.DoesNotContain("SETTINGS", Host.Texts());
+		Assert.DoesNotContain(TextManager.GetText("quit question"), Host.Texts());
+		Engine.Reset();
+		MainMenu();
+		Assert.Equal(0, DataManager.settings["music"] + DataManager.settings["sfx"] + DataManager.settings["tooltip"] + DataManager.settings["analytics"]);
+		Host.Tap("settingsButton");
+		Host.Wait(4f);
+		Host.Tap("musicSettingsButton");
+		Assert.Equal(1, DataManager.settings["music"]);
+	}
+
+	[Fact]
+	public void TheChineseBuildShowsTheMenusInChinese()
+	{
+		Func<Action> keep = KeepTexts();
+		Action restore = keep();
+		try
+		{
+			DataManager.language = languages.cn;
+			MainMenu();
+			Host.Tap("settingsButton");
+			Host.Wait(4f);
+			Assert.Contains(TextManager.GetText("settings"), Host.Texts());
+			Assert.NotEqual("SETTINGS", TextManager.GetText("settings"));
+			Assert.DoesNotContain("SETTINGS", Host.Texts());
+			// The social buttons are put away in the Chinese build.
+			Assert.Equal(1, PrefabManager.instance.twitterButton.gameObject.layer);
+		}
+		finally
+		{
+			restore();
+		}
+	}
+
+	[Fact]
+	public void AnalyticsAreSentOnlyWithTheSettingOn()
+	{
+		int before = GA.Events.Count;
+		MainMenu();
+		Host.Tap("mainMenuPlayButton");
+		WaitFor("MovieIntro");
+		Assert.Contains(GA.Events.Skip(before), e => e.EventName.StartsWith("NewUser:"));
+		Engine.Reset();
+		MainMenu();
+		Host.Tap("settingsButton");
+		Host.Wait(4f);
+		Host.Tap("analyticsSettingsButton");
+		Host.Back();
+		Host.Wait(4f);
+		before = GA.Events.Count;
+		Host.Tap("mainMenuPlayButton");
+		Host.Wait(4f);
+		Host.Tap("saveSlot2");
+		WaitFor("MovieIntro");
+		Assert.Equal(2, DataManager.saveSlot);
+		Assert.Equal(before, GA.Events.Count);
+	}
+
+	[Fact]
+	public void TheStoreReadsBackThePriceDataItsKeyWasSentWith()
+	{
+		// The game asks for the price data with a key of its own (encoded in the address); the answer carries that
+		// key back, with the prices, encoded with the store's data key (Parse).
+		string address = SManager.GetInvData();
+		string sent = Uri.UnescapeDataString(address.Substring(address.IndexOf("&p=") + 3).Split('&')[0]);
+		int version = DataManager.invVersion + 1;
+		// The data prices the items of every kind but the acorn packs (those the store's own prices set).
+		int index = Array.FindIndex(SManager.sData, h => (Scat)h["cat"] != Scat.a);
+		float[] prices = new float[index + 1];
+		prices[index] = 1.49f;
+		string answer = "{\"v\":" + version + ",\"k\":\"" + SManager.RT(sent) + "14 characters.\",\"p\":[" + string.Join(",", prices.Select(p => p.ToString(System.Globalization.CultureInfo.InvariantCulture))) + "]}";
+		float old = SManager.savedP[index];
+		try
+		{
+			SManager.invData = SManager.Enc(answer, SManager.Parse());
+			SManager.invDataReady = true;
+			SManager.CheckInv();
+			Assert.Equal(version, DataManager.invVersion);
+			Assert.Equal(1.49f, SManager.savedP[index]);
+			// A second answer with the same key is refused: the key was used up.
+			SManager.invData = SManager.Enc(answer.Replace("\"v\":" + version, "\"v\":" + (version + 1)), SManager.Parse());
+			SManager.CheckInv();
+			Assert.Equal(version, DataManager.invVersion);
+		}
+		finally
+		{
+			SManager.savedP[index] = old;
+			SManager.invDataReady = false;
+			SManager.invData = null;
+		}
+	}
+
+	// SetLanguage swaps the game's static text tables for the Chinese ones; the tests share one process, so the
+	// English ones are put back after.
+	static Func<Action> KeepTexts()
+	{
+		return delegate {
+			FieldInfo general = typeof(TextManager).GetField("generalText", BindingFlags.Static | BindingFlags.NonPublic);
+			object generalText = general.GetValue(null);
+			string[] share = DataManager.shareSentances;
+			var units = (Dictionary<string, string>[])DataManager.unitUpgradeDataList.Clone();
+			var actions = (Dictionary<string, string>[])DataManager.actionUpgradeDataList.Clone();
+			var specials = (Dictionary<string, string>[])DataManager.specialUnlockUpgradeDataList.Clone();
+			string[] tooltips = (string[])DataManager.tooltipText.Clone();
+			Hashtable[] s = SManager.sData.Select(h => (Hashtable)h.Clone()).ToArray();
+			Hashtable[] a = AchieveManager.achievementDataList.Select(h => (Hashtable)h.Clone()).ToArray();
+			string currency = SManager.currency;
+			return delegate {
+				DataManager.language = languages.en;
+				general.SetValue(null, generalText);
+				DataManager.shareSentances = share;
+				units.CopyTo(DataManager.unitUpgradeDataList, 0);
+				actions.CopyTo(DataManager.actionUpgradeDataList, 0);
+				specials.CopyTo(DataManager.specialUnlockUpgradeDataList, 0);
+				tooltips.CopyTo(DataManager.tooltipText, 0);
+				for (int i = 0; i < s.Length; i++) { SManager.sData[i]["title"] = s[i]["title"]; SManager.sData[i]["desc"] = s[i]["desc"]; }
+				for (int i = 0; i < a.Length; i++) { AchieveManager.achievementDataList[i]["title"] = a[i]["title"]; AchieveManager.achievementDataList[i]["text"] = a[i]["text"]; }
+				SManager.currency = currency;
+			};
+		};
+	}
+}
