@@ -162,10 +162,24 @@ public static class Scenes
 		hero.AddComponent<PlayerController>();
 		pm.player = hero.transform;
 		LevelPrefabs(pm, heroes);
+		PreShow();
 		EndlessTimer(pm, heroes);
 	}
 
 	static int heroes, parts;
+
+	// The level's preview (GameManager.PrepareEnemyPreShow loads "PreShow<level>") holds its reward, tagged "unlock":
+	// on the unlock screen after a victory it is shown (layer 16 to 0) and tapped (a button on layer 0).
+	static void PreShow()
+	{
+		Transform preShow = (Transform)Resources.Load("PreShow" + GameManager.level, typeof(Transform));
+		foreach (Transform child in preShow) if (child.name == "unlock") return;
+		Transform reward = Part(preShow, heroes, "unlock");
+		reward.gameObject.tag = "unlock";
+		reward.gameObject.layer = 16;
+		reward.gameObject.AddComponent<BoxCollider>();
+		reward.gameObject.AddComponent<ButtonController>();
+	}
 
 	// The end-of-level buttons (continue, retry, brag) wait hidden in one holder, which VictoryUI and DefeatUI show
 	// (layer 26) and play "GameOverButtons" on.

@@ -527,6 +527,10 @@ public class ButtonController : MonoBehaviour {
 			case "gameOverReplay":
 				GameManager.instance.StartCoroutine(GameManager.instance.LoadScene("Level"));
 				break;
+			case "unlock":
+				// The reward in the level's preview (tag "unlock"), tapped on the unlock screen: it is freed.
+				gui.StartCoroutine(gui.UnlockObject());
+				break;
 			case "facebookBrag":
 				ScoreManager.instance.FacebookBrag();
 				break;

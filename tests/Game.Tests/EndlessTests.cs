@@ -89,6 +89,15 @@ public class EndlessTests : GameTest
 		Host.Wait(4f);
 		Assert.True(GameManager.instance.endlessTimer >= 3);
 		Assert.Equal(new TimeSpan(0, 0, GameManager.instance.endlessTimer).ToString(), Clock());
+		// A lumberjack knocked down counts on the clock's tally.
+		Assert.Equal("0", Digits("Jack3", "Jack2", "Jack1", "Jack0"));
+		Func<NpcController> firstJack = () => GameManager.instance.activeNpcController.FirstOrDefault(n => n.enemyController != null && n.objectType != objectTypes.jackBigTruck);
+		for (int i = 0; i < 30 && firstJack() == null; i++) Host.Wait(0.5f);
+		NpcController jack = firstJack();
+		jack.Damage(jack.health + 1f, attackColors.red);
+		Host.Wait(0.5f);
+		Assert.Equal(1, GameManager.instance.enemiesKilled);
+		Assert.Equal("1", Digits("Jack3", "Jack2", "Jack1", "Jack0"));
 		HomeTreeFalls();
 		int time = GameManager.instance.endlessTimer;
 		Assert.True(time >= 3);

@@ -74,6 +74,9 @@ public class LevelTests : GameTest
 		Assert.True(Host.Tap("gameOverContinue"));
 		Host.Wait(3f);
 		Assert.Equal(gameScenes.unlockMenu, GameManager.instance.gameScene);
+		Console.WriteLine("U tap " + Host.Tap("unlock"));
+		Host.Wait(5f);
+		Console.WriteLine("U win " + GuiManager.instance.unlockWindow.position + " texts " + string.Join(" | ", Host.Texts()).Replace("\n", " ") + " err " + string.Join("\n", Engine.Errors));
 		// Saved: the slot read back holds the won level and its leaves.
 		DataManager.instance.ClearData();
 		Assert.Equal(1, DataManager.levelDataList[2]["status"]);
@@ -128,8 +131,9 @@ public class LevelTests : GameTest
 		DataManager.ResetDropChance();
 	}
 
+	// Level 1 of a new game is the tutorial: its hints come one after the other, and the fight starts under them.
 	[Fact]
-	public void ZScratchTutorial()
+	public void TheFirstLevelTeachesWithItsHints()
 	{
 		Host.Start("MainMenu");
 		DataManager.saveSlot = 1;
@@ -138,10 +142,10 @@ public class LevelTests : GameTest
 		GameManager.level = 1;
 		Loader.nextScene = "Level";
 		Host.Start("Loader");
-		for (int i = 0; i < 8; i++)
-		{
-			Host.Wait(3f);
-			Console.WriteLine("T t=" + Time.time + " st=" + GameManager.instance.gameState + " truck=" + (GameManager.instance.bigTruck != null) + " texts=" + string.Join(" | ", Host.Texts()).Replace("\n", " ") + " err=" + Engine.Errors.Count + (Engine.Errors.Count > 0 ? Engine.Errors[0].ToString().Substring(0, 300) : ""));
-		}
+		WaitFor(() => string.Join(" ", Host.Texts()).Contains("I attack"), 15f);
+		Assert.NotEqual(gameStates.running, GameManager.instance.gameState);
+		WaitFor(() => string.Join(" ", Host.Texts()).Contains("Bananas!"), 10f);
+		Assert.Equal(gameStates.running, GameManager.instance.gameState);
+		Assert.Equal(20f, GameManager.instance.bigTruck.maxHealth);
 	}
 }

@@ -74,7 +74,7 @@ public class PickTests : GameTest
 	[Fact]
 	public void PickedAnimalsSkillsAndPowerUpGoIntoTheLevel()
 	{
-		OpenPickScreen(new[] { 14, 0, 0, 0, 0, 0 }, new[] { 31, 0, 0 });
+		OpenPickScreen(new[] { 14, 0, 0, 0, 0, 0 }, new[] { 31, 0, 0 }, 40);
 		int burger = GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryBurger);
 		DataManager.inventoryData[burger]["amount"] = 1;
 
@@ -97,13 +97,16 @@ public class PickTests : GameTest
 		// The picks are saved as the level starts.
 		Assert.Equal(new List<int> { 0, 1, 0, 0, 0, 0 }, DataManager.instance.GetSaveTable(1)["selectedUnits"]);
 
-		// The power-up choice: the owned burger is chosen, then the level runs with it.
+		// The power-up choice: the owned burger is chosen, a time trick is bought for 40 acorns and chosen; the level
+		// runs with both, used up.
 		Assert.True(Host.Tap("inventoryBurger"));
+		Assert.True(Host.Tap("inventoryBlueJelly"));
+		Assert.Equal(0, DataManager.acornAmount);
 		Assert.True(Host.Tap("powerupNext"));
 		WaitFor(() => GameManager.instance.gameState == gameStates.running, 3f);
 		Assert.Equal(0, DataManager.inventoryData[burger]["amount"]);
-		Assert.Equal(1, DataManager.lastUsedPowerUps[0]);
-		Assert.Equal(gameStates.running, GameManager.instance.gameState);
+		Assert.Equal(0, DataManager.inventoryData[GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryBlueJelly)]["amount"]);
+		Assert.Equal(new[] { 1, 1, 0, 0 }, DataManager.lastUsedPowerUps);
 		Assert.Equal(new[] { 1 }, GuiManager.instance.selectedUnitButtonTable.Keys.ToArray());
 	}
 
@@ -117,7 +120,8 @@ public class PickTests : GameTest
 		Assert.Equal(new[] { 2, 5 }, SlotFrames());
 		Assert.Equal(50, DataManager.acornAmount);
 		Assert.Equal(2, OnBar(buttonTypes.unitDeSelect));
-		Assert.Equal(1, DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, 63)]["amount"]);
+		Assert.Equal(1, DataManager.instance.GetSaveTable(1)["unlockAmount"][GameManager.IndexOfInt(DataManager.unlockList, 63)]);
+		Assert.Equal(650, DataManager.instance.GetSaveTable(1)["acornAS"][0]);
 		// The rebuilt bar's picks can be taken off again.
 		Tap(Button(buttonTypes.unitDeSelect, objectTypes.ape));
 		Assert.Equal(new[] { 0, 1, 0, 0, 0, 0 }, DataManager.selectedUnits);
