@@ -74,9 +74,11 @@ public class LevelTests : GameTest
 		Assert.True(Host.Tap("gameOverContinue"));
 		Host.Wait(3f);
 		Assert.Equal(gameScenes.unlockMenu, GameManager.instance.gameScene);
-		Console.WriteLine("U tap " + Host.Tap("unlock"));
+		// A tap on the reward frees it and its window comes in.
+		Assert.True(Host.Tap("unlock"));
 		Host.Wait(5f);
-		Console.WriteLine("U win " + GuiManager.instance.unlockWindow.position + " texts " + string.Join(" | ", Host.Texts()).Replace("\n", " ") + " err " + string.Join("\n", Engine.Errors));
+		Assert.Equal(0f, GuiManager.instance.unlockWindow.position.y);
+		Assert.Contains("NEW SKILL", Host.Texts());
 		// Saved: the slot read back holds the won level and its leaves.
 		DataManager.instance.ClearData();
 		Assert.Equal(1, DataManager.levelDataList[2]["status"]);

@@ -121,8 +121,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void TheChineseBuildShowsTheMenusInChinese()
 	{
-		Func<Action> keep = KeepTexts();
-		Action restore = keep();
+		Action restore = KeepEnglishTexts();
 		try
 		{
 			DataManager.language = languages.cn;
@@ -197,35 +196,5 @@ public class MenuTests : GameTest
 			SManager.invDataReady = false;
 			SManager.invData = null;
 		}
-	}
-
-	// SetLanguage swaps the game's static text tables for the Chinese ones; the tests share one process, so the
-	// English ones are put back after.
-	static Func<Action> KeepTexts()
-	{
-		return delegate {
-			FieldInfo general = typeof(TextManager).GetField("generalText", BindingFlags.Static | BindingFlags.NonPublic);
-			object generalText = general.GetValue(null);
-			string[] share = DataManager.shareSentances;
-			var units = (Dictionary<string, string>[])DataManager.unitUpgradeDataList.Clone();
-			var actions = (Dictionary<string, string>[])DataManager.actionUpgradeDataList.Clone();
-			var specials = (Dictionary<string, string>[])DataManager.specialUnlockUpgradeDataList.Clone();
-			string[] tooltips = (string[])DataManager.tooltipText.Clone();
-			Hashtable[] s = SManager.sData.Select(h => (Hashtable)h.Clone()).ToArray();
-			Hashtable[] a = AchieveManager.achievementDataList.Select(h => (Hashtable)h.Clone()).ToArray();
-			string currency = SManager.currency;
-			return delegate {
-				DataManager.language = languages.en;
-				general.SetValue(null, generalText);
-				DataManager.shareSentances = share;
-				units.CopyTo(DataManager.unitUpgradeDataList, 0);
-				actions.CopyTo(DataManager.actionUpgradeDataList, 0);
-				specials.CopyTo(DataManager.specialUnlockUpgradeDataList, 0);
-				tooltips.CopyTo(DataManager.tooltipText, 0);
-				for (int i = 0; i < s.Length; i++) { SManager.sData[i]["title"] = s[i]["title"]; SManager.sData[i]["desc"] = s[i]["desc"]; }
-				for (int i = 0; i < a.Length; i++) { AchieveManager.achievementDataList[i]["title"] = a[i]["title"]; AchieveManager.achievementDataList[i]["text"] = a[i]["text"]; }
-				SManager.currency = currency;
-			};
-		};
 	}
 }

@@ -9,7 +9,7 @@ using Xunit;
 public class PickTests : GameTest
 {
 	// Slot 1 opened on the map (a new game), then the progress of a player who has found the ape, the gorilla and the
-	// crocodile, and two skills besides the coconut boost; the first-time pick hints are seen; then level 2.
+	// crocodile, and two skills besides the coconut boost; the first-time pick and power-up hints are seen; then level 2.
 	static void OpenPickScreen(int[] units, int[] actions, int acorns = 0)
 	{
 		DataManager.saveSlot = 1;
@@ -21,6 +21,7 @@ public class PickTests : GameTest
 		foreach (int t in new[] { 17, 20 }) DataManager.actionDataList[GameManager.IndexOfInt(DataManager.actionList, t)]["lv"] = 1;
 		DataManager.tooltipStatus[15] = 1;
 		DataManager.tooltipStatus[16] = 1;
+		DataManager.tooltipStatus[36] = 1;
 		Array.Copy(units, DataManager.selectedUnits, units.Length);
 		Array.Copy(actions, DataManager.selectedActions, actions.Length);
 		DataManager.acornAC = acorns;
