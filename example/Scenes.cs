@@ -564,8 +564,12 @@ public static class Scenes
 		if (Own<Animation>(pm.fadeTimer.gameObject) == null) pm.fadeTimer.gameObject.AddComponent<Animation>();
 		// The final wave banner sits two levels into its frame (LevelUI scales finalWave.parent.parent).
 		Hold(pm.finalWave.transform.parent, Hidden);
-		// The pause window starts off (CatchQuit and TogglePauseWindow read activeSelf).
+		// The pause window starts off (CatchQuit and TogglePauseWindow read activeSelf); its resume button is on the
+		// pause menu's touch layer (26, TogglePauseWindow).
 		pm.pauseWindow.gameObject.SetActive(false);
+		ChildButton(pm.pauseWindow, "resumeButton", Popup, 0f, -1.5f);
+		// The reward's window (GuiManager.CreateUnlockWindow copies it) holds its continue button, to the map.
+		ChildButton(pm.unlockWindow, "unlockContinue", ButtonLayer, 0f, -3f);
 		// The home tree prefab is told apart by its tag (TreeController.OwnAwake).
 		pm.homeTree.tag = "homeTree";
 

@@ -499,6 +499,9 @@ public class ButtonController : MonoBehaviour {
 			case "pauseButton":
 				gui.TogglePauseWindow(true);
 				break;
+			case "resumeButton":
+				gui.TogglePauseWindow(false);
+				break;
 			case "foodField":
 				if (GameManager.instance.foodLevel < GameManager.instance.foodMaxLevel) {
 					int cost = GameManager.instance.foodUpgradeCost[GameManager.instance.foodLevel - 1];
@@ -523,6 +526,10 @@ public class ButtonController : MonoBehaviour {
 				} else {
 					GameManager.instance.StartCoroutine(GameManager.instance.LoadScene("MapMenu"));
 				}
+				break;
+			case "unlockContinue":
+				// The reward's window, after the unlock: back to the map.
+				GameManager.instance.StartCoroutine(GameManager.instance.LoadScene("MapMenu"));
 				break;
 			case "gameOverReplay":
 				GameManager.instance.StartCoroutine(GameManager.instance.LoadScene("Level"));

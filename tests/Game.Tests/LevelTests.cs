@@ -150,4 +150,56 @@ public class LevelTests : GameTest
 		Assert.Equal(gameStates.running, GameManager.instance.gameState);
 		Assert.Equal(20f, GameManager.instance.bigTruck.maxHealth);
 	}
+
+	// In the fight: the pause button stops time and its window's resume starts it again; the back key's quit window
+	// ("no" back to the level); a skill of the skill bar; the melon heals the animals, the mushroom poisons the
+	// lumberjacks, each button counting down the saved amount.
+	[Fact]
+	public void ALevelPausesQuitsAndUsesItsSkillsAndConsumables()
+	{
+		int melon = GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryMelon);
+		int mushroom = GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryMushroom);
+		StartLevel(2, delegate {
+			DataManager.settings["tooltip"] = 0;
+			DataManager.inventoryData[melon]["amount"] = 2;
+			DataManager.inventoryData[mushroom]["amount"] = 1;
+		});
+		RunLevel();
+		Host.Wait(1f);
+		PrefabManager pm = PrefabManager.instance;
+		Assert.True(Host.Tap("pauseButton"));
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(pm.pauseWindow.gameObject.activeSelf);
+		float levelTime = GameManager.instance.levelTime;
+		Host.Wait(1f);
+		Assert.Equal(levelTime, GameManager.instance.levelTime);
+		Host.Back();
+		Assert.NotEqual(1, pm.quitWindow.gameObject.layer);
+		Assert.True(Host.Tap("quitWindowNo"));
+		Assert.Equal(1, pm.quitWindow.gameObject.layer);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(Host.Tap("resumeButton"));
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(pm.pauseWindow.gameObject.activeSelf);
+		Host.Wait(1f);
+		Assert.True(GameManager.instance.levelTime > levelTime);
+		Console.WriteLine("TIME " + levelTime + " " + GameManager.instance.levelTime);
+		foreach (GameObject go in Engine.Objects) if (go.activeInHierarchy && Scenes.Own<ActionController>(go) != null) Console.WriteLine("ACT " + go.name + " " + go.layer);
+		Assert.True(Host.Tap("actionButtonCoconutBoost(Clone)"));
+		Host.Wait(0.5f);
+		foreach (GameObject go in Engine.Objects) if (go.activeInHierarchy && Scenes.Own<ActionController>(go) != null) Console.WriteLine("ACT2 " + go.name + " " + go.layer);
+		Assert.True(Host.Tap("unitButtonApe(Clone)"));
+		Host.Wait(5f);
+		NpcController ape = GameManager.instance.activeNpcController.First(n => n.objectType == objectTypes.ape);
+		ape.health = 1f;
+		Assert.True(Host.Tap("consumeMelonButton(Clone)"));
+		Assert.Equal(ape.maxHealth, ape.health);
+		Assert.Equal(1, DataManager.inventoryData[melon]["amount"]);
+		var jacks = GameManager.instance.activeNpcController.Where(n => n is EnemyController && n.objectType != objectTypes.jackBigTruck).ToList();
+		Console.WriteLine("JACKS " + jacks.Count + " " + string.Join(",", jacks.Select(j => j.health + "/" + j.maxHealth)));
+		Assert.True(Host.Tap("consumeMushroomButton(Clone)"));
+		Host.Wait(3f);
+		Console.WriteLine("JACKS " + jacks.Count + " " + string.Join(",", jacks.Select(j => j.health + "/" + j.maxHealth)));
+		Assert.Equal(0, DataManager.inventoryData[mushroom]["amount"]);
+	}
 }

@@ -107,6 +107,9 @@ public class MapTests : GameTest
 		});
 		Assert.Equal(4, DataManager.mapTutorial);
 		Assert.False(PrefabManager.instance.mapShopButton.buttonActive);
+		// A button that is not active does nothing when tapped: the shop stays shut.
+		Press(PrefabManager.instance.mapShopButton);
+		Assert.False(GuiManager.instance.sWindowOpen);
 		Assert.True(PrefabManager.instance.buyUnlockMapButton.buttonActive);
 		// The offer, then its purchase: the first continent is bought and the tutorial goes on to the achievements.
 		Press(PrefabManager.instance.buyUnlockMapButton);

@@ -38,6 +38,11 @@ public class MenuTests : GameTest
 		WaitFor("MovieIntro");
 		Assert.Equal(1, DataManager.saveSlot);
 		Assert.Equal(1, Active(1));
+		// A new game's data: nothing won, no acorns or leaves, the ape picked.
+		Assert.Equal(0, DataManager.levelDataList[1]["status"]);
+		Assert.Equal(0, DataManager.acornAmount);
+		Assert.Equal(0, DataManager.leafAmount);
+		Assert.Equal((int)objectTypes.ape, DataManager.selectedUnits[0]);
 		WaitFor("MapMenu");
 		Assert.Equal("MapMenu", Loader.nextScene);
 	}

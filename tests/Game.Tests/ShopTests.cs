@@ -133,6 +133,15 @@ public class ShopTests : GameTest
 		Assert.Equal(840, DataManager.acornAmount);
 		Assert.False(Shown(PrefabManager.instance.sConfirmText));
 		Assert.Contains("840", Host.Texts());
+
+		// What was bought and spent is kept: a new run loads the slot as this one left it.
+		Engine.Reset();
+		DataManager.acornAS = 0;
+		Loader.nextScene = "MapMenu";
+		Host.Start("Loader");
+		Host.Wait(2f);
+		Assert.Equal(840, DataManager.acornAmount);
+		Assert.Equal(5, Owned(objectTypes.inventoryMelon));
 	}
 
 	// Issue 3's test: a real-money pack goes to the store stand-in, which answers it unpaid.
