@@ -142,13 +142,15 @@ public static class Host
 		return cameras;
 	}
 
-	// GuiManager's touch camera when it shows the layer, else the first enabled camera that does.
+	// GuiManager's touch camera when it shows the layer (or it is the lists' layer), else the first enabled camera that
+	// does.
 	static Camera CameraFor(int layer)
 	{
 		Type gui = typeof(GuiManager);
 		object manager = gui.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
 		Camera touch = manager != null && (GuiManager)manager != null ? ((GuiManager)manager).touchCamera : null;
-		if (touch != null && touch.enabled && touch.gameObject.activeInHierarchy && (touch.cullingMask & (1 << layer)) != 0) return touch;
+		// The lists, which their window's camera shows, take their touches through the touch camera too (sLayer).
+		if (touch != null && touch.enabled && touch.gameObject.activeInHierarchy && ((touch.cullingMask & (1 << layer)) != 0 || layer == Scenes.List)) return touch;
 		foreach (Camera camera in Cameras()) if ((camera.cullingMask & (1 << layer)) != 0) return camera;
 		return null;
 	}

@@ -1,7 +1,8 @@
 // The start: plays the engine's part (the scene table in Scenes.cs, frames, input) and runs the game.
 // Reads one command a line on standard input: "tap NAME", "back", "wait SECONDS", "drag X Y DX DY" (a finger
-// pressed at screen pixel X, Y from the bottom left and moved by DX, DY: the map's drag); after each it prints
-// the scene's name, the texts now shown and any URL opened. At the end of input it stops.
+// pressed at screen pixel X, Y from the bottom left and moved by DX, DY: the map's drag; by 0 0 it holds the finger
+// there); after each it echoes the command and prints the scene's name, the texts now shown and any URL opened. At
+// the end of input it stops.
 using System;
 using System.Globalization;
 
@@ -21,6 +22,8 @@ public static class Program
 		{
 			line = line.Trim();
 			if (line.Length == 0) continue;
+			// The command heads what it printed, so that a piped session reads as a log.
+			Console.WriteLine("> " + line);
 			int space = line.IndexOf(' ');
 			string command = space < 0 ? line : line.Substring(0, space);
 			string argument = space < 0 ? "" : line.Substring(space + 1).Trim();

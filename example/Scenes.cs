@@ -18,10 +18,11 @@ public static class Scenes
 	internal const int Drag = 27;         // the map dragged with a finger (GuiManager.dragLayer)
 	internal const int List = 28;         // scrolled lists: shop, gallery, daily, achievements (GuiManager.sLayer)
 
-	// The GUI camera shows the GUI layers 23 to 31 (fades, movie, buttons, pop-ups, lists, windows 29-31); the world
-	// camera shows the rest but layer 1, the game's hidden layer.
-	internal const int GuiMask = unchecked((int)0xFF800000);
-	internal const int WorldMask = ~GuiMask & ~(1 << Hidden);
+	// The GUI camera shows the GUI layers 23 to 31 (fades, movie, buttons, pop-ups, windows 29-31) but the lists, which
+	// their window's own camera shows while the window is open (ToggleWindow's specialCamera); the world camera shows
+	// the rest but layer 1, the game's hidden layer.
+	internal const int GuiMask = unchecked((int)0xFF800000) & ~(1 << List);
+	internal const int WorldMask = unchecked((int)~0xFF800000) & ~(1 << Hidden);
 
 	public static void Register()
 	{
@@ -162,6 +163,14 @@ public static class Scenes
 		hero.AddComponent<PlayerController>();
 		pm.player = hero.transform;
 		LevelPrefabs(pm, heroes);
+		// The reward's window, a prefab (GuiManager.CreateUnlockWindow copies it), holds its continue button, to the map.
+		pm.unlockWindow = Part(null, heroes, "unlockWindow");
+		Away(pm.unlockWindow);
+		Transform unlockContinue = Part(pm.unlockWindow, heroes, "unlockContinue");
+		unlockContinue.localPosition = new Vector3(0f, -3f, 0f);
+		unlockContinue.gameObject.layer = ButtonLayer;
+		unlockContinue.gameObject.AddComponent<BoxCollider>();
+		unlockContinue.gameObject.AddComponent<ButtonController>();
 		PreShow();
 		EndlessTimer(pm, heroes);
 	}
@@ -567,9 +576,11 @@ public static class Scenes
 		// The pause window starts off (CatchQuit and TogglePauseWindow read activeSelf); its resume button is on the
 		// pause menu's touch layer (26, TogglePauseWindow).
 		pm.pauseWindow.gameObject.SetActive(false);
+		// The hint's text sits in the hint window, which shows and hides it (ShowTooltip, HideTooltip); WrapText fits
+		// it to 10.5 units: about 40 letters a line.
+		Place(pm.tooltipText.transform, pm.tooltipWindow, 0f, Hidden);
+		pm.tooltipText.characterSize = 0.25f;
 		ChildButton(pm.pauseWindow, "resumeButton", Popup, 0f, -1.5f);
-		// The reward's window (GuiManager.CreateUnlockWindow copies it) holds its continue button, to the map.
-		ChildButton(pm.unlockWindow, "unlockContinue", ButtonLayer, 0f, -3f);
 		// The home tree prefab is told apart by its tag (TreeController.OwnAwake).
 		pm.homeTree.tag = "homeTree";
 
@@ -725,6 +736,27 @@ public static class Scenes
 		}
 		daily.itemContainer.parent.parent = daily.window;
 		achieve.itemContainer.parent.parent = achieve.window;
+		// The texts the code writes in a window are in that window, so that they show and hide with it.
+		TextsInto(achieve.window, achieve.leafAmount, achieve.acornAmount);
+		TextsInto(daily.window, daily.leafAmount, daily.acornAmount);
+		// A row template holds its own texts, so that each copy writes its own.
+		foreach (ButtonController row in new ButtonController[] { achieve.achievementItem, daily.dailyItem })
+		{
+			TextsInto(row.transform, row.textMesh, row.textMesh2, row.sp, row.sd, row.sAmount, row.aClaimButtonText);
+			foreach (Transform text in row.transform) text.gameObject.layer = List;
+		}
+		foreach (GameObject go in Engine.Objects)
+		{
+			ShopController shop = Own<ShopController>(go);
+			if (shop != null) TextsInto(shop.window, shop.title, shop.acornAmount, shop.leafAmount);
+		}
+		TextsInto(pm.sWindow, pm.sAAmount);
+		TextsInto(pm.upgradeWindow, pm.upgradeWindowTitle, pm.upgradeLeafAmount, pm.upgradeAcornAmount, pm.upgradeDetailsTitle,
+			pm.upgradeDetailsText, pm.upgradeDetailsSpecialTitle, pm.upgradeDetailsSpecialText, pm.upgradeLevelText, pm.upgradeDetailsLevel,
+			pm.upgradeDetailsHp, pm.upgradeDetailsDmg, pm.upgradeNextHp, pm.upgradeNextDmg, pm.upgradeDetailsUpgradeCost, pm.upgradeResetAmount);
+		// The details text wraps at 7.1 units (ToggleUpgradeDetails): about 45 letters a line.
+		pm.upgradeDetailsText.characterSize = 0.15f;
+		pm.upgradeDetailsSpecialText.characterSize = 0.15f;
 		// The map unlock offer (GuiManager.3.cs step 4, buyUnlockMapButton) sells the next continent; its count sits in a
 		// badge (sAmount's parent).
 		pm.buyUnlockMapItem.objectKind = objectKinds.sUnlock;
@@ -1081,6 +1113,20 @@ public static class Scenes
 		button.transform.localPosition = new Vector3(x, y, -1f);
 		button.gameObject.layer = layer;
 		if (Own<BoxCollider>(button.gameObject) == null) button.gameObject.AddComponent<BoxCollider>();
+	}
+
+	// Puts each text left at the scene's top (with its holder, when it has one) in the window, at the window's place.
+	static void TextsInto(Transform window, params Component[] texts)
+	{
+		foreach (Component text in texts)
+		{
+			if (text == null) continue;
+			Transform t = text.transform;
+			if (t.parent != null && t.parent.name == t.name + "Holder") t = t.parent;
+			if (t.parent != null) continue;
+			t.parent = window;
+			t.localPosition = Vector3.zero;
+		}
 	}
 
 	static void ClaimWindow(Transform window, params ButtonController[] buttons)

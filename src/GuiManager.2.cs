@@ -28,6 +28,8 @@ public partial class GuiManager : MonoBehaviour
 			
 			if(Input.touchCount == 0)
 			{
+				// The mouse reads the layer mask that the menus' loops set each frame; here it follows buttonLayer.
+				touchLayerMask = 1 << buttonLayer;
 				DetectMouseInput();
 			}
 			else

@@ -545,6 +545,8 @@ public partial class GuiManager : MonoBehaviour {
             GameManager.SetLayer(PrefabManager.instance.facebookBrag.transform, 1);
         }
         PrefabManager.instance.gameOverContinue.transform.parent.GetComponent<Animation>().Play("GameOverButtons");
+        // The items a survival run found for the first time are then shown in the window's place.
+        if (inventoryToolTipShow.Count > 0) StartCoroutine(ShowInventoryTooltip());
     }
 
     internal IEnumerator ShowInventoryTooltip() {
@@ -590,8 +592,7 @@ public partial class GuiManager : MonoBehaviour {
 
             GameManager.SetLayer(PrefabManager.instance.defeatWindow.parent, 1);
 
-            // The flag index i counts queued items, not inventory indices, so inventoryTooltip is
-            // marked by queue position. No wait follows the last item.
+            // No wait follows the last item.
             for (int i = 0; i < itemSlides.Length; i++) {
                 itemSlides[i].gameObject.SetActive(true);
                 AudioManager.instance.PlayCollection(audioTypes.foodDrop, CameraController.instance.audioListener.transform.position, true);
@@ -600,7 +601,7 @@ public partial class GuiManager : MonoBehaviour {
                 }
                 // SaveData below persists these flags, so the same items are not queued again
                 // after a later defeat.
-                DataManager.inventoryTooltip[i] = 1;
+                DataManager.inventoryTooltip[GameManager.IndexOfInt(DataManager.inventoryList, inventoryToolTipShow[i])] = 1;
             }
 
             DataManager.instance.SaveData();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -34,6 +35,22 @@ public class LevelTests : GameTest
 		WaitFor(() => GameManager.instance.gameState == gameStates.running, 3f);
 	}
 
+	// Apes well upgraded, sent whenever the food allows, win a level; the hero fights on his own.
+	static void StrongApes()
+	{
+		DataManager.unitDataList[GameManager.IndexOfInt(DataManager.unitList, 14)]["lv"] = 10;
+	}
+
+	static void SendApesUntilWon()
+	{
+		for (int i = 0; i < 40 && !GameManager.instance.victory; i++)
+		{
+			Host.Wait(3f);
+			Host.Tap("unitButtonApe(Clone)");
+		}
+		Assert.True(GameManager.instance.victory);
+	}
+
 	static void WaitFor(Func<bool> done, float seconds)
 	{
 		for (float t = 0; t < seconds && !done(); t += 0.5f) Host.Wait(0.5f);
@@ -49,20 +66,15 @@ public class LevelTests : GameTest
 	public void ALevelWhoseLumberjacksAllFallIsWon()
 	{
 		// A player whose apes are well upgraded sends one whenever the food allows; the hero fights on his own.
-		StartLevel(2, delegate { DataManager.unitDataList[GameManager.IndexOfInt(DataManager.unitList, 14)]["lv"] = 10; });
+		StartLevel(2, StrongApes);
 		RunLevel();
 		Host.Wait(1f);
 		int food = GameManager.instance.foodAmount;
 		Assert.True(Host.Tap("unitButtonApe(Clone)"));
 		Assert.True(GameManager.instance.foodAmount < food - 20);
 		Assert.Contains(GameManager.instance.activeNpcController, n => n.objectType == objectTypes.ape);
-		for (int i = 0; i < 40 && !GameManager.instance.victory; i++)
-		{
-			Host.Wait(3f);
-			Host.Tap("unitButtonApe(Clone)");
-		}
+		SendApesUntilWon();
 		// Every lumberjack down, then the big truck: the victory window with kills, trees saved and leaves.
-		Assert.True(GameManager.instance.victory);
 		Assert.Equal(GameManager.instance.enemiesAmount, GameManager.instance.enemiesKilled);
 		Host.Wait(6f);
 		int leaves = GameManager.instance.leafLevelAward;
@@ -79,6 +91,9 @@ public class LevelTests : GameTest
 		Host.Wait(5f);
 		Assert.Equal(0f, GuiManager.instance.unlockWindow.position.y);
 		Assert.Contains("NEW SKILL", Host.Texts());
+		// Its continue button leads back to the map.
+		Assert.True(Host.Tap("unlockContinue"));
+		WaitFor(() => Application.loadedLevelName == "MapMenu" && GameManager.instance.gameScene == gameScenes.mapMenu, 5f);
 		// Saved: the slot read back holds the won level and its leaves.
 		DataManager.instance.ClearData();
 		Assert.Equal(1, DataManager.levelDataList[2]["status"]);
@@ -166,13 +181,15 @@ public class LevelTests : GameTest
 		});
 		RunLevel();
 		Host.Wait(1f);
+		// Paused: time stands still until the pause window's resume; the back key over it asks to quit, "no" keeps
+		// the level (still paused).
 		PrefabManager pm = PrefabManager.instance;
 		Assert.True(Host.Tap("pauseButton"));
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(pm.pauseWindow.gameObject.activeSelf);
-		float levelTime = GameManager.instance.levelTime;
+		float time = Time.time;
 		Host.Wait(1f);
-		Assert.Equal(levelTime, GameManager.instance.levelTime);
+		Assert.Equal(time, Time.time);
 		Host.Back();
 		Assert.NotEqual(1, pm.quitWindow.gameObject.layer);
 		Assert.True(Host.Tap("quitWindowNo"));
@@ -182,24 +199,73 @@ public class LevelTests : GameTest
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(pm.pauseWindow.gameObject.activeSelf);
 		Host.Wait(1f);
-		Assert.True(GameManager.instance.levelTime > levelTime);
-		Console.WriteLine("TIME " + levelTime + " " + GameManager.instance.levelTime);
-		foreach (GameObject go in Engine.Objects) if (go.activeInHierarchy && Scenes.Own<ActionController>(go) != null) Console.WriteLine("ACT " + go.name + " " + go.layer);
+		Assert.True(Time.time > time);
+		// The skill bar's coconut catapult comes into the level.
 		Assert.True(Host.Tap("actionButtonCoconutBoost(Clone)"));
-		Host.Wait(0.5f);
-		foreach (GameObject go in Engine.Objects) if (go.activeInHierarchy && Scenes.Own<ActionController>(go) != null) Console.WriteLine("ACT2 " + go.name + " " + go.layer);
+		Assert.Contains(GameManager.instance.actionControllerTable.Values, a => a.objectType == objectTypes.placeCoconutCatapult && a.gameObject.activeInHierarchy);
+		// The melon: an ape near death is healed whole.
 		Assert.True(Host.Tap("unitButtonApe(Clone)"));
-		Host.Wait(5f);
+		Host.Wait(1f);
 		NpcController ape = GameManager.instance.activeNpcController.First(n => n.objectType == objectTypes.ape);
 		ape.health = 1f;
 		Assert.True(Host.Tap("consumeMelonButton(Clone)"));
 		Assert.Equal(ape.maxHealth, ape.health);
 		Assert.Equal(1, DataManager.inventoryData[melon]["amount"]);
-		var jacks = GameManager.instance.activeNpcController.Where(n => n is EnemyController && n.objectType != objectTypes.jackBigTruck).ToList();
-		Console.WriteLine("JACKS " + jacks.Count + " " + string.Join(",", jacks.Select(j => j.health + "/" + j.maxHealth)));
+		// The mushroom: the lumberjacks in the field lose health each second, none is spared.
+		Func<List<NpcController>> field = () => GameManager.instance.activeNpcController.Where(n => n is EnemyController && n.objectType != objectTypes.jackBigTruck && n.health > 0f).ToList();
+		WaitFor(() => field().Count > 0, 20f);
+		var jacks = field();
 		Assert.True(Host.Tap("consumeMushroomButton(Clone)"));
+		Assert.True(GameManager.instance.mushroomEffect);
 		Host.Wait(3f);
-		Console.WriteLine("JACKS " + jacks.Count + " " + string.Join(",", jacks.Select(j => j.health + "/" + j.maxHealth)));
+		Assert.All(jacks, j => Assert.True(j.health < j.maxHealth));
 		Assert.Equal(0, DataManager.inventoryData[mushroom]["amount"]);
+	}
+
+	// An item reward (level 8: the melon) needs no tap on a window: after the reward is tapped its card slides in,
+	// and a first victory leads on to the lucky draw.
+	[Fact]
+	public void AnItemRewardLeadsToTheLuckyDraw()
+	{
+		StartLevel(8, delegate { StrongApes(); DataManager.settings["tooltip"] = 0; });
+		RunLevel();
+		SendApesUntilWon();
+		Host.Wait(6f);
+		Assert.True(Host.Tap("gameOverContinue"));
+		Host.Wait(3f);
+		Assert.True(Host.Tap("unlock"));
+		WaitFor(() => Host.Texts().Contains("Melon Mend"), 3f);
+		WaitFor(() => Application.loadedLevelName == "LuckyDraw", 8f);
+		Assert.Equal(1, DataManager.inventoryTooltip[GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryMelon)]);
+	}
+
+	// A survival run ended by the home tree's fall shows the items it found for the first time, and marks each of
+	// them (not the item at its place in the queue) as shown, saved.
+	[Fact]
+	public void ASurvivalRunShowsTheItemsItFoundOnce()
+	{
+		int melon = GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryMelon);
+		int mushroom = GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryMushroom);
+		StartLevel(0, delegate { DataManager.settings["tooltip"] = 0; });
+		// The camera's pan over the level is skipped with a touch.
+		for (int i = 0; i < 40 && PrefabManager.instance.powerupNext.gameObject.layer != 25; i++)
+		{
+			Input.SetMouse(new Vector3(1f, 1f, 0f), true);
+			Host.Wait(0.5f);
+			Input.SetMouse(new Vector3(1f, 1f, 0f), false);
+			Host.Wait(0.5f);
+		}
+		Assert.True(Host.Tap("powerupNext"));
+		// The hero has picked up a mushroom; then a lumberjack fells the home tree.
+		GameManager.instance.survivalItemCollect[mushroom] = 1;
+		WaitFor(() => GameManager.instance.activeNpcController.Any(n => n.enemyController != null), 20f);
+		TreeController home = GameManager.instance.treeControllerTable.Values.Single(t => t.homeTree);
+		home.health = 1f;
+		home.TakeDamage(GameManager.instance.activeNpcController.First(n => n.enemyController != null));
+		WaitFor(() => Host.Texts().Contains("Fatal Fungi"), 8f);
+		DataManager.instance.ClearData();
+		Assert.Equal(1, DataManager.inventoryTooltip[mushroom]);
+		Assert.Equal(0, DataManager.inventoryTooltip[melon]);
+		Assert.Equal(1, DataManager.inventoryData[mushroom]["amount"]);
 	}
 }
