@@ -178,10 +178,12 @@ public static class Scenes
 	static int heroes, parts;
 
 	// The level's preview (GameManager.PrepareEnemyPreShow loads "PreShow<level>") holds its reward, tagged "unlock":
-	// on the unlock screen after a victory it is shown (layer 16 to 0) and tapped (a button on layer 0).
+	// on the unlock screen after a victory it is shown (layer 16 to 0) and tapped (a button on layer 0). Level 1's is
+	// "PreShowTutorial<0 or 1>".
 	static void PreShow()
 	{
-		Transform preShow = (Transform)Resources.Load("PreShow" + GameManager.level, typeof(Transform));
+		string name = GameManager.level == 1 ? "PreShowTutorial" + Mathf.Clamp(DataManager.tutorialLevel, 0, 1) : "PreShow" + GameManager.level;
+		Transform preShow = (Transform)Resources.Load(name, typeof(Transform));
 		foreach (Transform child in preShow) if (child.name == "unlock") return;
 		Transform reward = Part(preShow, heroes, "unlock");
 		reward.gameObject.tag = "unlock";
@@ -203,6 +205,10 @@ public static class Scenes
 			row[i].transform.localPosition = new Vector3(-3f + 3f * i, -3.5f, -1f);
 		}
 		GameManager.SetLayer(buttons, Hidden);
+		// The food field's mesh sits in a holder whose "effect" the tutorial's food step plays (GuiManager.7.cs).
+		Transform foodMesh = Part(Part(pm.foodField.transform, heroes, "FoodMeshHolder"), heroes, "FoodMesh");
+		foodMesh.parent.gameObject.AddComponent<Animation>();
+		pm.foodField.thisMesh = foodMesh.gameObject.AddComponent<MeshFilter>();
 	}
 
 	// The level's other prefabs (PrefabManager.OwnStart's table), assets like the hero: each carries the game's
@@ -251,6 +257,9 @@ public static class Scenes
 		truck.bigTruckBroken2 = Part(pm.jackBigTruck, n, "BigTruckBroken2");
 		truck.truckExplotion1 = Held(pm.jackBigTruck, n, "TruckExplotion1").gameObject.AddComponent<Animator>();
 		truck.truckExplotion2 = Held(pm.jackBigTruck, n, "TruckExplotion2");
+		// The truck is long: its front is where GameManager.MoveStopSign keeps the stop sign, 3.2 left of it; from
+		// the last tree the hero's tutorial range of 8 (GuiManager.7.cs pointReached) reaches that front.
+		pm.jackBigTruck.gameObject.AddComponent<BoxCollider>().size = new Vector3(6.4f, 3f, 1f);
 		// The skills of the skill bar, by the field that holds each (the ids of DataManager.actionList).
 		string[] actionFields = { "coconut", "coconuts", "instantBanana", "playerBig", "bambooSticks", "beeHive", "beaver", "fish" };
 		objectTypes[] actions = { objectTypes.placeCoconutCatapult, objectTypes.placeApeCoconut, objectTypes.instantBanana, objectTypes.playerBig,

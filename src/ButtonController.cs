@@ -115,6 +115,11 @@ public class ButtonController : MonoBehaviour {
 			GuiManager.instance.SetSItemText(this);
 			GuiManager.instance.sItemAmountCheck(this);
 		}
+		// A skill charges from the level's start: the tutorial's walk waits for the coconut boost to charge
+		// (GuiManager.7.cs keepTruckIntact). An animal is ready at once (its tutorial step points at it).
+		if (buttonType == buttonTypes.action) {
+			StartCoroutine(Refresh());
+		}
 		// The map's survival button stays hidden until the survival mode (special unlock 48) is had: won at level 16
 		// (GuiManager.VictoryUI) or bought (SManager.Ba shows it then).
 		if (PrefabManager.instance != null && this == PrefabManager.instance.mapEndlessButton) {
@@ -565,6 +570,7 @@ public class ButtonController : MonoBehaviour {
 		StartCoroutine(Refresh());
 	}
 
+	// The refresh time counts while the level runs.
 	IEnumerator Refresh() {
 		DeActivateButton();
 		currentRefreshTime = 0;
@@ -573,7 +579,9 @@ public class ButtonController : MonoBehaviour {
 		}
 		while (currentRefreshTime < refreshTime) {
 			yield return new WaitForSeconds(0.1f);
-			currentRefreshTime += 0.1f;
+			if (GameManager.instance.gameState == gameStates.running) {
+				currentRefreshTime += 0.1f;
+			}
 			if (fadeTimerAnim != null && refreshTime > 0) {
 				fadeTimerAnim["idle"].time = fadeTimerAnim["idle"].length * Mathf.Clamp(currentRefreshTime / refreshTime, 0f, 1f);
 				fadeTimerAnim.Sample();

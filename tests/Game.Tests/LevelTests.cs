@@ -148,22 +148,60 @@ public class LevelTests : GameTest
 		DataManager.ResetDropChance();
 	}
 
-	// Level 1 of a new game is the tutorial: its hints come one after the other, and the fight starts under them.
+	// Level 1 of a new game is the tutorial, won by the player's hand through the touch code: a finger held right of the
+	// hero walks him to the last tree while his skill charges; the hint then points at the skill, tapped; the first
+	// lumberjack's acorn, tapped; the hero fells the rest and the truck. Then the reward screen and back to the map.
 	[Fact]
 	public void TheFirstLevelTeachesWithItsHints()
 	{
-		Host.Start("MainMenu");
-		DataManager.saveSlot = 1;
-		DataManager.instance.ClearData();
-		DataManager.instance.SaveData();
-		GameManager.level = 1;
-		Loader.nextScene = "Level";
-		Host.Start("Loader");
-		WaitFor(() => string.Join(" ", Host.Texts()).Contains("I attack"), 15f);
+		Host.Start("Intro");
+		Host.Wait(7f);
+		Assert.True(Host.Tap("mainMenuPlayButton"));
+		WaitFor(() => Application.loadedLevelName == "MapMenu", 25f);
+		// The map's first hints (0, then 18 with the hand on level 1), each by its own text.
+		WaitFor(() => Shows(0), 5f);
+		WaitFor(() => Shows(18), 8f);
+		Assert.True(Host.Tap("mapButtonTutorial(Clone)"));
+		WaitFor(() => Shows(2), 20f);
 		Assert.NotEqual(gameStates.running, GameManager.instance.gameState);
-		WaitFor(() => string.Join(" ", Host.Texts()).Contains("Bananas!"), 10f);
+		PlayerController hero = PlayerController.instance;
+		ButtonController skill = hero.coconutBoostController;
+		// The skill charges from the fight's start, while the hero walks.
+		Assert.False(skill.buttonActive);
+		float lastTree = GameManager.instance.levelTreeList[GameManager.instance.levelTreeList.Count - 1].position.x;
+		for (int i = 0; i < 8 && hero.thisRigidbody.position.x < lastTree; i++) Host.Drag(new Vector3(1200f, 360f, 0f), Vector3.zero);
+		Assert.True(hero.thisRigidbody.position.x >= lastTree);
 		Assert.Equal(gameStates.running, GameManager.instance.gameState);
 		Assert.Equal(20f, GameManager.instance.bigTruck.maxHealth);
+		// Charged, the skill is pointed at and time stands until it is used.
+		WaitFor(() => skill.buttonActive && Time.timeScale == 0f, 10f);
+		Assert.True(Host.Tap("actionButtonCoconutBoost(Clone)"));
+		Assert.False(skill.buttonActive);
+		WaitFor(() => Shows(9) && Engine.Objects.Any(o => o.name == "acorn(Clone)" && o.layer == 12), 10f);
+		Assert.True(Host.Tap("acorn(Clone)"));
+		WaitFor(() => Shows(29), 3f);
+		WaitFor(() => GameManager.instance.victory, 40f);
+		Assert.Equal(GameManager.instance.enemiesAmount, GameManager.instance.enemiesKilled);
+		Host.Wait(6f);
+		Assert.True(Host.Tap("gameOverContinue"));
+		Host.Wait(3f);
+		Assert.Equal(gameScenes.unlockMenu, GameManager.instance.gameScene);
+		Assert.True(Host.Tap("unlock"));
+		Host.Wait(5f);
+		Assert.True(Host.Tap("unlockContinue"));
+		WaitFor(() => GameManager.instance.gameScene == gameScenes.mapMenu, 5f);
+		DataManager.instance.ClearData();
+		Assert.Equal(1, DataManager.levelDataList[1]["victory"]);
+		Assert.Equal(1, DataManager.tutorialLevel);
+		Assert.Equal(1, DataManager.unitDataList[GameManager.IndexOfInt(DataManager.unitList, (int)objectTypes.ape)]["lv"]);
+		// The map's place, kept for the process since the level button was tapped, back to a new run's.
+		DataManager.oldMapPos = Vector3.zero;
+	}
+
+	// Hint n's text is on screen (the hint window wraps it into lines).
+	static bool Shows(int n)
+	{
+		return string.Join("", Host.Texts()).Replace("\n", "").Replace(" ", "").Contains(DataManager.tooltipText[n].Replace("\n", "").Replace(" ", ""));
 	}
 
 	// In the fight: the pause button stops time and its window's resume starts it again; the back key's quit window
@@ -200,7 +238,8 @@ public class LevelTests : GameTest
 		Assert.False(pm.pauseWindow.gameObject.activeSelf);
 		Host.Wait(1f);
 		Assert.True(Time.time > time);
-		// The skill bar's coconut catapult comes into the level.
+		// The skill bar's coconut catapult, charged since the fight began, comes into the level.
+		WaitFor(() => PlayerController.instance.coconutBoostController.buttonActive, 8f);
 		Assert.True(Host.Tap("actionButtonCoconutBoost(Clone)"));
 		Assert.Contains(GameManager.instance.actionControllerTable.Values, a => a.objectType == objectTypes.placeCoconutCatapult && a.gameObject.activeInHierarchy);
 		// The melon: an ape near death is healed whole.
