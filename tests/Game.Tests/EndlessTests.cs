@@ -27,13 +27,7 @@ public class EndlessTests : GameTest
 	// The endless level from its start: the camera's pan skipped with a touch, then on from the power-up choice.
 	static void PlayEndless()
 	{
-		for (int i = 0; i < 40 && PrefabManager.instance.powerupNext.gameObject.layer != 25; i++)
-		{
-			Input.SetMouse(new Vector3(1f, 1f, 0f), true);
-			Host.Wait(0.5f);
-			Input.SetMouse(new Vector3(1f, 1f, 0f), false);
-			Host.Wait(0.5f);
-		}
+		SkipLevelPan();
 		Assert.True(Host.Tap("powerupNext"));
 		Host.Wait(1f);
 		Assert.Equal(gameStates.running, GameManager.instance.gameState);

@@ -65,4 +65,16 @@ public abstract class GameTest : IDisposable
 			SManager.currency = currency;
 		};
 	}
+
+	// The camera's pan over a level is skipped with touches, until the power-up choice takes taps.
+	protected static void SkipLevelPan()
+	{
+		for (int i = 0; i < 40 && PrefabManager.instance.powerupNext.gameObject.layer != 25; i++)
+		{
+			Input.SetMouse(new Vector3(1f, 1f, 0f), true);
+			Host.Wait(0.5f);
+			Input.SetMouse(new Vector3(1f, 1f, 0f), false);
+			Host.Wait(0.5f);
+		}
+	}
 }

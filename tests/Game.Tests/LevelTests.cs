@@ -287,13 +287,7 @@ public class LevelTests : GameTest
 		int mushroom = GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryMushroom);
 		StartLevel(0, delegate { DataManager.settings["tooltip"] = 0; });
 		// The camera's pan over the level is skipped with a touch.
-		for (int i = 0; i < 40 && PrefabManager.instance.powerupNext.gameObject.layer != 25; i++)
-		{
-			Input.SetMouse(new Vector3(1f, 1f, 0f), true);
-			Host.Wait(0.5f);
-			Input.SetMouse(new Vector3(1f, 1f, 0f), false);
-			Host.Wait(0.5f);
-		}
+		SkipLevelPan();
 		Assert.True(Host.Tap("powerupNext"));
 		// The hero has picked up a mushroom; then a lumberjack fells the home tree.
 		GameManager.instance.survivalItemCollect[mushroom] = 1;
