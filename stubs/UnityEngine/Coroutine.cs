@@ -21,10 +21,11 @@ namespace UnityEngine
 		internal MonoBehaviour m_owner;
 		internal IEnumerator m_routine;
 		internal string m_name;      // set when started by name
-		internal int m_mode;         // 0 next frame, 1 seconds, 2 end of frame, 3 nested coroutine
+		internal int m_mode;         // 0 next frame, 1 seconds, 2 end of frame, 3 nested coroutine, 4 web request
 		internal double m_until;     // mode 1: Time.time to reach
 		internal int m_frame;        // frame of the last step; mode 2: frame whose end resumes it
 		internal Coroutine m_child;  // mode 3
+		internal WWW m_www;          // mode 4
 		internal bool m_done;
 		internal readonly List<Coroutine> m_waiters = new List<Coroutine>();
 	}

@@ -71,7 +71,7 @@ namespace UnityEngine
 				else Call(i.target, i.name, null, false);
 			}
 			foreach (Coroutine c in s_coroutines.ToArray())
-				if (!c.m_done && c.m_frame != frame && (c.m_mode == 0 || (c.m_mode == 1 && Time.s_time >= c.m_until - Eps))) Advance(c);
+				if (!c.m_done && c.m_frame != frame && (c.m_mode == 0 || (c.m_mode == 1 && Time.s_time >= c.m_until - Eps) || (c.m_mode == 4 && c.m_www.isDone))) Advance(c);
 			foreach (MonoBehaviour b in s_behaviours.ToArray()) if (Live(b) && b.m_started) Call(b, "LateUpdate", null, false);
 			s_endOfFrame = true;
 			foreach (Coroutine c in s_coroutines.ToArray()) if (!c.m_done && c.m_mode == 2 && c.m_frame <= frame) Advance(c);
@@ -98,7 +98,7 @@ namespace UnityEngine
 			objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroys.Clear();
 			s_pendingLevel = null; s_built = null; frame = 0; Errors.Clear();
 			Time.s_time = 0; Time.s_real = 0; Time.s_delta = 0f; Time.timeScale = 1f;
-			Application.openedURLs.Clear(); Application.quitRequested = false; Application.s_loadedLevelName = "";
+			Application.openedURLs.Clear(); WWW.requests.Clear(); Application.quitRequested = false; Application.s_loadedLevelName = "";
 			PlayerPrefs.Reload(); Resources.Clear(); Random.Reseed();
 			Input.Clear();
 		}
@@ -428,6 +428,7 @@ namespace UnityEngine
 			if (y is WaitForSeconds w) { c.m_mode = 1; c.m_until = Time.s_time + w.m_seconds; }
 			else if (y is WaitForEndOfFrame) { c.m_mode = 2; c.m_frame = s_endOfFrame ? frame + 1 : frame; }
 			else if (y is Coroutine k && !k.m_done) { c.m_mode = 3; c.m_child = k; k.m_waiters.Add(c); }
+			else if (y is WWW r) { c.m_mode = 4; c.m_www = r; }
 		}
 
 		// A finished coroutine lets the ones waiting on it go on at once.

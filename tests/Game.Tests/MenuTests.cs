@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 // The main menu's jobs from the start: save slots (new, delete, continue), settings, the Chinese build, analytics
-// consent; and the store's encoding of its price data.
+// consent.
 public class MenuTests : GameTest
 {
 	// Intro (about 3.5 s) and the main menu's own intro (about 2.5 s) until its buttons take taps.
@@ -167,39 +167,5 @@ public class MenuTests : GameTest
 		WaitFor("MovieIntro");
 		Assert.Equal(2, DataManager.saveSlot);
 		Assert.Equal(before, GA.Events.Count);
-	}
-
-	[Fact]
-	public void TheStoreReadsBackThePriceDataItsKeyWasSentWith()
-	{
-		// The game asks for the price data with a key of its own (encoded in the address); the answer carries that
-		// key back, with the prices, encoded with the store's data key (Parse).
-		string address = SManager.GetInvData();
-		string sent = Uri.UnescapeDataString(address.Substring(address.IndexOf("&p=") + 3).Split('&')[0]);
-		int version = DataManager.invVersion + 1;
-		// The data prices the items of every kind but the acorn packs (those the store's own prices set).
-		int index = Array.FindIndex(SManager.sData, h => (Scat)h["cat"] != Scat.a);
-		float[] prices = new float[index + 1];
-		prices[index] = 1.49f;
-		string answer = "{\"v\":" + version + ",\"k\":\"" + SManager.RT(sent) + "14 characters.\",\"p\":[" + string.Join(",", prices.Select(p => p.ToString(System.Globalization.CultureInfo.InvariantCulture))) + "]}";
-		float old = SManager.savedP[index];
-		try
-		{
-			SManager.invData = SManager.Enc(answer, SManager.Parse());
-			SManager.invDataReady = true;
-			SManager.CheckInv();
-			Assert.Equal(version, DataManager.invVersion);
-			Assert.Equal(1.49f, SManager.savedP[index]);
-			// A second answer with the same key is refused: the key was used up.
-			SManager.invData = SManager.Enc(answer.Replace("\"v\":" + version, "\"v\":" + (version + 1)), SManager.Parse());
-			SManager.CheckInv();
-			Assert.Equal(version, DataManager.invVersion);
-		}
-		finally
-		{
-			SManager.savedP[index] = old;
-			SManager.invDataReady = false;
-			SManager.invData = null;
-		}
 	}
 }

@@ -191,6 +191,21 @@ public class ShopTests : GameTest
 		Assert.Equal(30, DataManager.acornAmount);
 	}
 
+	// Issue 15: the game asks the data server for the store's price data once a run (the copies of DataManager in later
+	// scenes do not ask again); the maker's server is not here, so the shop keeps its built-in prices.
+	[Fact]
+	public void ThePriceDataIsAskedForOnceAndWithoutAnAnswerThePricesAreBuiltIn()
+	{
+		OpenMap(acorns: 30);
+		WWW request = Assert.Single(WWW.requests);
+		Assert.Contains("?bv=" + DataManager.version + "&", request.url);
+		Assert.EndsWith("&iv=" + DataManager.invVersion, request.url);
+		Assert.True(System.Threading.SpinWait.SpinUntil(() => request.isDone, 10000));
+		Assert.NotNull(request.error);
+		TapAndWait("mapShopButton", 3f);
+		Assert.Equal("$0.99", Item(objectTypes.bagBundleO).sp.text);
+	}
+
 	// Too few acorns: in the shop the confirm window says so and offers the acorn shop instead of the buy button;
 	// elsewhere (an unlock in the upgrade window) the buy-acorns window shows. Nothing is spent either way.
 	[Fact]
