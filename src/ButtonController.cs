@@ -478,12 +478,13 @@ public class ButtonController : MonoBehaviour {
 				gui.ToggleSConfirmWindow(false, sItemButton);
 				gui.shopAcornWindow.ToggleWindow();
 				break;
+			// Closed by the back action its opener set (ToggleSConfirmWindow also lowers the touch layer it raised).
 			case "windowBuyAcorn":
-				gui.ToggleConfirmWindow(thisTransform.parent, false);
+				gui.backButtonProcedure();
 				gui.shopAcornWindow.ToggleWindow();
 				break;
 			case "windowBuyAcornCancel":
-				gui.ToggleConfirmWindow(pm.windowBuyAcorn.transform.parent, false);
+				gui.backButtonProcedure();
 				break;
 			case "sFailedRetry":
 				gui.ToggleSFailedWindow(false);

@@ -134,6 +134,11 @@ public class GalleryTests : GameTest
 		Assert.Equal(0, EliteLv(Gorilla));
 		Assert.Equal(100, DataManager.acornAmount);
 		Assert.Equal(27, buyAcorn.gameObject.layer);
+		// Its cancel button closes it as the back key does: the thumbnails take taps again.
+		Assert.True(Host.Tap("windowBuyAcornCancel"));
+		Assert.Equal(Hidden, buyAcorn.gameObject.layer);
+		Assert.True(Host.Tap(Thumb(Crocodile)));
+		Assert.Equal("Backbite Crocodile", Gallery.title.text);
 	}
 
 	// Unlock() after a purchase in the gallery: a skill has no normal portrait (it threw after the acorns were spent,
