@@ -754,6 +754,10 @@ public static class Scenes
 			TextsInto(row.transform, row.textMesh, row.textMesh2, row.sp, row.sd, row.sAmount, row.aClaimButtonText);
 			foreach (Transform text in row.transform) text.gameObject.layer = List;
 		}
+		// The achievement row's claim label is the scene's own English text (AchieveManager.SetItemStatus shows it); the
+		// template, a prefab, waits out of the view.
+		achieve.achievementItem.aClaimButtonText.text = "Claim";
+		achieve.achievementItem.transform.position = new Vector3(0f, -40f, 0f);
 		foreach (GameObject go in Engine.Objects)
 		{
 			ShopController shop = Own<ShopController>(go);

@@ -200,13 +200,14 @@ public class AchieveManager : MonoBehaviour {
 		switch ((int)achievementDataList[i]["cond"]) {
 		case levelDone:
 			return (DataManager.levelDataList.Length > arg && DataManager.levelDataList[arg]["status"] != 0) ? 1 : 0;
+		// The animals rescued and the skills unlocked: not the hero nor the starting Coconut Boost (index 0).
 		case unitsUnlocked:
-			for (int j = 0; j < DataManager.unitDataList.Length; j++) {
+			for (int j = 1; j < DataManager.unitDataList.Length; j++) {
 				if (DataManager.unitDataList[j]["lv"] > 0) value++;
 			}
 			return value;
 		case actionsUnlocked:
-			for (int j = 0; j < DataManager.actionDataList.Length; j++) {
+			for (int j = 1; j < DataManager.actionDataList.Length; j++) {
 				if (DataManager.actionDataList[j]["lv"] > 0) value++;
 			}
 			return value;
@@ -323,7 +324,8 @@ public class AchieveManager : MonoBehaviour {
 		int index = GameManager.IndexOfInt(achievementList, item.aType);
 		if (achievementStatus[index] == 1) {
 			item.buttonActive = true;
-			item.aClaimButtonText.text = TextManager.GetText("claim");
+			// The row's own label in English; the Chinese table has "claim" (TextManager.SetLanguage).
+			item.aClaimButtonText.text = DataManager.language == languages.en ? achievementItem.aClaimButtonText.text : TextManager.GetText("claim");
 			item.thisMesh4Renderer.sharedMaterial = PrefabManager.instance.guiMaterial;
 		} else {
 			item.buttonActive = false;

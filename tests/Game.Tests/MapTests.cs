@@ -182,16 +182,18 @@ public class MapTests : GameTest
 	[Fact]
 	public void ReachedAchievementIsClaimedIntoTheSavedAmounts()
 	{
-		// Level 1 done reaches "First Steps" (20 leaves, 5 acorns).
-		OpenMap(delegate { Done(1); DataManager.mapTutorial = 0; });
+		// Level 1 done reaches "First Steps" (20 leaves, 5 acorns); the ape rescued "Clever Ape" alone: the hero is not
+		// counted as a rescued animal ("Punching Gorilla"), nor the starting skill as an unlocked one ("Banana Magnet").
+		OpenMap(delegate { Done(1); DataManager.mapTutorial = 0; DataManager.unitDataList[1]["lv"] = 1; });
 		AchieveManager achieve = AchieveManager.instance;
 		int leaves = DataManager.leafAmount;
 		int acorns = DataManager.acornAmount;
-		Assert.Equal(1, AchieveManager.achievementStatus[0]);
+		Assert.Equal(new[] { 1, 1, 0, 0 }, new[] { 0, 1, 2, 11 }.Select(i => AchieveManager.achievementStatus[i]).ToArray());
 		Assert.True(Host.Tap("mapAchievementButton"));
 		Host.Wait(2f);
 		Assert.True(GuiManager.instance.aWindowOpen);
 		ButtonController first = GuiManager.instance.buttonList.Values.First(b => b.buttonType == buttonTypes.aItem && b.aType == 0);
+		Assert.Equal("Claim", first.aClaimButtonText.text);
 		Press(first);
 		Press(achieve.claimAcceptButton);
 		Assert.Equal(2, AchieveManager.achievementStatus[0]);
