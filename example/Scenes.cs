@@ -620,7 +620,7 @@ public static class Scenes
 		SmallWindow(pm.settingsWindow);
 		// One "<key>SettingsButton" per setting the player switches (DataManager.settings keys), then the credits.
 		string[] settings = { "music", "sfx", "tooltip", "analytics" };
-		for (int i = 0; i < settings.Length; i++) ChildButton(pm.settingsWindow, settings[i] + "SettingsButton", Popup, -4.5f + 2f * i, 1f);
+		for (int i = 0; i < settings.Length; i++) { ButtonController b = ChildButton(pm.settingsWindow, settings[i] + "SettingsButton", Popup, -4.5f + 2f * i, 1f); b.thisMesh2 = Child(b.gameObject, settings[i] + "Mark", Popup).AddComponent<MeshFilter>(); }
 		ChildButton(pm.settingsWindow, "creditsButton", Popup, 3.5f, 1f);
 		foreach (Transform t in new Transform[] { pm.facebookSettingsButton, pm.leaderboardSettingsButton, pm.facebookSignIn.transform })
 		{

@@ -128,6 +128,12 @@ public class ButtonController : MonoBehaviour {
 				GameManager.SetLayer(thisTransform, 1);
 			}
 		}
+		// A settings button's mark shows its saved setting (the game flips the Facebook mark with its setting:
+		// GuiManager.15.cs, ScoreManager.cs).
+		string setting = name.Replace("SettingsButton", "");
+		if (thisMesh2 != null && setting != name && DataManager.settings.ContainsKey(setting)) {
+			thisMesh2.gameObject.SetActive(DataManager.settings[setting] == 1);
+		}
 	}
 
 	// The touch code looks buttons up by their transform; shop items are also listed in sItemList.

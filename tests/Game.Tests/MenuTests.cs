@@ -119,6 +119,8 @@ public class MenuTests : GameTest
 		Assert.Equal(0, DataManager.settings["music"] + DataManager.settings["sfx"] + DataManager.settings["tooltip"] + DataManager.settings["analytics"]);
 		Host.Tap("settingsButton");
 		Host.Wait(4f);
+		// The marks show the saved settings.
+		Assert.False(GameObject.Find("musicSettingsButton").GetComponent<ButtonController>().thisMesh2.gameObject.activeSelf);
 		Host.Tap("musicSettingsButton");
 		Assert.Equal(1, DataManager.settings["music"]);
 	}
