@@ -432,7 +432,13 @@ public class ButtonController : MonoBehaviour {
 				break;
 			case "rateSubmitYes":
 				gui.HideRateWindow();
-				GameManager.GoToWebPage(DataManager.feedbackUrl);
+				// The store's review page, as the game's rate pop-up opens it (GuiManager.15.cs).
+				bool samsung = SManager.storeType == SmartIAPStoreType.Samsung;
+				try {
+					GameManager.GoToWebPage(samsung ? DataManager.samsungReviewURL : DataManager.reviewURL);
+				} catch (System.Exception) {
+					GameManager.GoToWebPage(samsung ? DataManager.samsungReviewURLWeb : DataManager.reviewURLWeb);
+				}
 				break;
 			case "rateSubmitNo":
 				gui.HideRateWindow();

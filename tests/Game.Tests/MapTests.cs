@@ -209,7 +209,7 @@ public class MapTests : GameTest
 	[Fact]
 	public void MapPopUpsRateFacebookAndUnitOffer()
 	{
-		// Back from a won level with level 16 done: the rate window; a star, then "yes" opens the feedback page.
+		// Back from a won level with level 16 done: the rate window; a star, then "yes" opens the store's review page.
 		OpenMap(delegate { Done(Enumerable.Range(1, 16).ToArray()); DataManager.mapTutorial = 0; DataManager.tooltipStatus[24] = 1; }, 2);
 		Assert.Equal(26, PrefabManager.instance.rateSubmitYes.transform.parent.gameObject.layer);
 		Press(PrefabManager.instance.rateStars[4]);
@@ -217,7 +217,7 @@ public class MapTests : GameTest
 		int urls = Application.openedURLs.Count;
 		Press(PrefabManager.instance.rateSubmitYes);
 		Assert.Equal(1, PrefabManager.instance.rateSubmitYes.transform.parent.gameObject.layer);
-		Assert.Equal(DataManager.feedbackUrl, Application.openedURLs[urls]);
+		Assert.Equal(DataManager.reviewURL, Application.openedURLs[urls]);
 		Assert.Equal(-1, PlayerPrefs.GetInt("PopUpDate" + popUpTypes.rate, 0));
 
 		// Level 9 done and no Facebook yet: the Facebook pop-up; its button turns Facebook on and asks for the login.
