@@ -620,7 +620,7 @@ public static class Scenes
 		SmallWindow(pm.settingsWindow);
 		// One "<key>SettingsButton" per setting the player switches (DataManager.settings keys), then the credits.
 		string[] settings = { "music", "sfx", "tooltip", "analytics" };
-		for (int i = 0; i < settings.Length; i++) ChildButton(pm.settingsWindow, settings[i] + "SettingsButton", Popup, -4.5f + 2f * i, 1f);
+		for (int i = 0; i < settings.Length; i++) { ButtonController b = ChildButton(pm.settingsWindow, settings[i] + "SettingsButton", Popup, -4.5f + 2f * i, 1f); b.thisMesh2 = Child(b.gameObject, settings[i] + "Mark", Popup).AddComponent<MeshFilter>(); }
 		ChildButton(pm.settingsWindow, "creditsButton", Popup, 3.5f, 1f);
 		foreach (Transform t in new Transform[] { pm.facebookSettingsButton, pm.leaderboardSettingsButton, pm.facebookSignIn.transform })
 		{
@@ -754,6 +754,10 @@ public static class Scenes
 			TextsInto(row.transform, row.textMesh, row.textMesh2, row.sp, row.sd, row.sAmount, row.aClaimButtonText);
 			foreach (Transform text in row.transform) text.gameObject.layer = List;
 		}
+		// The achievement row's claim label is the scene's own English text (AchieveManager.SetItemStatus shows it); the
+		// template, a prefab, waits out of the view.
+		achieve.achievementItem.aClaimButtonText.text = "Claim";
+		achieve.achievementItem.transform.position = new Vector3(0f, -40f, 0f);
 		foreach (GameObject go in Engine.Objects)
 		{
 			ShopController shop = Own<ShopController>(go);

@@ -128,6 +128,12 @@ public class ButtonController : MonoBehaviour {
 				GameManager.SetLayer(thisTransform, 1);
 			}
 		}
+		// A settings button's mark shows its saved setting (the game flips the Facebook mark with its setting:
+		// GuiManager.15.cs, ScoreManager.cs).
+		string setting = name.Replace("SettingsButton", "");
+		if (thisMesh2 != null && setting != name && DataManager.settings.ContainsKey(setting)) {
+			thisMesh2.gameObject.SetActive(DataManager.settings[setting] == 1);
+		}
 	}
 
 	// The touch code looks buttons up by their transform; shop items are also listed in sItemList.
@@ -426,7 +432,13 @@ public class ButtonController : MonoBehaviour {
 				break;
 			case "rateSubmitYes":
 				gui.HideRateWindow();
-				GameManager.GoToWebPage(DataManager.feedbackUrl);
+				// The store's review page, as the game's rate pop-up opens it (GuiManager.15.cs).
+				bool samsung = SManager.storeType == SmartIAPStoreType.Samsung;
+				try {
+					GameManager.GoToWebPage(samsung ? DataManager.samsungReviewURL : DataManager.reviewURL);
+				} catch (System.Exception) {
+					GameManager.GoToWebPage(samsung ? DataManager.samsungReviewURLWeb : DataManager.reviewURLWeb);
+				}
 				break;
 			case "rateSubmitNo":
 				gui.HideRateWindow();
@@ -478,12 +490,13 @@ public class ButtonController : MonoBehaviour {
 				gui.ToggleSConfirmWindow(false, sItemButton);
 				gui.shopAcornWindow.ToggleWindow();
 				break;
+			// Closed by the back action its opener set (ToggleSConfirmWindow also lowers the touch layer it raised).
 			case "windowBuyAcorn":
-				gui.ToggleConfirmWindow(thisTransform.parent, false);
+				gui.backButtonProcedure();
 				gui.shopAcornWindow.ToggleWindow();
 				break;
 			case "windowBuyAcornCancel":
-				gui.ToggleConfirmWindow(pm.windowBuyAcorn.transform.parent, false);
+				gui.backButtonProcedure();
 				break;
 			case "sFailedRetry":
 				gui.ToggleSFailedWindow(false);
