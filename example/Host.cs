@@ -41,11 +41,21 @@ public static class Host
 
 	/// <summary>
 	/// Presses and releases the mouse on the active object of that name, at its screen point through the camera that
-	/// shows its layer (GuiManager's touch camera first). False when no active object has the name.
+	/// shows its layer (GuiManager's touch camera first). Windows share their buttons' names: of those a camera shows,
+	/// the first in its view. False when no such object has the name.
 	/// </summary>
 	public static bool Tap(string name)
 	{
-		return Tap(GameObject.Find(name));
+		GameObject first = null;
+		foreach (GameObject go in Engine.Objects)
+		{
+			Camera camera = go.name == name && go.activeInHierarchy ? CameraFor(go.layer) : null;
+			if (camera == null) continue;
+			Vector3 view = camera.WorldToViewportPoint(go.transform.position);
+			if (view.x >= 0f && view.x <= 1f && view.y >= 0f && view.y <= 1f) return Tap(go);
+			if (first == null) first = go;
+		}
+		return Tap(first);
 	}
 
 	/// <summary>The same on this object (copies of one template share a name); false when it is null.</summary>

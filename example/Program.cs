@@ -30,7 +30,7 @@ public static class Program
 			switch (command)
 			{
 			case "tap":
-				if (!Host.Tap(argument)) Console.WriteLine("no active object named " + argument);
+				if (!Host.Tap(argument)) Console.WriteLine("no object shown named " + argument);
 				break;
 			case "back":
 				Host.Back();

@@ -77,8 +77,41 @@ public static class Scenes
 		pm.facebookButton.position = new Vector3(3f, -3.5f, 0f);
 		pm.twitterButton.position = new Vector3(4.5f, -3.5f, 0f);
 		pm.facebookShare.position = new Vector3(3f, -4.7f, 0f);
-		// The share bubble waits hidden until GuiManager.ShowMessageBubble finds a saved game.
+		// The share bubble waits hidden until GuiManager.ShowMessageBubble finds a saved game; the sign-in bubble
+		// above it until ShowMessageBubble finds Facebook off, with its label on it, which its connecting dots and a
+		// failed login write on.
 		pm.facebookShare.gameObject.layer = Hidden;
+		pm.facebookSignIn.transform.position = new Vector3(3f, -2.3f, 0f);
+		pm.facebookSignIn.textMesh = LocalChild(pm.facebookSignIn.gameObject, "facebookSignInText", Hidden).AddComponent<TextMesh>();
+		pm.facebookSignIn.textMesh.characterSize = 0.2f;
+		pm.facebookSignIn.gameObject.layer = Hidden;
+		ChildButton(pm.settingsWindow, "creditsButton", Popup, 3.5f, 1f);
+		// The credits start off (ShowCredits turns them on).
+		pm.credits.gameObject.SetActive(false);
+		pm.credits.position = new Vector3(0f, 0f, 5f);
+		string[] credits = { "credits", "credits text", "legal", "legal text", "about", "about text" };
+		TextMesh[] creditTexts = { pm.creditsTitleCredits, pm.creditsTextCredits, pm.creditsTitleLegal, pm.creditsTextLegal, pm.creditsTitleAbout, pm.creditsTextAbout };
+		for (int i = 0; i < credits.Length; i++) Label(creditTexts[i], pm.credits, credits[i], -4f + 4f * (i / 2), 2f - 2f * (i % 2));
+		pm.creditsTextBoldCredits.transform.parent = pm.credits;
+		// The save-slot window (a small window, ToggleSmallWindow: hidden at y 10 or more, its buttons on the pop-up
+		// layer 26).
+		SmallWindow(pm.saveSlotWindow);
+		for (int i = 1; i <= 3; i++) ChildButton(pm.saveSlotWindow, "saveSlot" + i, Popup, -5f + 2.5f * i, 0f);
+		// The save-slot window's delete button, and its confirm window (the text with its delete and cancel
+		// buttons, hidden until a slot is picked to delete; ButtonController shows it on the button layer).
+		AddButton(pm.deleteSaveSlot);
+		Label(pm.saveSlotTitle, pm.saveSlotWindow, "pick save slot", 0f, 2.5f);
+		pm.deleteSaveSlot.parent = pm.saveSlotWindow;
+		pm.deleteSaveSlot.gameObject.layer = Popup;
+		pm.deleteSaveSlot.localPosition = new Vector3(0f, -2f, 0f);
+		Transform confirm = Child(pm.saveSlotWindow.gameObject, "saveSlotConfirm", Hidden).transform;
+		confirm.localPosition = new Vector3(0f, 0f, -1f);
+		Label(pm.saveSlotConfirmText, confirm, "delete confirm text", 0f, 1f);
+		pm.saveSlotConfirmText.gameObject.layer = Hidden;
+		foreach (ButtonController b in new ButtonController[] { pm.saveSlotConfirmDelete, pm.saveSlotConfirmCancel }) b.transform.parent = confirm;
+		pm.saveSlotConfirmDelete.transform.localPosition = new Vector3(-2f, -1.5f, -1f);
+		pm.saveSlotConfirmCancel.transform.localPosition = new Vector3(2f, -1.5f, -1f);
+		foreach (ButtonController b in new ButtonController[] { pm.saveSlotConfirmDelete, pm.saveSlotConfirmCancel }) b.gameObject.layer = Hidden;
 	}
 
 	// The intro movie of a new game: MovieController plays its four scenes, then loads Loader.nextScene.
@@ -152,8 +185,10 @@ public static class Scenes
 	static void BuildLevel()
 	{
 		PrefabManager pm = null;
-		Values(delegate { PrefabValues(pm); PickValues(pm); LevelValues(pm); });
+		Values(delegate { PrefabValues(pm); PickValues(pm); LevelValues(pm); BuyAcornValues(pm); });
 		pm = Managers();
+		// The acorn shop, which the pick screen's buy-acorns window opens.
+		Shop("shopAcorn", objectTypes.acorn, objectTypes.acorn200, objectTypes.acorn800, objectTypes.acorn2400, objectTypes.acorn3900, objectTypes.acorn7000, objectTypes.acorn15000);
 		// The hero prefab (prefabTable[33], which GuiManager.LevelUIRoutine copies into the level) carries
 		// PlayerController. A prefab is an asset, not a scene object: Resources.Load gives one (out of the scene,
 		// its scripts asleep; Instantiate makes live copies). A new path each build, as each load of the scene has
@@ -171,6 +206,8 @@ public static class Scenes
 		unlockContinue.gameObject.layer = ButtonLayer;
 		unlockContinue.gameObject.AddComponent<BoxCollider>();
 		unlockContinue.gameObject.AddComponent<ButtonController>();
+		// Its three wrapped texts (WrapText fits them to the window's 7.1 units): about 45 letters a line.
+		foreach (string path in new string[] { "Text", "Details/Text", "Details/Epic details/SpecialText" }) pm.unlockWindow.Find(path).GetComponent<TextMesh>().characterSize = 0.15f;
 		PreShow();
 		EndlessTimer(pm, heroes);
 	}
@@ -205,6 +242,17 @@ public static class Scenes
 			row[i].transform.localPosition = new Vector3(-3f + 3f * i, -3.5f, -1f);
 		}
 		GameManager.SetLayer(buttons, Hidden);
+		// The pause button and the victory button wait hidden until the level's GUI places and shows them; the
+		// templates of the consumables' buttons and the food field wait out of the view.
+		pm.pauseButton.gameObject.layer = Hidden;
+		pm.victoryButton.gameObject.layer = Hidden;
+		foreach (ButtonController template in new ButtonController[] { pm.consumeMelonButton, pm.consumeMushroomButton, pm.foodField })
+			template.transform.position = new Vector3(0f, -40f, 0f);
+		// The pause window's title, and the survival time's title beside its value (hidden with it until a survival
+		// run ends), in English.
+		Label(pm.pauseWindowTitle, pm.pauseWindow, "paused", 0f, 1.5f);
+		Label(pm.timeTitleText, pm.timeAmountText.transform.parent, "time", 0f, 0.6f);
+		GameManager.SetLayer(pm.timeAmountText.transform.parent, Hidden);
 		// The food field's mesh sits in a holder whose "effect" the tutorial's food step plays (GuiManager.7.cs).
 		Transform foodMesh = Part(Part(pm.foodField.transform, heroes, "FoodMeshHolder"), heroes, "FoodMesh");
 		foodMesh.parent.gameObject.AddComponent<Animation>();
@@ -560,11 +608,58 @@ public static class Scenes
 		"tooltipNotifLeft", "tooltipNotifRight", "tooltipTrunkLeft", "tooltipTrunkRight", "tooltipFightLeft", "tooltipFightRight"
 	};
 
-	// Full-screen windows: GuiManager.ToggleWindow treats y 0 as shown, so they wait above the view.
+	// Full-screen windows: GuiManager.ToggleWindow treats y 0 as shown, so they wait out of the view.
 	static readonly string[] AwayFields = { "upgradeWindow", "sWindow", "unlockWindow" };
+
+	// A scene holds just its own buttons ("References from other scenes may be null", TextManager.cs): those of the
+	// main menu, of the main menu and the map (the settings window's), of the map, of a level, of the map and a level
+	// (the buy-acorns window, the acorn shop's wait and failed windows, the hints' button); the other scenes leave
+	// them unset, and those no code of the game reads are unset everywhere.
+	static readonly string[] MenuButtons = {
+		"mainMenuPlayButton", "facebookButton", "twitterButton", "gamecenterButton", "mailFeedbackButton", "settingsButton",
+		"facebookShare", "googlePlayButton", "googlePlayConnectButton", "amazonButton", "amazonConnectButton", "facebookSignIn",
+		"deleteSaveSlot", "saveSlotConfirmDelete", "saveSlotConfirmCancel", "credits"
+	};
+	static readonly string[] MenuMapButtons = { "facebookSettingsButton", "leaderboardSettingsButton" };
+	static readonly string[] MapButtons = {
+		"mapAcornAmountButton", "mapLeafAmountButton", "facebookLoginWindowCancel", "inviteFriendsButton", "mapUpgradeButton",
+		"mapEndlessButton", "mapBackButton", "mapSettingsButton", "mapAchievementButton", "mapScoreButton", "upgradeButtonController",
+		"upgradeResetButton", "upgradeUnlockButton", "upgradeDone", "upgradeResetConfirm", "upgradeResetBuy", "upgradeResetCancel",
+		"sUnitBuyButton", "dailyWindowButton", "mapShopButton", "sConfirmBuy", "sConfirmCancel", "sConfirmBuyAcorn", "sDoneButton",
+		"popUpButton", "popUpCloseButton", "popUpFeedback", "rateSubmitYes", "rateSubmitNo", "buyUnlockMapButton", "buyUnlockMapItem",
+		"buyUnlockMapItemClose"
+	};
+	static readonly string[] LevelButtons = {
+		"pauseButton", "consumeMelonButton", "consumeMushroomButton", "gameOverContinue", "gameOverReplay", "facebookBrag", "foodField",
+		"victoryButton", "buySlotButton", "powerupNext"
+	};
+	static readonly string[] MapLevelButtons = { "windowBuyAcorn", "windowBuyAcornCancel", "sWaitCancel", "sFailedRetry", "tooltipButtonController" };
+	static readonly string[] UnusedButtons = {
+		"inventoryButton", "inventoryMelonButton", "inventoryMushroomButton", "buyUnitSlotItem", "buyActionSlotItem", "tutorialContinue",
+		"tutorialRestart"
+	};
+
+	// Leaves the fields unset: their placeholders go, before they wake.
+	static void Drop(PrefabManager pm, params string[] names)
+	{
+		foreach (string name in names)
+		{
+			GameObject go = Field(pm, name).gameObject;
+			go.SetActive(false);
+			UnityEngine.Object.Destroy(go);
+			typeof(PrefabManager).GetField(name).SetValue(pm, null);
+		}
+	}
 
 	static void PrefabValues(PrefabManager pm)
 	{
+		string scene = Application.loadedLevelName;
+		Drop(pm, UnusedButtons);
+		if (scene != "MainMenu") Drop(pm, MenuButtons);
+		if (scene != "MainMenu" && scene != "MapMenu") Drop(pm, MenuMapButtons);
+		if (scene != "MapMenu") Drop(pm, MapButtons);
+		if (scene != "Level") Drop(pm, LevelButtons);
+		if (scene != "MapMenu" && scene != "Level") Drop(pm, MapLevelButtons);
 		foreach (string name in FieldButtons) AddButton(Field(pm, name));
 		// The loading screen covers the view as a scene opens; the scene's start fades it out (ToggleLoadingScreen).
 		pm.loadingScreen.gameObject.layer = Loading;
@@ -589,6 +684,8 @@ public static class Scenes
 		// it to 10.5 units: about 40 letters a line.
 		Place(pm.tooltipText.transform, pm.tooltipWindow, 0f, Hidden);
 		pm.tooltipText.characterSize = 0.25f;
+		// The hint's button (of the map and a level) is the hint window itself: a tap closes the hint.
+		if (pm.tooltipButtonController != null) Place(pm.tooltipButtonController.transform, pm.tooltipWindow, 0f, Hidden);
 		ChildButton(pm.pauseWindow, "resumeButton", Popup, 0f, -1.5f);
 		// The home tree prefab is told apart by its tag (TreeController.OwnAwake).
 		pm.homeTree.tag = "homeTree";
@@ -601,91 +698,41 @@ public static class Scenes
 		ChildButton(pm.quitWindow, "quitWindowNo", Hidden, 2f, -1.5f);
 
 		// The small windows (ToggleSmallWindow): hidden at y 10 or more, their buttons on the pop-up layer 26.
-		SmallWindow(pm.saveSlotWindow);
-		for (int i = 1; i <= 3; i++) ChildButton(pm.saveSlotWindow, "saveSlot" + i, Popup, -5f + 2.5f * i, 0f);
-		// The save-slot window's delete button, and its confirm window (the text with its delete and cancel
-		// buttons, hidden until a slot is picked to delete; ButtonController shows it on the button layer).
-		AddButton(pm.deleteSaveSlot);
-		pm.deleteSaveSlot.parent = pm.saveSlotWindow;
-		pm.deleteSaveSlot.gameObject.layer = Popup;
-		pm.deleteSaveSlot.localPosition = new Vector3(0f, -2f, 0f);
-		Transform confirm = Child(pm.saveSlotWindow.gameObject, "saveSlotConfirm", Hidden).transform;
-		confirm.localPosition = new Vector3(0f, 0f, -1f);
-		Label(pm.saveSlotConfirmText, confirm, "delete confirm text", 0f, 1f);
-		pm.saveSlotConfirmText.gameObject.layer = Hidden;
-		foreach (ButtonController b in new ButtonController[] { pm.saveSlotConfirmDelete, pm.saveSlotConfirmCancel }) b.transform.parent = confirm;
-		pm.saveSlotConfirmDelete.transform.localPosition = new Vector3(-2f, -1.5f, -1f);
-		pm.saveSlotConfirmCancel.transform.localPosition = new Vector3(2f, -1.5f, -1f);
-		foreach (ButtonController b in new ButtonController[] { pm.saveSlotConfirmDelete, pm.saveSlotConfirmCancel }) b.gameObject.layer = Hidden;
 		SmallWindow(pm.settingsWindow);
-		// One "<key>SettingsButton" per setting the player switches (DataManager.settings keys), then the credits.
+		// One "<key>SettingsButton" per setting the player switches (DataManager.settings keys), in the main menu's
+		// and the map's settings window.
 		string[] settings = { "music", "sfx", "tooltip", "analytics" };
-		for (int i = 0; i < settings.Length; i++) { ButtonController b = ChildButton(pm.settingsWindow, settings[i] + "SettingsButton", Popup, -4.5f + 2f * i, 1f); b.thisMesh2 = Child(b.gameObject, settings[i] + "Mark", Popup).AddComponent<MeshFilter>(); }
-		ChildButton(pm.settingsWindow, "creditsButton", Popup, 3.5f, 1f);
-		foreach (Transform t in new Transform[] { pm.facebookSettingsButton, pm.leaderboardSettingsButton, pm.facebookSignIn.transform })
+		for (int i = 0; i < settings.Length && pm.facebookSettingsButton != null; i++)
 		{
+			ButtonController b = ChildButton(pm.settingsWindow, settings[i] + "SettingsButton", Popup, -4.5f + 2f * i, 1f);
+			b.thisMesh2 = Child(b.gameObject, settings[i] + "Mark", Popup).AddComponent<MeshFilter>();
+		}
+		foreach (Transform t in new Transform[] { pm.facebookSettingsButton, pm.leaderboardSettingsButton })
+		{
+			if (t == null) continue;
 			AddButton(t);
 			t.parent = pm.settingsWindow;
 			t.gameObject.layer = Popup;
+			t.localPosition = new Vector3(t == pm.facebookSettingsButton ? -3f : 0f, -1f, 0f);
 		}
-		pm.facebookSettingsButton.localPosition = new Vector3(-3f, -1f, 0f);
-		pm.leaderboardSettingsButton.localPosition = new Vector3(0f, -1f, 0f);
-		pm.facebookSignIn.transform.localPosition = new Vector3(3f, -1f, 0f);
-		// The sign-in button's label, which its connecting dots and a failed login write on.
-		pm.facebookSignIn.textMesh = Child(pm.facebookSignIn.gameObject, "facebookSignInText", Popup).AddComponent<TextMesh>();
+		if (pm.facebookSettingsButton != null) pm.facebookSettingsButton.GetComponent<ButtonController>().thisMesh2 = Child(pm.facebookSettingsButton.gameObject, "facebookMark", Popup).AddComponent<MeshFilter>();
 		// The labels the scene's art holds, in the windows that show them, in English (the keys TextManager's
-		// TranslateStaticText swaps for another language). The credits start off (ShowCredits turns them on).
-		Label(pm.saveSlotTitle, pm.saveSlotWindow, "pick save slot", 0f, 2.5f);
+		// TranslateStaticText swaps for another language).
 		Label(pm.settingsTitle, pm.settingsWindow, "settings", 0f, 3f);
 		Label(pm.settingsText, pm.settingsWindow, "settings text", 0f, 2f);
 		pm.quitWindowText.text = TextManager.GetText("quit question");
-		pm.credits.gameObject.SetActive(false);
-		pm.credits.position = new Vector3(0f, 0f, 5f);
-		string[] credits = { "credits", "credits text", "legal", "legal text", "about", "about text" };
-		TextMesh[] creditTexts = { pm.creditsTitleCredits, pm.creditsTextCredits, pm.creditsTitleLegal, pm.creditsTextLegal, pm.creditsTitleAbout, pm.creditsTextAbout };
-		for (int i = 0; i < credits.Length; i++) Label(creditTexts[i], pm.credits, credits[i], -4f + 4f * (i / 2), 2f - 2f * (i % 2));
-		pm.creditsTextBoldCredits.transform.parent = pm.credits;
 
-		// The shop's three tabs, in the order GuiManager.ToggleSWindow indexes them: items, animals, specials.
-		pm.sTabsControllers = new ButtonController[] { ShopTab("sTabItems", Scat.i), ShopTab("sTabUnits", Scat.u), ShopTab("sTabSpecials", Scat.s) };
-		// One icon and one count per inventory item (GuiManager.SInventoryAmounts runs over inventoryList).
+		// One icon and one count per inventory item (GuiManager.SInventoryAmounts runs over inventoryList), in the
+		// shop's inventory bar.
+		Place(pm.sInventory, pm.sWindow, 0f, -4.5f);
 		int items = ((int[])Static(typeof(DataManager), "inventoryList")).Length;
 		pm.sInventoryIcons = new Transform[items];
 		pm.sInventoryAmounts = new TextMesh[items];
 		for (int i = 0; i < items; i++)
 		{
-			pm.sInventoryIcons[i] = new GameObject("sInventoryIcon" + i).transform;
-			pm.sInventoryAmounts[i] = new GameObject("sInventoryAmount" + i).AddComponent<TextMesh>();
+			pm.sInventoryIcons[i] = LocalChild(pm.sInventory.gameObject, "sInventoryIcon" + i, ButtonLayer).transform;
+			pm.sInventoryAmounts[i] = LocalChild(pm.sInventory.gameObject, "sInventoryAmount" + i, ButtonLayer).AddComponent<TextMesh>();
 		}
-		// The rate window (rateSubmitYes's holder, hidden until ToggleRateWindow shows it on layer 26): its text, its
-		// five stars in a holder of their own (RateWindowSubmit hides them), and the yes and no buttons, which
-		// RateWindowSubmit brings out once a star is picked.
-		Transform rateWindow = pm.rateSubmitYes.transform.parent;
-		Transform rate = Child(rateWindow.gameObject, "rateStars", Hidden).transform;
-		pm.rateStars = new ButtonController[5];
-		for (int i = 0; i < 5; i++) pm.rateStars[i] = ChildButton(rate, "rateStar" + (i + 1), Hidden, -4f + 2f * i, 0.5f);
-		foreach (Component c in new Component[] { pm.rateText, pm.rateSubmitNo })
-		{
-			c.transform.parent = rateWindow;
-			c.gameObject.layer = Hidden;
-		}
-		pm.rateSubmitYes.gameObject.SetActive(false);
-		pm.rateSubmitNo.gameObject.SetActive(false);
-		// The map pop-up (GuiManager.PopUpShow): its picture button, its close button and its feedback button in one
-		// window on the pop-up layer, waiting above the view at y 22 until PopUpShow brings it to y 0; the feedback
-		// button shows only with the rate and version pop-ups.
-		Transform popUp = new GameObject("popUpWindow").transform;
-		popUp.gameObject.layer = Popup;
-		popUp.position = new Vector3(0f, 22f, -2f);
-		float[] popUpY = { 0.5f, 3f, -3f };
-		ButtonController[] popUpButtons = { pm.popUpButton, pm.popUpCloseButton, pm.popUpFeedback };
-		for (int i = 0; i < popUpButtons.Length; i++)
-		{
-			popUpButtons[i].transform.parent = popUp;
-			popUpButtons[i].gameObject.layer = Popup;
-			popUpButtons[i].transform.localPosition = new Vector3(i == 1 ? 4f : 0f, popUpY[i], 0f);
-		}
-		pm.popUpFeedback.gameObject.SetActive(false);
 		// Fade materials for units fading in or out together (NpcController.NpcFadeMaterial takes the next one).
 		pm.unitMaterialFade = new Material[4];
 		for (int i = 0; i < 4; i++) pm.unitMaterialFade[i] = new Material();
@@ -717,53 +764,49 @@ public static class Scenes
 		DailyRewardManager daily = Find<DailyRewardManager>();
 		InviteFriends invite = Find<InviteFriends>();
 		GalleryValues(pm, gallery);
-		// Their windows wait above the view like the others GuiManager.ToggleWindow shows at y 0.
+		// Their windows wait out of the view like the others GuiManager.ToggleWindow shows at y 0.
 		Away(gallery.window);
 		Away(achieve.window);
 		Away(daily.window);
 		Away(invite.window);
 		InviteValues(pm, invite);
-		foreach (GameObject go in Engine.Objects)
-		{
-			ShopController shop = Own<ShopController>(go);
-			if (shop != null) Away(shop.window);
-		}
 		SpecialCamera(gallery.galleryCamera);
 		// The daily row's banner mesh has two material slots (DailyRewardManager.SetItemFutureClaim writes both).
 		daily.dailyItem.thisMeshRenderer.sharedMaterials = new Material[] { new Material(), new Material() };
 		// The rows start inactive: DailyRewardManager.CreateItem turns on only today's row, once it may be claimed.
 		daily.dailyItem.buttonActive = false;
-		// The claim windows of the daily gift and the achievements hold their buttons, which show with them on the
-		// layer their ToggleClaimWindow sets (29); they start hidden.
-		ClaimWindow(daily.claimWindow, daily.claimAcceptButton, daily.doubleFreeButton, daily.doublePayButton);
-		ClaimWindow(achieve.claimWindow, achieve.claimAcceptButton, achieve.doubleFreeButton, achieve.doublePayButton);
+		// The claim windows of the daily gift and the achievements hold their buttons and their reward's badges,
+		// which show with them on the layer their ToggleClaimWindow sets (29); they start hidden.
+		ClaimWindow(daily.claimWindow, daily.claimItemContainer, daily.claimAcceptButton, daily.doubleFreeButton, daily.doublePayButton);
+		ClaimWindow(achieve.claimWindow, achieve.claimItemContainer, achieve.claimAcceptButton, achieve.doubleFreeButton, achieve.doublePayButton);
 		// The lists of the daily gift and the achievements are dragged by their container's holder in the window
-		// (SetDrag moves itemContainer.parent).
+		// (SetDrag moves itemContainer.parent); each window has its close button, the achievements their tab of the
+		// online ones, the daily gift its title.
 		foreach (Transform container in new Transform[] { daily.itemContainer, achieve.itemContainer })
 		{
 			container.parent = new GameObject(container.name + "List").transform;
 		}
-		daily.itemContainer.parent.parent = daily.window;
-		achieve.itemContainer.parent.parent = achieve.window;
+		Place(daily.itemContainer.parent, daily.window, 0f, 0f);
+		Place(achieve.itemContainer.parent, achieve.window, 0f, 0f);
+		Into(daily.closeButton, daily.window, 7f, 4.5f, ButtonLayer);
+		Into(achieve.closeButton, achieve.window, 7f, 4.5f, ButtonLayer);
+		Into(achieve.tabOnline, achieve.window, -4f, 4.5f, ButtonLayer);
+		Label(daily.title.GetComponent<TextMesh>(), daily.window, "daily bonus", 0f, 4.5f);
 		// The texts the code writes in a window are in that window, so that they show and hide with it.
 		TextsInto(achieve.window, achieve.leafAmount, achieve.acornAmount);
 		TextsInto(daily.window, daily.leafAmount, daily.acornAmount);
-		// A row template holds its own texts, so that each copy writes its own.
+		// A row template (a prefab, out of the view) holds its own texts, so that each copy writes its own.
 		foreach (ButtonController row in new ButtonController[] { achieve.achievementItem, daily.dailyItem })
 		{
 			TextsInto(row.transform, row.textMesh, row.textMesh2, row.sp, row.sd, row.sAmount, row.aClaimButtonText);
 			foreach (Transform text in row.transform) text.gameObject.layer = List;
+			row.transform.position = new Vector3(0f, -40f, 0f);
 		}
-		// The achievement row's claim label is the scene's own English text (AchieveManager.SetItemStatus shows it); the
-		// template, a prefab, waits out of the view.
+		// The achievement row's claim label is the scene's own English text (AchieveManager.SetItemStatus shows it).
 		achieve.achievementItem.aClaimButtonText.text = "Claim";
-		achieve.achievementItem.transform.position = new Vector3(0f, -40f, 0f);
-		foreach (GameObject go in Engine.Objects)
-		{
-			ShopController shop = Own<ShopController>(go);
-			if (shop != null) TextsInto(shop.window, shop.title, shop.acornAmount, shop.leafAmount);
-		}
 		TextsInto(pm.sWindow, pm.sAAmount);
+		// "Coming soon" below the map's last levels.
+		Label(pm.comingSoonText, pm.map, "coming soon", 0f, -14f);
 		TextsInto(pm.upgradeWindow, pm.upgradeWindowTitle, pm.upgradeLeafAmount, pm.upgradeAcornAmount, pm.upgradeDetailsTitle,
 			pm.upgradeDetailsText, pm.upgradeDetailsSpecialTitle, pm.upgradeDetailsSpecialText, pm.upgradeLevelText, pm.upgradeDetailsLevel,
 			pm.upgradeDetailsHp, pm.upgradeDetailsDmg, pm.upgradeNextHp, pm.upgradeNextDmg, pm.upgradeDetailsUpgradeCost, pm.upgradeResetAmount);
@@ -772,18 +815,65 @@ public static class Scenes
 		pm.upgradeDetailsSpecialText.characterSize = 0.15f;
 		// The map unlock offer (GuiManager.3.cs step 4, buyUnlockMapButton) sells the next continent; its count sits in a
 		// badge (sAmount's parent).
+		// It waits hidden in the middle of the view, with its close button, until the offer shows it (layer 26).
 		pm.buyUnlockMapItem.objectKind = objectKinds.sUnlock;
 		pm.buyUnlockMapItem.objectType = objectTypes.mapUnlock;
 		Hold(pm.buyUnlockMapItem.sAmount.transform, Hidden);
+		pm.buyUnlockMapItem.transform.position = new Vector3(0f, 0f, -2f);
+		Into(pm.buyUnlockMapItemClose, pm.buyUnlockMapItem.transform, 2f, 1.5f, Hidden);
+		pm.buyUnlockMapItem.gameObject.layer = Hidden;
+		// The map's buttons sit on its bars, in front of the level markers: on the top bar the back, settings and
+		// scores buttons at the left and the acorn and leaf fields (each with its button to its shop) at the right; on
+		// the bottom bar the achievements, daily gift, invite and map unlock buttons at the left and the gallery,
+		// upgrade, survival and shop buttons at the right (MapMenuUI moves each side out by the screen's width offset).
+		Transform top = pm.mapMenuTopBar.transform, bottom = pm.mapMenuBottomBar.transform;
+		top.localPosition = new Vector3(0f, 4.4f, 0f);
+		bottom.localPosition = new Vector3(0f, -4.4f, 0f);
+		Transform[] bar = { pm.mapBackButton.transform, pm.mapSettingsButton.transform, pm.mapScoreButton.transform, pm.mapAcornAmount.transform, pm.mapLeafAmount.transform,
+			pm.mapAchievementButton.transform, pm.dailyWindowButton.transform, pm.inviteFriendsButton, pm.buyUnlockMapButton.transform,
+			gallery.galleryButton.transform, pm.mapUpgradeButton.transform, pm.mapEndlessButton.transform, pm.mapShopButton.transform };
+		float[] barX = { -7f, -5.5f, -4f, 4.5f, 6.5f, -7f, -5.5f, -4f, -2.5f, 2.5f, 4f, 5.5f, 7f };
+		for (int i = 0; i < bar.Length; i++) OnBar(bar[i], i < 5 ? top : bottom, barX[i]);
+		Place(pm.mapAcornAmountButton.transform, pm.mapAcornAmount.transform.parent, 0f, 0f);
+		Place(pm.mapLeafAmountButton.transform, pm.mapLeafAmount.transform.parent, 0f, 0f);
 		// The acorn and leaf fields of the map pop up with their FieldPopup clip (GuiManager.7.cs tutorial steps).
 		foreach (Transform field in new Transform[] { pm.mapAcornAmount.transform.parent, pm.mapLeafAmount.transform.parent })
 		{
 			if (Own<Animation>(field.gameObject) == null) field.gameObject.AddComponent<Animation>();
 		}
-		// The survival button sits in the bottom bar at the right, in front of the map's level markers.
-		pm.mapEndlessButton.transform.position = new Vector3(6f, -4.5f, -1f);
+		// The rate window (rateSubmitYes's holder, hidden until ToggleRateWindow shows it on layer 26): its text, its
+		// five stars in a holder of their own (RateWindowSubmit hides them), and the yes and no buttons, which
+		// RateWindowSubmit brings out once a star is picked.
+		Transform rateWindow = pm.rateSubmitYes.transform.parent;
+		Transform rate = Child(rateWindow.gameObject, "rateStars", Hidden).transform;
+		pm.rateStars = new ButtonController[5];
+		for (int i = 0; i < 5; i++) pm.rateStars[i] = ChildButton(rate, "rateStar" + (i + 1), Hidden, -4f + 2f * i, 0.5f);
+		pm.rateText.text = TextManager.GetText("please rate");
+		foreach (Component c in new Component[] { pm.rateText, pm.rateSubmitNo })
+		{
+			c.transform.parent = rateWindow;
+			c.gameObject.layer = Hidden;
+		}
+		pm.rateSubmitYes.gameObject.SetActive(false);
+		pm.rateSubmitNo.gameObject.SetActive(false);
+		// The map pop-up (GuiManager.PopUpShow): its picture button, its close button and its feedback button in one
+		// window on the pop-up layer, waiting above the view at y 22 until PopUpShow brings it to y 0; the feedback
+		// button shows only with the rate and version pop-ups.
+		Transform popUp = new GameObject("popUpWindow").transform;
+		popUp.gameObject.layer = Popup;
+		popUp.position = new Vector3(0f, 22f, -2f);
+		float[] popUpY = { 0.5f, 3f, -3f };
+		ButtonController[] popUpButtons = { pm.popUpButton, pm.popUpCloseButton, pm.popUpFeedback };
+		for (int i = 0; i < popUpButtons.Length; i++)
+		{
+			popUpButtons[i].transform.parent = popUp;
+			popUpButtons[i].gameObject.layer = Popup;
+			popUpButtons[i].transform.localPosition = new Vector3(i == 1 ? 4f : 0f, popUpY[i], 0f);
+		}
+		pm.popUpFeedback.gameObject.SetActive(false);
 		UpgradeValues(pm);
 		ShopValues(pm);
+		BuyAcornValues(pm);
 		Buttons();
 	}
 
@@ -896,6 +986,7 @@ public static class Scenes
 	static void InviteValues(PrefabManager pm, InviteFriends invite)
 	{
 		Transform login = pm.facebookLoginWindowText.transform.parent;
+		Child(login.gameObject, "FadeScreen", Hidden);
 		Into(pm.facebookLoginWindowCancel, login, 0f, -1.5f, Hidden);
 		Place(pm.facebookLoginWindowReward, login, 0f, 1.5f);
 		pm.facebookLoginWindowReward.gameObject.layer = Hidden;
@@ -994,11 +1085,12 @@ public static class Scenes
 
 	// The item shop (GuiManager.14/15.cs, sWindow): each tab holds its strip (shown while the tab is chosen), the
 	// strip its slider (dragged), the slider the items of the tab's category (SManager.sData "cat"), a row on the
-	// list layer the shop's camera shows. The confirm, wait and failed windows hold their buttons, so that they
-	// take the window's layer with it. The acorn and leaf shops (ShopController) hold their packs on the pop-up
-	// layer (ShopController.ToggleWindow sets buttonLayer 26).
+	// list layer the shop's camera shows. The confirm window holds its buttons, so that they take the window's layer
+	// with it.
 	static void ShopValues(PrefabManager pm)
 	{
+		// The shop's three tabs, in the order GuiManager.ToggleSWindow indexes them: items, animals, specials.
+		pm.sTabsControllers = new ButtonController[] { ShopTab("sTabItems", Scat.i), ShopTab("sTabUnits", Scat.u), ShopTab("sTabSpecials", Scat.s) };
 		Transform window = pm.sWindow;
 		ButtonController[] tabs = pm.sTabsControllers;
 		for (int t = 0; t < tabs.Length; t++)
@@ -1031,6 +1123,13 @@ public static class Scenes
 		Into(pm.sConfirmBuy, confirm, 1.55f, -1.5f, Hidden);
 		Into(pm.sConfirmBuyAcorn, confirm, 1.88f, -1.5f, Hidden);
 		pm.sConfirmBuyAcorn.gameObject.SetActive(false);
+	}
+
+	// The windows of the map and a level's pick screen outside the item shop: the store's wait and failed windows,
+	// which hold their buttons, so that they take the window's layer with it; the buy-acorns window; the acorn and
+	// leaf shops (ShopController), their packs on the pop-up layer (ShopController.ToggleWindow sets buttonLayer 26).
+	static void BuyAcornValues(PrefabManager pm)
+	{
 		Transform wait = pm.sWaitText.transform.parent;
 		wait.position = new Vector3(0f, 0f, -5f);
 		Into(pm.sWaitCancel, wait, 0f, -1.5f, Hidden);
@@ -1043,9 +1142,13 @@ public static class Scenes
 		Into(pm.sFailedRetry, failed, 1.5f, -1.5f, Hidden);
 		// Its close button (no field holds it; ButtonController knows it by name): the back key is off while it shows.
 		ChildButton(failed, "sFailedClose", Hidden, -1.5f, -1.5f).transform.localPosition = new Vector3(-1.5f, -1.5f, -1f);
-		// The "not enough acorns" window outside the shop: go to the acorn shop, or cancel.
+		// The "not enough acorns" window outside the shop: go to the acorn shop, or cancel. Its fade stays hidden while
+		// the daily or achievements window dims the view (GuiManager.ToggleConfirmWindow).
 		Transform buyAcorn = pm.windowBuyAcorn.transform.parent;
 		buyAcorn.position = new Vector3(0f, 0f, -5f);
+		Child(buyAcorn.gameObject, "FadeScreen", Hidden);
+		Label(LocalChild(buyAcorn.gameObject, "windowBuyAcornText", Hidden).AddComponent<TextMesh>(), buyAcorn, "not enough acorns", 0f, 1f);
+		GameManager.SetLayer(buyAcorn, Hidden);
 		Into(pm.windowBuyAcorn, buyAcorn, 1.5f, -1.5f, Hidden);
 		Into(pm.windowBuyAcornCancel, buyAcorn, -1.5f, -1.5f, Hidden);
 
@@ -1053,6 +1156,8 @@ public static class Scenes
 		{
 			ShopController shop = Own<ShopController>(go);
 			if (shop == null) continue;
+			Away(shop.window);
+			TextsInto(shop.window, shop.title, shop.acornAmount, shop.leafAmount);
 			for (int i = 0; i < shop.shopButtons.Length; i++)
 			{
 				ButtonController pack = shop.shopButtons[i];
@@ -1142,14 +1247,25 @@ public static class Scenes
 		}
 	}
 
-	static void ClaimWindow(Transform window, params ButtonController[] buttons)
+	// A claim window: its reward's badges in the middle, its accept, free and paid double buttons in a row below, each
+	// holding its labels (the paid double's price).
+	static void ClaimWindow(Transform window, Transform badges, params ButtonController[] buttons)
 	{
-		window.gameObject.layer = Hidden;
-		foreach (ButtonController button in buttons)
+		Place(badges, window, 0f, 0.5f);
+		for (int i = 0; i < buttons.Length; i++)
 		{
-			button.transform.parent = window;
-			button.gameObject.layer = Hidden;
+			Into(buttons[i], window, 2.5f * i - 2.5f, -2f, Hidden);
+			TextsInto(buttons[i].transform, buttons[i].textMesh, buttons[i].textMesh2);
 		}
+		GameManager.SetLayer(window, Hidden);
+	}
+
+	// Puts a map button or field (with its holder, when it has one) on a bar at x, in front of the level markers.
+	static void OnBar(Transform t, Transform bar, float x)
+	{
+		if (t.parent != null && t.parent.name == t.name + "Holder") t = t.parent;
+		t.parent = bar;
+		t.localPosition = new Vector3(x, 0f, -1f);
 	}
 
 	static ButtonController ShopTab(string name, Scat cat)
@@ -1181,14 +1297,16 @@ public static class Scenes
 		window.gameObject.AddComponent<WindowSlide>();
 	}
 
+	// Where GuiManager.ToggleWindow puts a full-screen window it closes: far enough that its long lists (the
+	// achievements, the daily gifts) do not hang into the view.
 	static void Away(Transform window)
 	{
-		window.position = new Vector3(0f, 20f, window.position.z);
+		window.position = new Vector3(500f, 500f, window.position.z);
 	}
 
 	static void Hold(Transform t, int layer)
 	{
-		if (t.parent != null) return;
+		if (t == null || t.parent != null) return;
 		GameObject holder = new GameObject(t.name + "Holder");
 		holder.layer = layer;
 		t.parent = holder.transform;
@@ -1197,25 +1315,17 @@ public static class Scenes
 
 	static void AddButton(Transform t)
 	{
-		if (Own<ButtonController>(t.gameObject) == null) t.gameObject.AddComponent<ButtonController>();
+		if (t != null && Own<ButtonController>(t.gameObject) == null) t.gameObject.AddComponent<ButtonController>();
 	}
 
-	// Every button of the scene gets a collider and the button layer, and those the scene leaves at the origin a
-	// place of their own: a grid over the view (1.5 by 1.2 units, 13 by 9) at z +20, behind the buttons the code
-	// makes and places (near z 0) and in front of the map's drag collider.
+	// Every button of the scene gets a collider and the button layer.
 	static void Buttons()
 	{
-		int slot = 0;
 		foreach (GameObject go in Engine.Objects)
 		{
 			if (Own<ButtonController>(go) == null) continue;
 			if (Own<BoxCollider>(go) == null) go.AddComponent<BoxCollider>();
 			if (go.layer == 0) go.layer = ButtonLayer;
-			if (go.transform.position == Vector3.zero && go.transform.localPosition == Vector3.zero)
-			{
-				go.transform.position = new Vector3(-9f + 1.5f * (slot % 13), 4.8f - 1.2f * (slot / 13 % 9), 20f);
-				slot++;
-			}
 		}
 	}
 
@@ -1239,7 +1349,7 @@ public static class Scenes
 	internal static Transform Field(object owner, string name)
 	{
 		object value = owner.GetType().GetField(name).GetValue(owner);
-		return value is Component c ? c.transform : ((GameObject)value).transform;
+		return value is Component c ? c.transform : ((GameObject)value)?.transform;
 	}
 
 	// The game keeps its tables internal to its assembly.

@@ -286,8 +286,9 @@ public class ButtonController : MonoBehaviour {
 
 		// Copies made with Instantiate keep the template's name with "(Clone)".
 		string buttonName = gameObject.name.Replace("(Clone)", "");
-		if (buttonName.EndsWith("SettingsButton")) {
-			ToggleSetting(buttonName.Substring(0, buttonName.Length - "SettingsButton".Length));
+		string setting = buttonName.Replace("SettingsButton", "");
+		if (setting != buttonName && DataManager.settings.ContainsKey(setting)) {
+			ToggleSetting(setting);
 			return;
 		}
 		if (buttonName.StartsWith("saveSlot") && buttonName.Length == 9 && char.IsDigit(buttonName[8])) {
@@ -733,9 +734,6 @@ public class ButtonController : MonoBehaviour {
 
 	// A button named "<key>SettingsButton" switches DataManager.settings[key] on and off.
 	void ToggleSetting(string key) {
-		if (!DataManager.settings.ContainsKey(key)) {
-			return;
-		}
 		DataManager.settings[key] = DataManager.settings[key] == 1 ? 0 : 1;
 		SettingsButtonsToggle();
 		if (key == "music") {

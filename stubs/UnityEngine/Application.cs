@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's Application: level loading, URLs (recorded and printed), quit, data folder.
+// Stands in for the Unity engine's Application: level loading, URLs (recorded), quit, data folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			openedURLs.Add(url);
-			Console.WriteLine("URL: " + url);
 		}
 
 		public static void Quit()
