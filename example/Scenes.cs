@@ -1247,16 +1247,11 @@ public static class Scenes
 		}
 	}
 
-	// A claim window: its reward's badges in the middle, its accept, free and paid double buttons in a row below, each
-	// holding its labels (the paid double's price).
+	// A claim window: its reward's badges in the middle, its accept, free and paid double buttons in a row below.
 	static void ClaimWindow(Transform window, Transform badges, params ButtonController[] buttons)
 	{
 		Place(badges, window, 0f, 0.5f);
-		for (int i = 0; i < buttons.Length; i++)
-		{
-			Into(buttons[i], window, 2.5f * i - 2.5f, -2f, Hidden);
-			TextsInto(buttons[i].transform, buttons[i].textMesh, buttons[i].textMesh2);
-		}
+		for (int i = 0; i < buttons.Length; i++) Into(buttons[i], window, 2.5f * i - 2.5f, -2f, Hidden);
 		GameManager.SetLayer(window, Hidden);
 	}
 
@@ -1318,14 +1313,16 @@ public static class Scenes
 		if (t != null && Own<ButtonController>(t.gameObject) == null) t.gameObject.AddComponent<ButtonController>();
 	}
 
-	// Every button of the scene gets a collider and the button layer.
+	// Every button of the scene gets a collider and the button layer, and holds its labels.
 	static void Buttons()
 	{
 		foreach (GameObject go in Engine.Objects)
 		{
-			if (Own<ButtonController>(go) == null) continue;
+			ButtonController b = Own<ButtonController>(go);
+			if (b == null) continue;
 			if (Own<BoxCollider>(go) == null) go.AddComponent<BoxCollider>();
 			if (go.layer == 0) go.layer = ButtonLayer;
+			TextsInto(go.transform, b.textMesh, b.textMesh2, b.sp, b.sd, b.sAmount, b.aClaimButtonText);
 		}
 	}
 

@@ -1,6 +1,7 @@
 // Stands in for UnityEngine.TextMesh, TextAnchor, TextAlignment and Font: a 3D text that keeps its text and
-// layout settings. Its renderer's bounds grow with the text: width = characters of the longest line times
-// characterSize times a fixed per-character width, height = lines times characterSize times a fixed line height.
+// layout settings. Its renderer's bounds grow with the text: width = characters of the longest line (but its
+// trailing spaces, which draw nothing) times characterSize times a fixed per-character width, height = lines times
+// characterSize times a fixed line height.
 namespace UnityEngine
 {
 	public enum TextAnchor
@@ -53,7 +54,7 @@ namespace UnityEngine
 				int longest = 0;
 				foreach (string line in lines)
 				{
-					longest = System.Math.Max(longest, line.Length);
+					longest = System.Math.Max(longest, line.TrimEnd(' ').Length);
 				}
 				width = longest * characterSize * CharacterWidth;
 				height = lines.Length * characterSize * LineHeight * lineSpacing;

@@ -179,6 +179,24 @@ public class MapTests : GameTest
 		}
 	}
 
+	// A paid double with too few acorns opens the buy-acorns window over the daily window; its cancel closes it, and
+	// the gift is still taken.
+	[Fact]
+	public void ADoubleWithTooFewAcornsLeavesTheGameTakingTaps()
+	{
+		OpenMap(delegate { Done(1); DataManager.mapTutorial = 0; DataManager.acornAB = 5; });
+		Assert.True(Host.Tap("dailyWindowButton"));
+		Host.Wait(2f);
+		Assert.True(Host.Tap("dailyItem(Clone)"));
+		Assert.True(Host.Tap("doublePayButton"));
+		Assert.Contains(TextManager.GetText("not enough acorns"), Host.Texts());
+		Assert.True(Host.Tap("windowBuyAcornCancel"));
+		Assert.DoesNotContain(TextManager.GetText("not enough acorns"), Host.Texts());
+		Assert.True(Host.Tap("claimAcceptButton"));
+		Assert.Equal(1, DataManager.dailyRewardIndex);
+		Assert.Equal(5 + 2, DataManager.acornAmount);
+	}
+
 	[Fact]
 	public void ReachedAchievementIsClaimedIntoTheSavedAmounts()
 	{
