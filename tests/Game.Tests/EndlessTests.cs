@@ -120,6 +120,7 @@ public class EndlessTests : GameTest
 		Assert.Equal(100000, DataManager.endlessTimeScore);
 		Assert.Equal(100000, DataManager.instance.GetSaveTable(1)["endlessScore"][0]);
 		Assert.DoesNotContain(TextManager.GetText("new highscore"), Host.Texts());
+		Assert.Contains(TextManager.GetText("time"), Host.Texts());
 	}
 
 	// A level won whose reward is an item (level 8: unlockKind 12), shown by the game's reveal (GuiManager.UnlockObject)

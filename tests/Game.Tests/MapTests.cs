@@ -230,6 +230,7 @@ public class MapTests : GameTest
 		// Back from a won level with level 16 done: the rate window; a star, then "yes" opens the store's review page.
 		OpenMap(delegate { Done(Enumerable.Range(1, 16).ToArray()); DataManager.mapTutorial = 0; DataManager.tooltipStatus[24] = 1; }, 2);
 		Assert.Equal(26, PrefabManager.instance.rateSubmitYes.transform.parent.gameObject.layer);
+		Assert.Contains(TextManager.GetText("please rate"), Host.Texts());
 		Press(PrefabManager.instance.rateStars[4]);
 		Assert.True(PrefabManager.instance.rateSubmitYes.gameObject.activeSelf);
 		int urls = Application.openedURLs.Count;
