@@ -944,8 +944,10 @@ public static class Scenes
 			Place(c.transform, epicBar, 0f, 0f);
 		Place(gallery.toughnessValue.transform, gallery.toughness.transform, 0f, 0f);
 		Place(gallery.damageValue.transform, gallery.damage.transform, 0f, 0f);
-		// The enemies' damage label is the scene's own text (the code only shows and hides it).
+		// The enemies' damage label is the scene's own text (the code only shows and hides it). The item's text wraps
+		// at 8 units (GalleryManager.SetItemText): about 53 letters a line.
 		gallery.damage.text = "Damage:";
+		gallery.text.characterSize = 0.15f;
 		foreach (Component c in new Component[] { gallery.title, gallery.byline, gallery.toughness, gallery.damage, gallery.text, gallery.ProgressText,
 			gallery.ProgressAmountText, gallery.sliderTop, gallery.sliderBG, gallery.portraitContainer })
 			Place(c.transform, window, 0f, 0f);
@@ -1195,6 +1197,8 @@ public static class Scenes
 		item.thisMeshRenderer = item.thisMesh.GetComponent<Renderer>();
 		item.textMesh = Text(item.textMesh, go.transform, "Title", 1f, layer);
 		item.sd = Text(item.sd, go.transform, "Description", -0.5f, layer);
+		// The description wraps at 2.9 units (GuiManager.SetSItemText): about 29 letters a line.
+		item.sd.characterSize = 0.1f;
 		item.sp = Text(item.sp, go.transform, "Price", -1.2f, layer);
 		// The count sits in a badge the code shows and hides (sAmount's parent).
 		item.sAmount = Text(item.sAmount, LocalChild(go, "AmountBadge", layer).transform, "Amount", 0f, layer);
