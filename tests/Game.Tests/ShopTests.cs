@@ -191,7 +191,7 @@ public class ShopTests : GameTest
 		Assert.Equal(30, DataManager.acornAmount);
 	}
 
-	// Issue 15: the game asks the data server for the store's price data once a run (the copies of DataManager in later
+	// The game asks the data server for the store's price data once a run (the copies of DataManager in later
 	// scenes do not ask again); the maker's server is not here, so the shop keeps its built-in prices.
 	[Fact]
 	public void ThePriceDataIsAskedForOnceAndWithoutAnAnswerThePricesAreBuiltIn()
