@@ -51,8 +51,7 @@ public static class Host
 		{
 			Camera camera = go.name == name && go.activeInHierarchy ? CameraFor(go.layer) : null;
 			if (camera == null) continue;
-			Vector3 view = camera.WorldToViewportPoint(go.transform.position);
-			if (view.x >= 0f && view.x <= 1f && view.y >= 0f && view.y <= 1f) return Tap(go);
+			if (InView(camera, go)) return Tap(go);
 			if (first == null) first = go;
 		}
 		return Tap(first);
@@ -117,8 +116,7 @@ public static class Host
 			if (text == null || string.IsNullOrEmpty(text.text)) continue;
 			foreach (Camera camera in cameras)
 			{
-				Vector3 view = camera.WorldToViewportPoint(go.transform.position);
-				if ((camera.cullingMask & (1 << go.layer)) != 0 && view.x >= 0f && view.x <= 1f && view.y >= 0f && view.y <= 1f)
+				if ((camera.cullingMask & (1 << go.layer)) != 0 && InView(camera, go))
 				{
 					texts.Add(text.text);
 					break;
@@ -137,6 +135,13 @@ public static class Host
 		if (urlsSeen > Application.openedURLs.Count) urlsSeen = 0;
 		for (; urlsSeen < Application.openedURLs.Count; urlsSeen++) b.Append("URL: ").Append(Application.openedURLs[urlsSeen]).Append('\n');
 		return b.ToString().TrimEnd('\n');
+	}
+
+	// Whether the object's place is inside the camera's view.
+	static bool InView(Camera camera, GameObject go)
+	{
+		Vector3 view = camera.WorldToViewportPoint(go.transform.position);
+		return view.x >= 0f && view.x <= 1f && view.y >= 0f && view.y <= 1f;
 	}
 
 	// The enabled cameras on active objects.

@@ -654,9 +654,10 @@ public static class Scenes
 	static void PrefabValues(PrefabManager pm)
 	{
 		string scene = Application.loadedLevelName;
+		bool settingsWindow = scene == "MainMenu" || scene == "MapMenu";
 		Drop(pm, UnusedButtons);
 		if (scene != "MainMenu") Drop(pm, MenuButtons);
-		if (scene != "MainMenu" && scene != "MapMenu") Drop(pm, MenuMapButtons);
+		if (!settingsWindow) Drop(pm, MenuMapButtons);
 		if (scene != "MapMenu") Drop(pm, MapButtons);
 		if (scene != "Level") Drop(pm, LevelButtons);
 		if (scene != "MapMenu" && scene != "Level") Drop(pm, MapLevelButtons);
@@ -702,20 +703,22 @@ public static class Scenes
 		// One "<key>SettingsButton" per setting the player switches (DataManager.settings keys), in the main menu's
 		// and the map's settings window.
 		string[] settings = { "music", "sfx", "tooltip", "analytics" };
-		for (int i = 0; i < settings.Length && pm.facebookSettingsButton != null; i++)
+		if (settingsWindow)
 		{
-			ButtonController b = ChildButton(pm.settingsWindow, settings[i] + "SettingsButton", Popup, -4.5f + 2f * i, 1f);
-			b.thisMesh2 = Child(b.gameObject, settings[i] + "Mark", Popup).AddComponent<MeshFilter>();
+			for (int i = 0; i < settings.Length; i++)
+			{
+				ButtonController b = ChildButton(pm.settingsWindow, settings[i] + "SettingsButton", Popup, -4.5f + 2f * i, 1f);
+				b.thisMesh2 = Child(b.gameObject, settings[i] + "Mark", Popup).AddComponent<MeshFilter>();
+			}
+			foreach (Transform t in new Transform[] { pm.facebookSettingsButton, pm.leaderboardSettingsButton })
+			{
+				AddButton(t);
+				t.parent = pm.settingsWindow;
+				t.gameObject.layer = Popup;
+				t.localPosition = new Vector3(t == pm.facebookSettingsButton ? -3f : 0f, -1f, 0f);
+			}
+			pm.facebookSettingsButton.GetComponent<ButtonController>().thisMesh2 = Child(pm.facebookSettingsButton.gameObject, "facebookMark", Popup).AddComponent<MeshFilter>();
 		}
-		foreach (Transform t in new Transform[] { pm.facebookSettingsButton, pm.leaderboardSettingsButton })
-		{
-			if (t == null) continue;
-			AddButton(t);
-			t.parent = pm.settingsWindow;
-			t.gameObject.layer = Popup;
-			t.localPosition = new Vector3(t == pm.facebookSettingsButton ? -3f : 0f, -1f, 0f);
-		}
-		if (pm.facebookSettingsButton != null) pm.facebookSettingsButton.GetComponent<ButtonController>().thisMesh2 = Child(pm.facebookSettingsButton.gameObject, "facebookMark", Popup).AddComponent<MeshFilter>();
 		// The labels the scene's art holds, in the windows that show them, in English (the keys TextManager's
 		// TranslateStaticText swaps for another language).
 		Label(pm.settingsTitle, pm.settingsWindow, "settings", 0f, 3f);
@@ -795,10 +798,10 @@ public static class Scenes
 		// The texts the code writes in a window are in that window, so that they show and hide with it.
 		TextsInto(achieve.window, achieve.leafAmount, achieve.acornAmount);
 		TextsInto(daily.window, daily.leafAmount, daily.acornAmount);
-		// A row template (a prefab, out of the view) holds its own texts, so that each copy writes its own.
+		// A row template (a prefab, out of the view) holds its own texts (as every button does, Buttons), so that each
+		// copy writes its own.
 		foreach (ButtonController row in new ButtonController[] { achieve.achievementItem, daily.dailyItem })
 		{
-			TextsInto(row.transform, row.textMesh, row.textMesh2, row.sp, row.sd, row.sAmount, row.aClaimButtonText);
 			foreach (Transform text in row.transform) text.gameObject.layer = List;
 			row.transform.position = new Vector3(0f, -40f, 0f);
 		}

@@ -130,8 +130,8 @@ public class ButtonController : MonoBehaviour {
 		}
 		// A settings button's mark shows its saved setting (the game flips the Facebook mark with its setting:
 		// GuiManager.15.cs, ScoreManager.cs).
-		string setting = name.Replace("SettingsButton", "");
-		if (thisMesh2 != null && setting != name && DataManager.settings.ContainsKey(setting)) {
+		string setting = SettingKey();
+		if (thisMesh2 != null && setting != null) {
 			thisMesh2.gameObject.SetActive(DataManager.settings[setting] == 1);
 		}
 	}
@@ -286,8 +286,8 @@ public class ButtonController : MonoBehaviour {
 
 		// Copies made with Instantiate keep the template's name with "(Clone)".
 		string buttonName = gameObject.name.Replace("(Clone)", "");
-		string setting = buttonName.Replace("SettingsButton", "");
-		if (setting != buttonName && DataManager.settings.ContainsKey(setting)) {
+		string setting = SettingKey();
+		if (setting != null) {
 			ToggleSetting(setting);
 			return;
 		}
@@ -730,6 +730,13 @@ public class ButtonController : MonoBehaviour {
 		if (thisMesh2 != null) {
 			thisMesh2.gameObject.SetActive(!thisMesh2.gameObject.activeSelf);
 		}
+	}
+
+	// The setting a button named "<key>SettingsButton" switches, or null.
+	string SettingKey() {
+		string buttonName = gameObject.name.Replace("(Clone)", "");
+		string key = buttonName.Replace("SettingsButton", "");
+		return key != buttonName && DataManager.settings.ContainsKey(key) ? key : null;
 	}
 
 	// A button named "<key>SettingsButton" switches DataManager.settings[key] on and off.
