@@ -480,9 +480,8 @@ public static class Scenes
 		GameObject go = new GameObject("MainCamera");
 		go.tag = "MainCamera";
 		Camera camera = go.AddComponent<Camera>();
-		// Orthographic with the GUI's 5.5 half-height (the 5 by 7.5 base plus the offsets GuiManager works out), so
+		// The GUI's 5.5 half-height (the 5 by 7.5 base plus the offsets GuiManager works out), so
 		// the level's 7.5 half-width and CameraController.widthOffset agree with GuiManager.cameraHOffset.
-		camera.orthographic = true;
 		camera.orthographicSize = 5.5f;
 		camera.cullingMask = WorldMask;
 		go.AddComponent<AudioListener>();
@@ -506,7 +505,6 @@ public static class Scenes
 		GameObject gui = new GameObject("GuiManager");
 		Camera camera = gui.AddComponent<Camera>();
 		// GuiManager.OwnAwake sets the orthographic size from the screen; the GUI is laid out around x, y = 0.
-		camera.orthographic = true;
 		camera.cullingMask = GuiMask;
 		gui.transform.position = new Vector3(0f, 0f, -10f);
 		GuiManager guiManager = gui.AddComponent<GuiManager>();
@@ -1287,7 +1285,6 @@ public static class Scenes
 
 	static void SpecialCamera(Camera camera)
 	{
-		camera.orthographic = true;
 		camera.cullingMask = 1 << List;
 		camera.gameObject.SetActive(false);
 	}

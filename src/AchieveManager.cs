@@ -181,19 +181,6 @@ public class AchieveManager : MonoBehaviour {
 		}
 	}
 
-	/// <summary>
-	/// The number of reached achievements not yet claimed (the map button's notification).
-	/// </summary>
-	internal static int ClaimableAmount() {
-		int amount = 0;
-		for (int i = 0; i < achievementStatus.Length; i++) {
-			if (achievementStatus[i] == 1) {
-				amount++;
-			}
-		}
-		return amount;
-	}
-
 	static int GetValue(int i) {
 		int arg = (int)achievementDataList[i]["arg"];
 		int value = 0;

@@ -322,8 +322,6 @@ public partial class GuiManager : MonoBehaviour {
 						tempPortrait2.GetComponent<Animation>()["idle"].speed = 1.3f;
 						tempPortrait2.GetComponent<Animation>().Play("idle");
 						break;
-					// These cases compare action-type values against an objectType switch, so they
-					// match only where the numbers coincide.
 					case (int)objectTypes.rateUs:
 						tempPortrait.localPosition = new Vector3(0f, -0.75f, 0f);
 						break;

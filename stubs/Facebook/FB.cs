@@ -82,9 +82,6 @@ public static class FB
 	public static readonly List<Post> Posts = new List<Post>();
 	public static readonly List<FeedPost> Feeds = new List<FeedPost>();
 
-	// Ids of the app requests waiting for the signed-in user (/me/apprequests); deleting one removes it.
-	public static readonly List<string> IncomingRequests = new List<string>();
-
 	// Permissions granted at the last login: the ones it asked for.
 	public static readonly List<string> Permissions = new List<string>();
 
@@ -112,7 +109,6 @@ public static class FB
 		Requests.Clear();
 		Posts.Clear();
 		Feeds.Clear();
-		IncomingRequests.Clear();
 	}
 
 	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
@@ -174,7 +170,6 @@ public static class FB
 			path = query.Substring(0, q);
 			parameters = query.Substring(q + 1);
 		}
-		string id = path.TrimStart('/');
 
 		if (!IsLoggedIn)
 			result = new FBResult(null, NotLoggedIn);
@@ -182,13 +177,6 @@ public static class FB
 		{
 			Posts.Add(new Post { Path = path, FormData = formData == null ? new Dictionary<string, string>() : new Dictionary<string, string>(formData) });
 			result = new FBResult(Json.Serialize(new Dictionary<string, object> { { "id", NewId() } }));
-		}
-		else if (method == HttpMethod.DELETE)
-		{
-			if (IncomingRequests.Remove(id))
-				result = new FBResult(Json.Serialize(new Dictionary<string, object> { { "success", true } }));
-			else
-				result = new FBResult(null, "Unsupported delete request.");
 		}
 		else if (path == "/me/invitable_friends")
 		{
@@ -207,16 +195,10 @@ public static class FB
 			result = new FBResult(Json.Serialize(new Dictionary<string, object> { { "data", data } }));
 		}
 		else if (path == "/me/apprequests")
-		{
-			List<object> data = new List<object>();
-			foreach (string requestId in IncomingRequests)
-				data.Add(new Dictionary<string, object> { { "id", requestId } });
-			result = new FBResult(Json.Serialize(new Dictionary<string, object> { { "data", data } }));
-		}
-		else if (IncomingRequests.Contains(id))
-			result = new FBResult(Json.Serialize(new Dictionary<string, object> { { "id", id } }));
+			// Nobody sends this user app requests here.
+			result = new FBResult(Json.Serialize(new Dictionary<string, object> { { "data", new List<object>() } }));
 		else
-			result = new FBResult(null, "Unsupported get request.");
+			result = new FBResult(null, "Unsupported request.");
 
 		if (callback != null)
 			callback(result);

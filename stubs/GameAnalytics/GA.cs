@@ -11,7 +11,6 @@ public static class GA
 		public float? Value;     // design events
 		public string Currency;  // business events
 		public int Amount;       // business events
-		public string Area;      // the custom area in force
 	}
 
 	public static readonly List<Event> Events = new List<Event>();
@@ -44,7 +43,6 @@ public static class GA
 
 	static void Add(Event e)
 	{
-		e.Area = SettingsGA == null ? null : SettingsGA.CustomArea;
 		Events.Add(e);
 	}
 }

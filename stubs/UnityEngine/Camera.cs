@@ -1,13 +1,11 @@
-// Stands in for UnityEngine.Camera: orthographic or perspective projection through the camera's transform
+// Stands in for UnityEngine.Camera: orthographic projection (every camera of this game's is) through the camera's transform
 // (position and rotation; it looks along its forward, +z), its viewport rect on the host Screen and its culling mask.
 // Nothing is drawn; the projections convert between world, viewport and screen points and make rays from the screen.
 namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
-		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public int cullingMask { get; set; } = -1;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
@@ -31,26 +29,16 @@ namespace UnityEngine
 			}
 		}
 
-		// Half the view's height at the given distance in front of the camera.
-		private float HalfHeight(float depth)
-		{
-			return orthographic ? orthographicSize : depth * (float)System.Math.Tan(fieldOfView * System.Math.PI / 360.0);
-		}
-
 		// Viewport (0..1 across the view, z = distance in front of the camera) to camera space.
 		private Vector3 ViewportToCamera(Vector3 v)
 		{
-			float h = HalfHeight(v.z);
+			float h = orthographicSize;
 			return new Vector3((v.x * 2f - 1f) * h * aspect, (v.y * 2f - 1f) * h, v.z);
 		}
 
 		private Vector3 CameraToViewport(Vector3 c)
 		{
-			float h = HalfHeight(c.z);
-			if (h == 0f)
-			{
-				return new Vector3(0.5f, 0.5f, c.z);
-			}
+			float h = orthographicSize;
 			return new Vector3((c.x / (h * aspect) + 1f) * 0.5f, (c.y / h + 1f) * 0.5f, c.z);
 		}
 
@@ -108,18 +96,12 @@ namespace UnityEngine
 			return ViewportToScreen(WorldToViewportPoint(position));
 		}
 
-		// A ray from the near plane through the screen point: along the camera's forward when orthographic, away
-		// from the camera's position when perspective.
+		// A ray from the near plane through the screen point, along the camera's forward.
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			Vector3 v = ScreenToViewport(position);
 			Vector3 origin = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
-			if (orthographic)
-			{
-				return new Ray(origin, Rotate(transform.rotation, new Vector3(0f, 0f, 1f), false));
-			}
-			Vector3 pos = transform.position;
-			return new Ray(origin, new Vector3(origin.x - pos.x, origin.y - pos.y, origin.z - pos.z));
+			return new Ray(origin, Rotate(transform.rotation, new Vector3(0f, 0f, 1f), false));
 		}
 	}
 }

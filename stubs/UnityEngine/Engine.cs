@@ -85,12 +85,6 @@ namespace UnityEngine
 			if (s_pendingLevel != null) { string level = s_pendingLevel; s_pendingLevel = null; LoadScene(level); }
 		}
 
-		/// <summary>Sends OnApplicationPause(paused) to the running behaviours, as when the app goes to or comes from the background.</summary>
-		public static void Pause(bool paused)
-		{
-			foreach (MonoBehaviour b in s_behaviours.ToArray()) if (Live(b)) Call(b, "OnApplicationPause", paused, true);
-		}
-
 		// For tests: everything gone (no messages), time and records back to the start. Registered scenes stay.
 		public static void Reset()
 		{

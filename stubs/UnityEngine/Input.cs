@@ -1,5 +1,5 @@
-// Stands in for UnityEngine.Input, Touch, TouchPhase and KeyCode: the host sets the mouse, keys and touches
-// (SetMouse, SetKey, SetTouches); the game reads them.
+// Stands in for UnityEngine.Input, Touch, TouchPhase and KeyCode: the host sets the mouse and keys (SetMouse,
+// SetKey); the game reads them. The host taps with the mouse, so there are no touches.
 // Frame to frame: the engine's Step (Engine.cs) calls Input.NextFrame() at the start of each frame, which takes
 // the state the host has set as this frame's and keeps the previous frame's, so that GetMouseButtonDown/Up and
 // GetKeyUp are true during the first frame after the held state changed. Engine.Reset calls Input.Clear().
@@ -36,8 +36,6 @@ namespace UnityEngine
 		private static Vector3 s_HostMouse;
 		private static bool s_HostButton;
 		private static readonly HashSet<KeyCode> s_HostKeys = new HashSet<KeyCode>();
-		private static Touch[] s_HostTouches = new Touch[0];
-		private static bool s_TouchesSet;
 
 		// This frame's and the previous frame's state.
 		private static Vector3 s_Mouse;
@@ -45,7 +43,7 @@ namespace UnityEngine
 		private static bool s_ButtonBefore;
 		private static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 		private static HashSet<KeyCode> s_KeysBefore = new HashSet<KeyCode>();
-		private static Touch[] s_Touches = new Touch[0];
+		private static readonly Touch[] s_Touches = new Touch[0];
 
 		// Host: the mouse position in screen pixels and whether the left button is held.
 		public static void SetMouse(Vector3 position, bool buttonHeld)
@@ -67,14 +65,6 @@ namespace UnityEngine
 			}
 		}
 
-		// Host: the touches of the next frame. Touches not set again go on as in Unity: Began and Moved become
-		// Stationary the frame after, Ended and Canceled ones are gone.
-		public static void SetTouches(params Touch[] touches)
-		{
-			s_HostTouches = touches == null ? new Touch[0] : (Touch[])touches.Clone();
-			s_TouchesSet = true;
-		}
-
 		internal static void NextFrame()
 		{
 			s_Mouse = s_HostMouse;
@@ -82,23 +72,6 @@ namespace UnityEngine
 			s_Button = s_HostButton;
 			s_KeysBefore = s_Keys;
 			s_Keys = new HashSet<KeyCode>(s_HostKeys);
-			if (!s_TouchesSet)
-			{
-				List<Touch> going = new List<Touch>();
-				foreach (Touch touch in s_HostTouches)
-				{
-					if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
-					{
-						continue;
-					}
-					Touch held = touch;
-					held.phase = TouchPhase.Stationary;
-					going.Add(held);
-				}
-				s_HostTouches = going.ToArray();
-			}
-			s_TouchesSet = false;
-			s_Touches = (Touch[])s_HostTouches.Clone();
 		}
 
 		internal static void Clear()
@@ -106,14 +79,11 @@ namespace UnityEngine
 			s_HostMouse = new Vector3(0f, 0f, 0f);
 			s_HostButton = false;
 			s_HostKeys.Clear();
-			s_HostTouches = new Touch[0];
-			s_TouchesSet = false;
 			s_Mouse = new Vector3(0f, 0f, 0f);
 			s_Button = false;
 			s_ButtonBefore = false;
 			s_Keys = new HashSet<KeyCode>();
 			s_KeysBefore = new HashSet<KeyCode>();
-			s_Touches = new Touch[0];
 		}
 
 		public static Vector3 mousePosition

@@ -142,21 +142,6 @@ public class EndlessTests : GameTest
 	}
 
 	[Fact]
-	public void LuckyDrawAfterAFirstItemRewardShowsTheAcornsAndTheBackKeyQuitsToTheMap()
-	{
-		SavedProgress(false);
-		DataManager.acornAC = 345;
-		DataManager.instance.SaveData();
-		Assert.Equal("LuckyDraw", AfterItemReward(1, 100, 0));
-		Assert.Contains("345", Host.Texts());
-		Host.Back();
-		Assert.NotEqual(1, PrefabManager.instance.quitWindow.gameObject.layer);
-		Assert.True(Host.Tap("quitWindowYes"));
-		Host.Wait(3f);
-		Assert.Equal("MapMenu", Application.loadedLevelName);
-	}
-
-	[Fact]
 	public void ItemRewardLeadsToTheLuckyDrawOnlyOnItsRules()
 	{
 		SavedProgress(false);

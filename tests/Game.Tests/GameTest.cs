@@ -21,11 +21,14 @@ public abstract class GameTest : IDisposable
 		Directory.CreateDirectory(dataDir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Engine.Reset();
-		// The outside services too: nobody signed in, nothing kept, the engine's default social platform.
+		// The outside services too: nobody signed in, nothing kept, the engine's default social platform, no order
+		// made or to be paid.
 		FB.Reset();
 		GooglePlayGames.PlayGamesPlatform.Instance.Reset();
 		GameCircleSocial.Instance.Reset();
 		Social.Active = null;
+		SmartIAPLib.SmartIAP.TestPaysNext = false;
+		SmartIAPLib.SmartIAP.Orders.Clear();
 	}
 
 	// A test fails when the game's own code threw in a message, coroutine or invoke on the way.

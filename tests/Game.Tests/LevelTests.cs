@@ -262,11 +262,11 @@ public class LevelTests : GameTest
 	}
 
 	// An item reward (level 8: the melon) needs no tap on a window: after the reward is tapped its card slides in,
-	// and a first victory leads on to the lucky draw.
+	// and a first victory leads on to the lucky draw, which shows the acorns; its back key quits to the map.
 	[Fact]
 	public void AnItemRewardLeadsToTheLuckyDraw()
 	{
-		StartLevel(8, delegate { StrongApes(); DataManager.settings["tooltip"] = 0; });
+		StartLevel(8, delegate { StrongApes(); DataManager.settings["tooltip"] = 0; DataManager.acornAC = 345; });
 		RunLevel();
 		SendApesUntilWon();
 		Host.Wait(6f);
@@ -276,6 +276,13 @@ public class LevelTests : GameTest
 		WaitFor(() => Host.Texts().Contains("Melon Mend"), 3f);
 		WaitFor(() => Application.loadedLevelName == "LuckyDraw", 8f);
 		Assert.Equal(1, DataManager.inventoryTooltip[GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryMelon)]);
+		Host.Wait(2f);
+		Assert.Contains("345", Host.Texts());
+		Host.Back();
+		Assert.NotEqual(1, PrefabManager.instance.quitWindow.gameObject.layer);
+		Assert.True(Host.Tap("quitWindowYes"));
+		Host.Wait(3f);
+		Assert.Equal("MapMenu", Application.loadedLevelName);
 	}
 
 	// A survival run ended by the home tree's fall shows the items it found for the first time, and marks each of

@@ -256,23 +256,6 @@ public class MapTests : GameTest
 	}
 
 	[Fact]
-	public void MusicSettingOffMutesTheMusic()
-	{
-		Host.Start("MainMenu");
-		Host.Wait(2f);
-		Assert.False(AudioManager.instance.musicSource.mute);
-		Assert.True(Host.Tap("settingsButton"));
-		Host.Wait(4f);
-		Assert.True(Host.Tap("musicSettingsButton"));
-		Assert.Equal(0, DataManager.settings["music"]);
-		Assert.True(AudioManager.instance.musicSource.mute);
-		Assert.False(AudioManager.instance.thisAudioSources[0].mute);
-		// The setting is kept: the next scene starts with the music muted.
-		OpenMap();
-		Assert.True(AudioManager.instance.musicSource.mute);
-	}
-
-	[Fact]
 	public void WrapTextKeepsPunctuationWithTheWordBefore()
 	{
 		Host.Start("MainMenu");

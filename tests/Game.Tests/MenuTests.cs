@@ -108,7 +108,7 @@ public class MenuTests : GameTest
 			Host.Tap(key + "SettingsButton");
 			Assert.Equal(0, DataManager.settings[key]);
 		}
-		Assert.True(AudioManager.instance.thisAudioSources.All(s => s.mute));
+		Assert.True(AudioManager.instance.thisAudioSources.All(s => s.mute) && AudioManager.instance.musicSource.mute);
 		// The back key closes the open window (its back action), not the quit window.
 		Host.Back();
 		Host.Wait(4f);
@@ -117,6 +117,7 @@ public class MenuTests : GameTest
 		Engine.Reset();
 		MainMenu();
 		Assert.Equal(0, DataManager.settings["music"] + DataManager.settings["sfx"] + DataManager.settings["tooltip"] + DataManager.settings["analytics"]);
+		Assert.True(AudioManager.instance.musicSource.mute);
 		Host.Tap("settingsButton");
 		Host.Wait(4f);
 		// The marks show the saved settings.

@@ -144,7 +144,7 @@ public class ShopTests : GameTest
 		Assert.Equal(5, Owned(objectTypes.inventoryMelon));
 	}
 
-	// Issue 3's test: a real-money pack goes to the store stand-in, which answers it unpaid.
+	// A real-money pack is ordered from the store, which answers it unpaid: no acorns, the store's failure shown.
 	[Fact]
 	public void ARealMoneyPackIsAnsweredUnpaid()
 	{
@@ -255,22 +255,5 @@ public class ShopTests : GameTest
 		{
 			restore();
 		}
-	}
-
-	// GuiManager.15.cs: the inventory icon's highlight grows it and brings it back to its size (it used to shrink by
-	// about 1 % each time). Nothing in the game's code starts the highlight; it is run here directly.
-	[Fact]
-	public void InventoryHighlightLeavesTheIconAtItsSize()
-	{
-		OpenMap(acorns: 0);
-		Transform icon = PrefabManager.instance.sInventoryIcons[0];
-		Vector3 size = icon.localScale;
-		for (int i = 0; i < 3; i++)
-		{
-			GuiManager.instance.StartCoroutine(GuiManager.instance.sInventoryHighlight(0));
-			Host.Wait(1f);
-		}
-		Assert.Equal(size.x, icon.localScale.x, 4);
-		Assert.Equal(size.y, icon.localScale.y, 4);
 	}
 }

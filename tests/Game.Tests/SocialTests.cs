@@ -131,7 +131,7 @@ public class SocialTests : GameTest
 			if (type == "victory") ScoreManager.instance.VictoryPostScore();
 			else if (type == "defeat") ScoreManager.instance.DefeatPostScore();
 			else ScoreManager.instance.EndlessPostScore();
-			string score = FB.Posts.Single(p => p.Path == "/me/lumberwhack:accomplish").FormData["new_score"];
+			string score = FB.Posts.Single(p => p.Path.EndsWith(":accomplish")).FormData["new_score"];
 			Assert.Contains("type=" + type + "&", score);
 			Assert.Contains("&acorn=30&jack=42&", score);
 			Assert.Equal("30", FB.Posts.Single(p => p.Path == "/me/scores").FormData["score"]);

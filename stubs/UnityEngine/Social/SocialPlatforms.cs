@@ -84,8 +84,6 @@ namespace UnityEngine.SocialPlatforms
 
 		public readonly List<Score> Scores = new List<Score>();
 		public readonly List<Achievement> Achievements = new List<Achievement>();
-		public int LeaderboardUIShown;
-		public int AchievementsUIShown;
 
 		public ILocalUser localUser
 		{
@@ -102,14 +100,12 @@ namespace UnityEngine.SocialPlatforms
 				user.SignOut();
 		}
 
-		// Test-facing: back to a new run: nobody set or signed in, nothing reported or shown.
+		// Test-facing: back to a new run: nobody set or signed in, nothing reported.
 		public void Reset()
 		{
 			SetTestUser(null, null);
 			Scores.Clear();
 			Achievements.Clear();
-			LeaderboardUIShown = 0;
-			AchievementsUIShown = 0;
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback)
@@ -143,15 +139,13 @@ namespace UnityEngine.SocialPlatforms
 				callback(loaded);
 		}
 
-		// Nothing is drawn; the showing is counted.
+		// Nothing is drawn.
 		public void ShowAchievementsUI()
 		{
-			AchievementsUIShown++;
 		}
 
 		public void ShowLeaderboardUI()
 		{
-			LeaderboardUIShown++;
 		}
 	}
 }
