@@ -49,11 +49,8 @@ public static class GA
 
 public class GA_Settings
 {
-	public string CustomArea { get; private set; }
-
-	// The area (scene or level) that the following events belong to.
+	// The area (scene or level) that the following events belong to; the events are kept without it.
 	public void SetCustomArea(string customArea)
 	{
-		CustomArea = customArea;
 	}
 }
