@@ -772,8 +772,9 @@ public static class Scenes
 		Away(invite.window);
 		InviteValues(pm, invite);
 		SpecialCamera(gallery.galleryCamera);
-		// The daily row's banner mesh has two material slots (DailyRewardManager.SetItemFutureClaim writes both).
-		daily.dailyItem.thisMeshRenderer.sharedMaterials = new Material[] { new Material(), new Material() };
+		// The daily row's banner mesh has two material slots, the GUI materials that DailyRewardManager.SetItemFutureClaim
+		// (and the pulse of today's row) swap for their dark ones.
+		daily.dailyItem.thisMeshRenderer.sharedMaterials = new Material[] { pm.guiMaterial2, pm.guiMaterial2Opaque };
 		// The rows start inactive: DailyRewardManager.CreateItem turns on only today's row, once it may be claimed.
 		daily.dailyItem.buttonActive = false;
 		// The claim windows of the daily gift and the achievements hold their buttons and their reward's badges,

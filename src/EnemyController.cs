@@ -338,7 +338,7 @@ public class EnemyController : NpcController {
                     }
                     // If the truck stopped at the offset point before spawning ended, it parks
                     // again and goes back to sleep with its normal attack speed.
-                    if (GameManager.instance.spawnFinished == false) {
+                    if (GameManager.instance.spawnFinished == false && actionState != actionStates.dead && actionState != actionStates.cheer) {
                         movable = false;
                         currentAttackSpeed = attackSpeed;
                         BigTruckSleep();

@@ -625,15 +625,17 @@ public class GalleryManager: MonoBehaviour{
 					break;
 				case objectKinds.enemy:
 					xPos = 0;
+					int lastPlaced = 0;
 					tab.textMesh.GetComponent<Renderer>().material.color = GuiManager.colorEnemy;
 					for (int k = 0; k < DataManager.enemyList.Length; k++){
 						// Only defeated enemies get a thumbnail, plus index 0, which is always
 						// listed. enemyDefeated may be shorter than enemyList, so out-of-range
-						// indices count as not defeated.
+						// indices count as not defeated. Each is spaced from the last one placed.
 						if (k == 0 || (DataManager.enemyDefeated.Length > k && DataManager.enemyDefeated[k] == 1)){
 							if (k > 0){
-								xPos += enemyThumbWidth[k-1] * 0.5f + enemyThumbWidth[k] * 0.5f;
+								xPos += enemyThumbWidth[lastPlaced] * 0.5f + enemyThumbWidth[k] * 0.5f;
 							}	
+							lastPlaced = k;
 							CreateSliderButton(DataManager.enemyList[k], k, xPos, tab);		
 							if (k == DataManager.enemyList.Length - 1 && sliderButton.thisMesh != null){
 								sliderButton.thisMesh.gameObject.layer = 1;

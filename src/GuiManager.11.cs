@@ -192,6 +192,7 @@ public partial class GuiManager : MonoBehaviour {
 		PrefabManager.instance.upgradeButtonController.upgradeCost = DataManager.GetUpgradeCost(objectKind, objectType, dic["lv"]);
 		if (dic["lv"] == 0) {
 			PrefabManager.instance.upgradeButtonController.ActivateButton();
+			PrefabManager.instance.upgradeButtonMax.gameObject.layer = (int)layerTypes.Default;
 			PrefabManager.instance.upgradeButtonUnlock.gameObject.layer = (int)layerTypes.Gui;
 			PrefabManager.instance.upgradeButtonController.upgradeCost = dic["unlockCost"];
 		} else if (dic["lv"] < DataManager.maxUpgradeLevel) {
@@ -351,6 +352,8 @@ public partial class GuiManager : MonoBehaviour {
 					} else {
 						PrefabManager.instance.sUnitBuyButton.gameObject.SetActive(false);
 					}
+				} else {
+					PrefabManager.instance.sUnitBuyButton.gameObject.SetActive(false);
 				}
 			} else {
 				PrefabManager.instance.sUnitBuyButton.gameObject.SetActive(false);

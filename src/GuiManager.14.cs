@@ -261,10 +261,10 @@ public partial class GuiManager : MonoBehaviour
 		// The display has four digits, so anything over 9999 shows as 9999.
 		if(amount > 9999) { amount = 9999; }
 		
-		if(amount > 0)
+		if(amount >= 0)
 		{
 			// Slot 3 is the ones digit and slot 0 the thousands. Higher slots are shown only when
-			// the value reaches 10, 100 and 1000. At 0 the arrays are not rebuilt.
+			// the value reaches 10, 100 and 1000; 0 shows in the ones digit.
 			foodAmountArray = ToDigitArray(amount, 4);
 			
 			ChangeFoodNumber(ref foodNumber, ref foodAmountArray, ref oldFoodAmountArray, 3, anim);

@@ -109,7 +109,7 @@ public partial class GuiManager:MonoBehaviour {
 			}
 			backButtonProcedure=()=>{
 				
-				ToggleSConfirmWindow(false,sItem,-1,-1);
+				ToggleSConfirmWindow(false,sItem,objectKind,-1);
 				
 				if(PrefabManager.instance.windowBuyAcorn!=null)
 				{
@@ -626,12 +626,12 @@ public partial class GuiManager:MonoBehaviour {
 					if(PrefabManager.instance.popUpFeedback!=null)
 					{
 						PrefabManager.instance.popUpFeedback.gameObject.SetActive(true);
+						PrefabManager.instance.popUpFeedback.onReleaseProcedure+=()=>{
+							popUpClicked=true;
+							instance.SavePopUpDate(popUpType,-1);
+							Application.OpenURL(""+DataManager.feedbackUrl);
+						};
 					}
-					PrefabManager.instance.popUpFeedback.onReleaseProcedure+=()=>{
-						popUpClicked=true;
-						instance.SavePopUpDate(popUpType,-1);
-						Application.OpenURL(""+DataManager.feedbackUrl);
-					};
 				break;
 
 				case popUpTypes.unit :
@@ -660,11 +660,11 @@ public partial class GuiManager:MonoBehaviour {
 					if(PrefabManager.instance.popUpFeedback!=null)
 					{
 						PrefabManager.instance.popUpFeedback.gameObject.SetActive(true);
+						PrefabManager.instance.popUpFeedback.onReleaseProcedure+=()=>{
+							popUpClicked=true;
+							Application.OpenURL(""+DataManager.feedbackUrl);
+						};
 					}
-					PrefabManager.instance.popUpFeedback.onReleaseProcedure+=()=>{
-						popUpClicked=true;
-						Application.OpenURL(""+DataManager.feedbackUrl);
-					};
 					
 					DataManager.settings["versionPopUp"]=0;
 					DataManager.instance.SaveSettings();

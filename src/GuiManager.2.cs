@@ -144,10 +144,9 @@ public partial class GuiManager : MonoBehaviour
 			}
 			
 			// The hero is flagged for an idle target check once no moving touch has come for more
-			// than touchIdleMax seconds and he is not attacking. If the flag was already set, this
-			// branch clears it, so while the idle time lasts it alternates on and off each frame.
+			// than touchIdleMax seconds and he is not attacking; a moving touch or an attack clears it.
 			// PlayerController.instance is read here with no null test, unlike the checks above.
-			if(!PlayerController.instance.attacking && !PlayerController.instance.idleTargetCheck && touchIdle + touchIdleMax < Time.time)
+			if(!PlayerController.instance.attacking && touchIdle + touchIdleMax < Time.time)
 			{
 				PlayerController.instance.idleTargetCheck = true;
 			}
@@ -286,8 +285,7 @@ public partial class GuiManager : MonoBehaviour
 		if(DataManager.language != languages.cn)
 		{
 			// The save slot window is shifted down 10 units and its animation sampled at that
-			// spot; MainMenuUIRoutine moves it back up 10 units after 0.05 seconds. The shift
-			// happens only when the language is not cn, but the move back always happens.
+			// spot; MainMenuUIRoutine moves it back up 10 units after 0.05 seconds.
 			PrefabManager.instance.saveSlotWindow.position = new Vector3(PrefabManager.instance.saveSlotWindow.position.x, PrefabManager.instance.saveSlotWindow.position.y - 10f, PrefabManager.instance.saveSlotWindow.position.z);
 			PrefabManager.instance.saveSlotWindow.GetComponent<Animation>().Sample();
 			ShowMessageBubble();
@@ -360,7 +358,10 @@ public partial class GuiManager : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.05f);
 		
-		PrefabManager.instance.saveSlotWindow.position = new Vector3(PrefabManager.instance.saveSlotWindow.position.x, PrefabManager.instance.saveSlotWindow.position.y + 10f, PrefabManager.instance.saveSlotWindow.position.z);		
+		if(DataManager.language != languages.cn)
+		{
+			PrefabManager.instance.saveSlotWindow.position = new Vector3(PrefabManager.instance.saveSlotWindow.position.x, PrefabManager.instance.saveSlotWindow.position.y + 10f, PrefabManager.instance.saveSlotWindow.position.z);		
+		}
 		
 		yield return new WaitForSeconds(0.05f);
 		

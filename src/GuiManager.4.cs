@@ -144,20 +144,22 @@ public partial class GuiManager:MonoBehaviour
 
 		void SetMaterialsDarkToNormal(Renderer meshRenderer) {
 				// Reading materials gives per-renderer instances. The colour is reset to 0.5 grey
-				// before the shared materials are restored.
+				// before the shared materials are restored. The pulse has already replaced the dark
+				// materials with such instances, so each is known by the name it copied.
 				for(int m=0;m<meshRenderer.materials.Length;m++) {
 						meshRenderer.materials[m].color = new Color(0.5f,0.5f,0.5f,1);
 				}
 
 				Material[] materials = meshRenderer.sharedMaterials;
 				for(int i=0;i<materials.Length;i++) {
-						if(materials[i]==PrefabManager.instance.guiMaterialDark) {
+						string dark = materials[i].name.Replace(" (Instance)","");
+						if(dark==PrefabManager.instance.guiMaterialDark.name) {
 								materials[i] = PrefabManager.instance.guiMaterial;
-						} else if(materials[i]==PrefabManager.instance.guiMaterialOpaqueDark) {
+						} else if(dark==PrefabManager.instance.guiMaterialOpaqueDark.name) {
 								materials[i] = PrefabManager.instance.guiMaterialOpaque;
-						} else if(materials[i]==PrefabManager.instance.guiMaterial2Dark) {
+						} else if(dark==PrefabManager.instance.guiMaterial2Dark.name) {
 								materials[i] = PrefabManager.instance.guiMaterial2;
-						} else if(materials[i]==PrefabManager.instance.guiMaterial2OpaqueDark) {
+						} else if(dark==PrefabManager.instance.guiMaterial2OpaqueDark.name) {
 								materials[i] = PrefabManager.instance.guiMaterial2Opaque;
 						}
 				}

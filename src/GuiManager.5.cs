@@ -401,7 +401,7 @@ public partial class GuiManager : MonoBehaviour {
             GameManager.SetLayer(PrefabManager.instance.victoryButton.transform, 25);
             PrefabManager.instance.victoryButton.buttonActive = true;
         }
-        else {
+        else if (PrefabManager.instance.victoryButton != null) {
             GameManager.SetLayer(PrefabManager.instance.victoryButton.transform, 1);
             PrefabManager.instance.victoryButton.buttonActive = false;
         }

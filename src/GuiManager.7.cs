@@ -31,7 +31,7 @@ public partial class GuiManager : MonoBehaviour
         {
           PrefabManager.instance.tooltipCap.gameObject.SetActive(true);
         }
-        else
+        else if (PrefabManager.instance.tooltipCap != null)
         {
           PrefabManager.instance.tooltipCap.gameObject.SetActive(false);
         }
@@ -824,10 +824,10 @@ public partial class GuiManager : MonoBehaviour
           {
             AchieveManager.instance.tabOnline.thisMeshRenderer.sharedMaterial = PrefabManager.instance.guiMaterialDarkMedium;
             AchieveManager.instance.tabOnline.gameObject.layer = 27;
-          }
 
-          AchieveManager.instance.tabOnline.thisMeshRenderer.sharedMaterial = PrefabManager.instance.guiMaterialDarkMedium;
-          AchieveManager.instance.tabOnline.transform.gameObject.layer = 27;
+            AchieveManager.instance.tabOnline.thisMeshRenderer.sharedMaterial = PrefabManager.instance.guiMaterialDarkMedium;
+            AchieveManager.instance.tabOnline.transform.gameObject.layer = 27;
+          }
 
           ButtonController aTutorialButton = null;
           // If several buttons match, the last tShield achievement button found is the one pointed
@@ -861,10 +861,10 @@ public partial class GuiManager : MonoBehaviour
           {
             AchieveManager.instance.tabOnline.thisMeshRenderer.sharedMaterial = PrefabManager.instance.guiMaterial;
             AchieveManager.instance.tabOnline.gameObject.layer = 25;
-          }
 
-          AchieveManager.instance.tabOnline.thisMeshRenderer.sharedMaterial = PrefabManager.instance.guiMaterial;
-          AchieveManager.instance.tabOnline.transform.gameObject.layer = 25;
+            AchieveManager.instance.tabOnline.thisMeshRenderer.sharedMaterial = PrefabManager.instance.guiMaterial;
+            AchieveManager.instance.tabOnline.transform.gameObject.layer = 25;
+          }
 
           foreach (KeyValuePair<Transform, ButtonController> button in buttonList)
           {
@@ -1235,9 +1235,9 @@ public partial class GuiManager : MonoBehaviour
             {
               DataManager.inventoryData[index]["amount"]++;
             }
+            // The button count is taken from inventoryData after the adjustment above.
+            burgerButton.powerUpAmount = DataManager.inventoryData[index]["amount"];
           }
-          // The button count is taken from inventoryData after the adjustment above.
-          burgerButton.powerUpAmount = DataManager.inventoryData[index]["amount"];
           instance.sItemAmountCheck(burgerButton);
 
           burgerButton.transform.localPosition = new Vector3(burgerButton.transform.localPosition.x, burgerButton.transform.localPosition.y, burgerButton.transform.localPosition.z - 2f);

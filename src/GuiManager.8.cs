@@ -594,7 +594,7 @@ public partial class GuiManager : MonoBehaviour {
 
             // No wait follows the last item.
             for (int i = 0; i < itemSlides.Length; i++) {
-                itemSlides[i].gameObject.SetActive(true);
+                if (itemSlides[i] != null) itemSlides[i].gameObject.SetActive(true);
                 AudioManager.instance.PlayCollection(audioTypes.foodDrop, CameraController.instance.audioListener.transform.position, true);
                 if (itemSlides.Length > i + 1) {
                     yield return new WaitForSeconds(.4f);

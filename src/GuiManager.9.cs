@@ -164,9 +164,9 @@ public partial class GuiManager : MonoBehaviour
 			}
 		}
 		// Trees-saved percent is floored at 20 and capped at 100. Example: 3 trees lost out of 10
-		// gives 100 - 30 = 70; losing all 10 still shows 20. A level with zero tree positions
-		// divides by zero and the float result is then rounded and clamped.
-		int treePercentage = Mathf.Clamp(Mathf.RoundToInt(100 - (float)GameManager.instance.treeLostAmount / Mathf.Clamp(DataManager.levelTreePos[GameManager.level].Length, 0, 100) * 100), 20, 100);
+		// gives 100 - 30 = 70; losing all 10 still shows 20. The divisor is at least 1, so a level
+		// with zero tree positions counts as 100.
+		int treePercentage = Mathf.Clamp(Mathf.RoundToInt(100 - (float)GameManager.instance.treeLostAmount / Mathf.Clamp(DataManager.levelTreePos[GameManager.level].Length, 1, 100) * 100), 20, 100);
 		
 		// Leaves already earned on this level, from the stored best cap and best percent, so a
 		// replay only pays the difference.
@@ -767,7 +767,7 @@ public partial class GuiManager : MonoBehaviour
 					}
 					else
 					{
-						title_text.GetComponent<Renderer>().sharedMaterial.color = colorWhite;
+						title_text.GetComponent<Renderer>().material.color = colorWhite;
 					}
 				}
 				if(text_text != null)

@@ -609,7 +609,7 @@ public partial class GuiManager : UnityEngine.MonoBehaviour
 					// After touchIdleMax seconds (3) with no input while standing and not
 					// attacking, the hero is flagged to look for targets on its own. Any later
 					// frame with input clears the flag.
-					if (!PlayerController.instance.idleTargetCheck && this.touchIdle + this.touchIdleMax < UnityEngine.Time.time)
+					if (this.touchIdle + this.touchIdleMax < UnityEngine.Time.time)
 					{
 						PlayerController.instance.idleTargetCheck = true;
 					}

@@ -65,10 +65,10 @@ public class MovieController : MonoBehaviour
 			skipButton.position = new Vector3(skipButton.position.x + GuiManager.instance.cameraHOffset, skipButton.position.y - GuiManager.instance.cameraVOffset, skipButton.position.z);
 			thisTransform.localScale *= (1 + scaleDelta);
 		}
-		// Started by name because CheckTap stops it with StopCoroutine("IntroMovie"); a coroutine
+		// Started by name because each stops the other with StopCoroutine by name; a coroutine
 		// started from an IEnumerator could not be stopped by that string.
 		StartCoroutine ("IntroMovie");
-		StartCoroutine(CheckTap());
+		StartCoroutine("CheckTap");
 	}
 
 	//-------------------------------------------------------------------------------------------
@@ -107,6 +107,8 @@ public class MovieController : MonoBehaviour
 		StartCoroutine(FadeOutTruckSound());
 		yield return new WaitForSeconds (thisAnimation ["MovieIntro_Scene4"].length);
 		
+		// A tap during the load must not call NextScene a second time.
+		StopCoroutine("CheckTap");
 		NextScene();
 	}
 	//-------------------------------------------------------------------------------------------

@@ -132,7 +132,7 @@ public class RopeController : MonoBehaviour {
 	{
 		// Segment count is anchor distance times resolution, truncated: anchors 5 apart give 12.
 		// At least two are needed, since both end slots are the anchors.
-		segments = (int)(Vector3.Distance(pointA.transform.position, pointB.transform.position) * resolution);
+		segments = Mathf.Max(2, (int)(Vector3.Distance(pointA.transform.position, pointB.transform.position) * resolution));
 
 		line.SetVertexCount(segments);
 		

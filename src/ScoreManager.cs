@@ -1080,6 +1080,8 @@ public class ScoreManager : MonoBehaviour {
 					break;
 				}
 			}
+			// The map and its window are gone: the login has not finished.
+			if (GameManager.instance.gameScene != gameScenes.mapMenu) yield break;
 
 			if (!FBLoginError && success) {
 

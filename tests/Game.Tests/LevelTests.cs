@@ -259,6 +259,13 @@ public class LevelTests : GameTest
 		Host.Wait(3f);
 		Assert.All(jacks, j => Assert.True(j.health < j.maxHealth));
 		Assert.Equal(0, DataManager.inventoryData[mushroom]["amount"]);
+		// Food spent down to nothing: the counter's ones digit shows 0, not the digit it had.
+		GuiManager.instance.UpdateFoodAmount(7 - GameManager.instance.foodAmount);
+		GuiManager.instance.UpdateFoodAmount(-7, true);
+		Assert.Equal(0, GameManager.instance.foodAmount);
+		Func<int, int> ones = d => Engine.Objects.First(o => o.name == "UIFoodNumber" + d + "Mesh" && o.transform.parent.name == "Number1").layer;
+		Assert.Equal(25, ones(0));
+		Assert.Equal(1, ones(7));
 	}
 
 	// An item reward (level 8: the melon) needs no tap on a window: after the reward is tapped its card slides in,

@@ -156,6 +156,9 @@ public class MapTests : GameTest
 			if (entry.Key != null && entry.Key.name == "dailyItem(Clone)" && entry.Value.buttonActive) today = entry.Value;
 		}
 		Assert.NotNull(today);
+		// Today's row pulses on its dark materials; once claimed it is back on its own.
+		Host.Wait(1f);
+		Assert.StartsWith("guiMaterial2Dark", today.thisMeshRenderer.sharedMaterials[0].name);
 		Press(today);
 		Assert.Equal(29, GuiManager.instance.buttonLayer);
 		// Doubled for 20 acorns: each badge shows its own reward's amount doubled, in order.
@@ -164,6 +167,7 @@ public class MapTests : GameTest
 		foreach (TextMesh text in daily.claimItemContainer.GetComponentsInChildren<TextMesh>()) badges.Add(text.text);
 		Assert.Equal(new[] { "2", "2", "10", "10" }, badges.ToArray());
 		Press(daily.claimAcceptButton);
+		Assert.Equal(new[] { PrefabManager.instance.guiMaterial2, PrefabManager.instance.guiMaterial2Opaque }, today.thisMeshRenderer.sharedMaterials);
 		Assert.Equal(2, DataManager.dailyRewardIndex);
 		Assert.Equal(30 - 20 + 10, DataManager.acornAmount);
 		Assert.Equal(mushrooms + 2, DataManager.inventoryData[GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryMushroom)]["amount"]);

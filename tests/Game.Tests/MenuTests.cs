@@ -43,6 +43,21 @@ public class MenuTests : GameTest
 		Assert.Equal(0, DataManager.acornAmount);
 		Assert.Equal(0, DataManager.leafAmount);
 		Assert.Equal((int)objectTypes.ape, DataManager.selectedUnits[0]);
+		// The movie plays to its end, where the loading screen comes back over it for the next scene. A tap then does
+		// not start that load a second time (which faded the screen out again before the scene changed).
+		Renderer loading = PrefabManager.instance.loadingScreen;
+		for (int i = 0; i < 300 && loading.gameObject.layer != 1; i++) Host.Wait(1f / 30f);
+		for (int i = 0; i < 600 && loading.gameObject.layer == 1; i++) Host.Wait(1f / 30f);
+		Input.SetMouse(new Vector3(1f, 1f, 0f), true);
+		Host.Wait(0.1f);
+		Input.SetMouse(new Vector3(1f, 1f, 0f), false);
+		bool covered = false;
+		for (int i = 0; i < 90 && Application.loadedLevelName == "MovieIntro"; i++)
+		{
+			covered = loading.gameObject.layer != 1;
+			Host.Wait(1f / 30f);
+		}
+		Assert.True(covered);
 		WaitFor("MapMenu");
 		Assert.Equal("MapMenu", Loader.nextScene);
 	}
@@ -134,6 +149,8 @@ public class MenuTests : GameTest
 		{
 			DataManager.language = languages.cn;
 			MainMenu();
+			// The save-slot window waits closed where the scene put it (the Chinese build does not shift it down, nor back up).
+			Assert.Equal(20f, PrefabManager.instance.saveSlotWindow.position.y);
 			Host.Tap("settingsButton");
 			Host.Wait(4f);
 			Assert.Contains(TextManager.GetText("settings"), Host.Texts());

@@ -69,6 +69,10 @@ public class ShopTests : GameTest
 		TapAndWait("sUnitBuyButton");
 		Assert.Equal(1, Unlocked(objectTypes.ape));
 		Assert.Equal(80, DataManager.acornAmount);
+		// A skill has no such star: the animal's button goes with it.
+		TapAndWait("upgradeTabActions");
+		Assert.False(PrefabManager.instance.sUnitBuyButton.gameObject.activeSelf);
+		TapAndWait("upgradeTabUnits");
 
 		// The reset (a new game has one) gives the hero's leaves back and uses the reset up.
 		TapAndWait("unitButtonPlayer(Clone)");
