@@ -253,7 +253,7 @@ public static class Scenes
 		Label(pm.pauseWindowTitle, pm.pauseWindow, "paused", 0f, 1.5f);
 		Label(pm.timeTitleText, pm.timeAmountText.transform.parent, "time", 0f, 0.6f);
 		GameManager.SetLayer(pm.timeAmountText.transform.parent, Hidden);
-		// The food field's mesh sits in a holder whose "effect" the tutorial's food step plays (GuiManager.7.cs).
+		// The food field's mesh sits in a holder whose "effect" the tutorial's food step plays (GuiManager.TooltipSteps.cs).
 		Transform foodMesh = Part(Part(pm.foodField.transform, heroes, "FoodMeshHolder"), heroes, "FoodMesh");
 		foodMesh.parent.gameObject.AddComponent<Animation>();
 		pm.foodField.thisMesh = foodMesh.gameObject.AddComponent<MeshFilter>();
@@ -306,7 +306,7 @@ public static class Scenes
 		truck.truckExplotion1 = Held(pm.jackBigTruck, n, "TruckExplotion1").gameObject.AddComponent<Animator>();
 		truck.truckExplotion2 = Held(pm.jackBigTruck, n, "TruckExplotion2");
 		// The truck is long: its front is where GameManager.MoveStopSign keeps the stop sign, 3.2 left of it; from
-		// the last tree the hero's tutorial range of 8 (GuiManager.7.cs pointReached) reaches that front.
+		// the last tree the hero's tutorial range of 8 (GuiManager.TooltipSteps.cs pointReached) reaches that front.
 		pm.jackBigTruck.gameObject.AddComponent<BoxCollider>().size = new Vector3(6.4f, 3f, 1f);
 		// The skills of the skill bar, by the field that holds each (the ids of DataManager.actionList).
 		string[] actionFields = { "coconut", "coconuts", "instantBanana", "playerBig", "bambooSticks", "beeHive", "beaver", "fish" };
@@ -815,7 +815,7 @@ public static class Scenes
 		// The details text wraps at 7.1 units (ToggleUpgradeDetails): about 45 letters a line.
 		pm.upgradeDetailsText.characterSize = 0.15f;
 		pm.upgradeDetailsSpecialText.characterSize = 0.15f;
-		// The map unlock offer (GuiManager.3.cs step 4, buyUnlockMapButton) sells the next continent; its count sits in a
+		// The map unlock offer (GuiManager.MapTutorial.cs step 4, buyUnlockMapButton) sells the next continent; its count sits in a
 		// badge (sAmount's parent).
 		// It waits hidden in the middle of the view, with its close button, until the offer shows it (layer 26).
 		pm.buyUnlockMapItem.objectKind = objectKinds.sUnlock;
@@ -838,7 +838,7 @@ public static class Scenes
 		for (int i = 0; i < bar.Length; i++) OnBar(bar[i], i < 5 ? top : bottom, barX[i]);
 		Place(pm.mapAcornAmountButton.transform, pm.mapAcornAmount.transform.parent, 0f, 0f);
 		Place(pm.mapLeafAmountButton.transform, pm.mapLeafAmount.transform.parent, 0f, 0f);
-		// The acorn and leaf fields of the map pop up with their FieldPopup clip (GuiManager.7.cs tutorial steps).
+		// The acorn and leaf fields of the map pop up with their FieldPopup clip (GuiManager.TooltipSteps.cs tutorial steps).
 		foreach (Transform field in new Transform[] { pm.mapAcornAmount.transform.parent, pm.mapLeafAmount.transform.parent })
 		{
 			if (Own<Animation>(field.gameObject) == null) field.gameObject.AddComponent<Animation>();
@@ -879,7 +879,7 @@ public static class Scenes
 		Buttons();
 	}
 
-	// The pick screen before a level (GuiManager.13.cs) and the power-up choice (GuiManager.5.cs LevelUIRoutine).
+	// The pick screen before a level (GuiManager.SelectWindows.cs) and the power-up choice (GuiManager.LevelUI.cs LevelUIRoutine).
 	static void PickValues(PrefabManager pm)
 	{
 		// The animal and skill windows wait above the view (GuiManager.selectWindowStartPos, y 10); their
@@ -1042,7 +1042,7 @@ public static class Scenes
 
 	// ---- the upgrade window and the shops (map) ----
 
-	// The upgrade window (GuiManager.11/12.cs). Each tab is a button holding its two meshes (the front one shown
+	// The upgrade window (GuiManager.UpgradeWindow.cs, GuiManager.UpgradeTabsAndButtons.cs). Each tab is a button holding its two meshes (the front one shown
 	// while the tab is chosen, the behind one while it is not): the code finds the tab's button as the front
 	// mesh's parent and hangs the tab's select buttons under it. The window's buttons sit in it, on the right
 	// (the select buttons fill its left); the reset question is a pop-up holding its three buttons.
@@ -1087,7 +1087,7 @@ public static class Scenes
 		behind.parent = tab.transform;
 	}
 
-	// The item shop (GuiManager.14/15.cs, sWindow): each tab holds its strip (shown while the tab is chosen), the
+	// The item shop (GuiManager.LevelBarsAndStoreItems.cs, GuiManager.StoreWindowsAndPopUps.cs, sWindow): each tab holds its strip (shown while the tab is chosen), the
 	// strip its slider (dragged), the slider the items of the tab's category (SManager.sData "cat"), a row on the
 	// list layer the shop's camera shows. The confirm window holds its buttons, so that they take the window's layer
 	// with it.

@@ -82,7 +82,7 @@ public class AudioManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Plays the sound with that name at pos (GuiManager.12.cs: "&lt;objectType&gt;Start").
+	/// Plays the sound with that name at pos (GuiManager.UpgradeTabsAndButtons.cs: "&lt;objectType&gt;Start").
 	/// </summary>
 	internal void PlayfromString(string soundName, Vector3 pos) {
 		PlayClip(LoadClip("Sounds/" + soundName), pos);

@@ -116,7 +116,7 @@ public class ButtonController : MonoBehaviour {
 			GuiManager.instance.sItemAmountCheck(this);
 		}
 		// A skill charges from the level's start: the tutorial's walk waits for the coconut boost to charge
-		// (GuiManager.7.cs keepTruckIntact). An animal is ready at once (its tutorial step points at it).
+		// (GuiManager.TooltipSteps.cs keepTruckIntact). An animal is ready at once (its tutorial step points at it).
 		if (buttonType == buttonTypes.action) {
 			StartCoroutine(Refresh());
 		}
@@ -129,7 +129,7 @@ public class ButtonController : MonoBehaviour {
 			}
 		}
 		// A settings button's mark shows its saved setting (the game flips the Facebook mark with its setting:
-		// GuiManager.15.cs, ScoreManager.cs).
+		// GuiManager.StoreWindowsAndPopUps.cs, ScoreManager.cs).
 		string setting = SettingKey();
 		if (thisMesh2 != null && setting != null) {
 			thisMesh2.gameObject.SetActive(DataManager.settings[setting] == 1);
@@ -433,7 +433,7 @@ public class ButtonController : MonoBehaviour {
 				break;
 			case "rateSubmitYes":
 				gui.HideRateWindow();
-				// The store's review page, as the game's rate pop-up opens it (GuiManager.15.cs).
+				// The store's review page, as the game's rate pop-up opens it (GuiManager.StoreWindowsAndPopUps.cs).
 				bool samsung = SManager.storeType == SmartIAPStoreType.Samsung;
 				try {
 					GameManager.GoToWebPage(samsung ? DataManager.samsungReviewURL : DataManager.reviewURL);

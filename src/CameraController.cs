@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// The scene camera. In a level it pans over the level (MoveTo, MoveToSmooth, MoveToInstant,
 /// MoveToStartPos) and, once the level runs, follows the hero (FollowTarget, started by name in
-/// GuiManager.5.cs). rightBorder is the world x of the right edge of what it shows.
+/// GuiManager.LevelUI.cs). rightBorder is the world x of the right edge of what it shows.
 /// </summary>
 public class CameraController : MonoBehaviour {
 

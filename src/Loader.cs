@@ -5,7 +5,7 @@ using System.Collections;
 /// The component of the Loader scene. GameManager.LoadScene sets nextScene and opens this scene;
 /// the loader then loads nextScene. It lives on the object that shows the loading text, which is
 /// kept over the load (DontDestroyOnLoad) so that the loading text stays up until the new scene
-/// is ready and calls HideLoadText (GuiManager.2.cs, GuiManager.4.cs).
+/// is ready and calls HideLoadText (GuiManager.LevelTouchAndMenus.cs, GuiManager.MapAndSelectSetup.cs).
 /// </summary>
 public class Loader : MonoBehaviour {
 

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 
-// In the global namespace: GuiManager.15.cs names it without importing SmartIAPLib.
+// In the global namespace: GuiManager.StoreWindowsAndPopUps.cs names it without importing SmartIAPLib.
 public enum SmartIAPStoreType
 {
 	GooglePlay,

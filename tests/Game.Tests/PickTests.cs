@@ -140,7 +140,7 @@ public class PickTests : GameTest
 	}
 
 	// Saved picks are cleaned (an animal not owned, or picked twice, is dropped; gaps stay) and each comes on the bar
-	// once, also behind a gap (GuiManager.13.cs UnitSelectBarAdd / ActionSelectBarAdd).
+	// once, also behind a gap (GuiManager.SelectWindows.cs UnitSelectBarAdd / ActionSelectBarAdd).
 	[Fact]
 	public void RestoredPicksComeOnTheBarsOnce()
 	{

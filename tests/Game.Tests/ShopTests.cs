@@ -241,7 +241,7 @@ public class ShopTests : GameTest
 		Assert.Equal(30, DataManager.acornAmount);
 	}
 
-	// GuiManager.11.cs: the level label under the portrait is the translated one (it was overwritten with the
+	// GuiManager.UpgradeWindow.cs: the level label under the portrait is the translated one (it was overwritten with the
 	// English "Level" each time the details were shown).
 	[Fact]
 	public void UpgradeWindowShowsTheTranslatedLevelLabel()
