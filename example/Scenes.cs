@@ -896,7 +896,7 @@ public static class Scenes
 		// It shows no count of its own (GuiManager.sItemAmountCheck, after SManager.Ba, skips an item without one).
 		pm.buySlotButton.sAmount = null;
 		// The power-up window (powerupNext's holder) stays hidden until LevelUIRoutine shows it, with one shop item
-		// of each power-up GameManager.SetpowerUps knows, each with its price and its count (in a badge, which
+		// of each power-up GameManager.SetPowerUps knows, each with its price and its count (in a badge, which
 		// GuiManager.sItemAmountCheck shows while some are owned).
 		Transform window = pm.powerupNext.transform.parent;
 		window.gameObject.layer = Hidden;

@@ -763,7 +763,7 @@ public class ButtonController : MonoBehaviour {
 		}
 	}
 
-	internal void FaceboookTryAgain() {
+	internal void FacebookTryAgain() {
 		if (textMesh != null) {
 			textMesh.text = TextManager.GetText("facebook connect failed");
 		}
@@ -873,7 +873,7 @@ public class ButtonController : MonoBehaviour {
 	}
 
 	// A power-up item shows how many are owned; in the level's power-up choice it is chosen for the level or unchosen
-	// (GameManager.selectedPowerUps, which GameManager.SetpowerUps uses up), and looks pressed while chosen.
+	// (GameManager.selectedPowerUps, which GameManager.SetPowerUps uses up), and looks pressed while chosen.
 	internal void TogglePowerUp() {
 		if (sAmount != null) {
 			sAmount.text = "" + powerUpAmount;

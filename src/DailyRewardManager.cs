@@ -143,14 +143,14 @@ public class DailyRewardManager : MonoBehaviour {
 		float horizontalIncrement = -2.6f;
 		float verticalModifier = 0f;
 		float sizeModifier = 0f;
-		for (int i4 = 0; i4 < rewardData[dailyIndex] ["reward"].Length; i4++) {
-			if(PrefabManager.instance.iconTable.ContainsKey(rewardData[dailyIndex] ["reward"][i4])){
+		for (int i = 0; i < rewardData[dailyIndex] ["reward"].Length; i++) {
+			if(PrefabManager.instance.iconTable.ContainsKey(rewardData[dailyIndex] ["reward"][i])){
 				rewardBG = (Transform)Instantiate(giftBoxMesh, new Vector3(item.transform.position.x + horizontalIncrement, item.transform.position.y, item.transform.position.z - 2), Quaternion.identity);
 				rewardBG.parent = item.transform;
 				rewardRenderer = rewardBG.GetComponent<Renderer> ();
 				verticalModifier = 0f;
 				sizeModifier = 0.02f;
-				switch ((objectTypes)rewardData[dailyIndex] ["reward"][i4]) {
+				switch ((objectTypes)rewardData[dailyIndex] ["reward"][i]) {
 				case objectTypes.inventoryMushroom:
 					sizeModifier = 0.06f;
 					break;
@@ -175,15 +175,15 @@ public class DailyRewardManager : MonoBehaviour {
 					
 				// The per-type offsets nudge each icon within its box. Types with no case keep the
 				// default 0.02 x offset.
-				rewardChild = (Transform)Instantiate(PrefabManager.instance.iconTable[rewardData[dailyIndex] ["reward"][i4]], new Vector3(rewardBG.position.x + sizeModifier, rewardBG.position.y + verticalModifier, rewardBG.position.z - 0.1f), Quaternion.identity);
+				rewardChild = (Transform)Instantiate(PrefabManager.instance.iconTable[rewardData[dailyIndex] ["reward"][i]], new Vector3(rewardBG.position.x + sizeModifier, rewardBG.position.y + verticalModifier, rewardBG.position.z - 0.1f), Quaternion.identity);
 				rewardChild.parent = rewardBG;
-				if (rewardData [dailyIndex] ["reward"] [i4] == (int)objectTypes.acorn) {
+				if (rewardData [dailyIndex] ["reward"] [i] == (int)objectTypes.acorn) {
 					rewardChild.localScale = new Vector3 (rewardChild.localScale.x * 0.84f, rewardChild.localScale.y * 0.84f, 1);
-				} else if (rewardData [dailyIndex] ["reward"] [i4] == (int)objectTypes.leaf) {
+				} else if (rewardData [dailyIndex] ["reward"] [i] == (int)objectTypes.leaf) {
 					rewardChild.localScale = new Vector3 (rewardChild.localScale.x * 0.9f, rewardChild.localScale.y * 0.9f, 1);
 				}
-				if (rewardData [dailyIndex] ["amount"] [i4] > 1) {
-					TextMesh amount = GuiManager.instance.CreateNotifAmount (rewardData [dailyIndex] ["amount"] [i4], new Vector3 (rewardBG.position.x + 0.40f, rewardBG.position.y - 0.40f, rewardBG.position.z - 0.2f));
+				if (rewardData [dailyIndex] ["amount"] [i] > 1) {
+					TextMesh amount = GuiManager.instance.CreateNotifAmount (rewardData [dailyIndex] ["amount"] [i], new Vector3 (rewardBG.position.x + 0.40f, rewardBG.position.y - 0.40f, rewardBG.position.z - 0.2f));
 					// The transform three levels above the returned text is reparented, so the
 					// whole amount badge moves with the gift box.
 					amount.transform.parent.parent.parent = rewardBG;
@@ -330,20 +330,20 @@ public class DailyRewardManager : MonoBehaviour {
 						GuiManager.instance.sLayer = 40;
 						Transform reward = null;
 						float horizontalIncrement = -2.2f;
-						for (int i3 = 0; i3 < todayRewards.Length; i3++) {
-							if ((PrefabManager.instance.iconTable.ContainsKey (todayRewards [i3])) && (PrefabManager.instance.iconTable [todayRewards [i3]] != null)) {
-								reward = (Transform)Instantiate (PrefabManager.instance.iconTable [todayRewards [i3]], new Vector3 (claimItemContainer.position.x + horizontalIncrement, claimItemContainer.position.y, claimItemContainer.position.z), Quaternion.identity);
-								if (todayRewards [i3] == (int)objectTypes.acorn) {
+						for (int i = 0; i < todayRewards.Length; i++) {
+							if ((PrefabManager.instance.iconTable.ContainsKey (todayRewards [i])) && (PrefabManager.instance.iconTable [todayRewards [i]] != null)) {
+								reward = (Transform)Instantiate (PrefabManager.instance.iconTable [todayRewards [i]], new Vector3 (claimItemContainer.position.x + horizontalIncrement, claimItemContainer.position.y, claimItemContainer.position.z), Quaternion.identity);
+								if (todayRewards [i] == (int)objectTypes.acorn) {
 									reward.localScale = new Vector3 (reward.localScale.x * 1.15f, reward.localScale.y * 1.15f, 1);
 									reward.localPosition = new Vector3 (reward.localPosition.x + 0.03f, reward.localPosition.y + 0.02f, reward.localPosition.z);
-								} else if (todayRewards [i3] == (int)objectTypes.leaf) {
+								} else if (todayRewards [i] == (int)objectTypes.leaf) {
 									reward.localScale = new Vector3 (reward.localScale.x * 1.2f, reward.localScale.y * 1.2f, 1);
 									reward.localPosition = new Vector3 (reward.localPosition.x + 0.15f, reward.localPosition.y - 0.05f, reward.localPosition.z);
 								} else {
 									reward.localScale = new Vector3 (reward.localScale.x * 1.3f, reward.localScale.y * 1.3f, 1);
 								}
 								reward.parent = claimItemContainer;
-								TextMesh amount = GuiManager.instance.CreateNotifAmount (todayAmounts [i3], new Vector3 (claimItemContainer.position.x + horizontalIncrement + 0.25f, claimItemContainer.position.y - 0.36f, claimItemContainer.position.z - 0.2f));
+								TextMesh amount = GuiManager.instance.CreateNotifAmount (todayAmounts [i], new Vector3 (claimItemContainer.position.x + horizontalIncrement + 0.25f, claimItemContainer.position.y - 0.36f, claimItemContainer.position.z - 0.2f));
 								amount.transform.parent.parent.parent = claimItemContainer;
 								todayAmountText.Add (amount);
 								horizontalIncrement += 1.4f;
@@ -479,22 +479,22 @@ public class DailyRewardManager : MonoBehaviour {
 		// their lengths differ, nothing is granted, but the day is still marked claimed below.
 		if (todayRewards.Length > 0 && todayAmounts.Length == todayRewards.Length) {
 
-			for (int i1 = 0; i1 < todayRewards.Length; i1++) {
-				if (todayRewards [i1] == (int)objectTypes.leaf) {
-					DataManager.leafAmountAchieved += todayAmounts [i1];
+			for (int i = 0; i < todayRewards.Length; i++) {
+				if (todayRewards [i] == (int)objectTypes.leaf) {
+					DataManager.leafAmountAchieved += todayAmounts [i];
 					DataManager.instance.UpdateLeafAmount ();
 					continue;
-				} else if (todayRewards [i1] == (int)objectTypes.acorn) {
-					DataManager.acornAC += todayAmounts [i1];
+				} else if (todayRewards [i] == (int)objectTypes.acorn) {
+					DataManager.acornAC += todayAmounts [i];
 					DataManager.instance.UpdateAcornAmount (true);
 					continue;
 				} 
 				// Only inventory items reach this point, because leaf and acorn rewards skip ahead
 				// with continue. The bounds and null checks mean an item type that is not found in
 				// inventoryList is dropped rather than granted.
-				int i12 = GameManager.IndexOfInt (DataManager.inventoryList, todayRewards [i1]);
-				if ((DataManager.inventoryData.Length > i12) && (DataManager.inventoryData [i12] != null)) {
-					DataManager.inventoryData [i12] ["amount"] += todayAmounts [i1];
+				int inventoryIndex = GameManager.IndexOfInt (DataManager.inventoryList, todayRewards [i]);
+				if ((DataManager.inventoryData.Length > inventoryIndex) && (DataManager.inventoryData [inventoryIndex] != null)) {
+					DataManager.inventoryData [inventoryIndex] ["amount"] += todayAmounts [i];
 				}
 			}
 		}

@@ -181,11 +181,11 @@ public class EnemyController : NpcController {
         if(GameManager.level == 0) {
             // On level 0 health grows by 4% per average upgrade level, capped at +50%; for example
             // an average of 5 gives 1.2 times health, so 100 becomes 120.
-            health = Mathf.RoundToInt((health) * Mathf.Clamp(1f + GameManager.instance.avarageUpgradeLevel * 0.04f,1f, 1.5f));
+            health = Mathf.RoundToInt((health) * Mathf.Clamp(1f + GameManager.instance.averageUpgradeLevel * 0.04f,1f, 1.5f));
             maxHealth = health;
             // Damage grows by 3% per average upgrade level, capped at +40%, and is stored in
             // baseDamage, which the next line copies back into damage.
-            baseDamage = Mathf.RoundToInt((damage) * Mathf.Clamp(1f + GameManager.instance.avarageUpgradeLevel * 0.03f, 1f, 1.4f));
+            baseDamage = Mathf.RoundToInt((damage) * Mathf.Clamp(1f + GameManager.instance.averageUpgradeLevel * 0.03f, 1f, 1.4f));
         }
         damage = baseDamage;
         // Kept 0.2 short of attackRange so trees are engaged a bit closer than other targets.
@@ -401,10 +401,10 @@ public class EnemyController : NpcController {
 		}
 	}
 
-	private bool TreeInRange(TreeController targetController) {
+	private bool TreeInRange(TreeController tree) {
         // The trunk's right edge must lie past the unit's left edge shifted by 0.4 minus
         // treeAttackRange; the 0.4 gives a little slack over the raycast range.
-        if (targetController.trunkCollider.bounds.max.x > thisCollider.bounds.min.x + 0.4f - treeAttackRange) {
+        if (tree.trunkCollider.bounds.max.x > thisCollider.bounds.min.x + 0.4f - treeAttackRange) {
             return true;
         } else {
             return false;
@@ -506,10 +506,10 @@ public class EnemyController : NpcController {
         if (thisMeshRenderer.isVisible == false) {
             if (thisTransform.position.x > PlayerController.instance.thisTransform.position.x) {
                 GameManager.instance.tooltipNotifRightTimer = 100;
-                GameManager.instance.tooltipNotifRightTransform = thisMeshRenderer;
+                GameManager.instance.tooltipNotifRightRenderer = thisMeshRenderer;
             } else if (thisTransform.position.x < PlayerController.instance.thisTransform.position.x) {
                 GameManager.instance.tooltipNotifLeftTimer = 100;
-                GameManager.instance.tooltipNotifLeftTransform = thisMeshRenderer;
+                GameManager.instance.tooltipNotifLeftRenderer = thisMeshRenderer;
             }
         }
     }

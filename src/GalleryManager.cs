@@ -57,7 +57,7 @@ public class GalleryManager: MonoBehaviour{
 	float portraitOffsetX;
 	float portraitOffsetY;
 	float portraitScale;
-	float thumboffsetX;
+	float thumbOffsetX;
 	float unitUnlocked;
 	float actionUnlocked;
 	float enemyUnlocked;
@@ -554,7 +554,7 @@ public class GalleryManager: MonoBehaviour{
 			GuiManager.instance.SaveBackButtonProcedure();
 			GuiManager.instance.backButtonProcedure = galleryButton.onReleaseProcedure;
 			GuiManager.instance.StartCoroutine(GuiManager.instance.ToggleWindow(window, fadeOut, fadeIn, galleryCamera));
-			GetEpiclevels();
+			GetEpicLevels();
 			CatSwitch(tabControllers[0]);
 			GuiManager.instance.galleryWindowOpen = true;
 			GuiManager.instance.StartCoroutine("DragS");
@@ -572,7 +572,7 @@ public class GalleryManager: MonoBehaviour{
 	/// Sums the bought epic amounts of every unit that has an entry in unlockList. Units with no
 	/// entry, or with a null data slot, add nothing.
 	/// </summary>
-	void GetEpiclevels(){
+	void GetEpicLevels(){
 		epicUnlocked = 0.0f;
 		for (int i = 0; i < DataManager.unitList.Length; i++){
 			int j = GameManager.IndexOfInt(DataManager.unlockList, DataManager.unitList[i]);
@@ -660,7 +660,7 @@ public class GalleryManager: MonoBehaviour{
 		portraitOffsetY = 0;
 		portraitScale = 1.2f;
 		unlocked = false;
-		thumboffsetX = 0;
+		thumbOffsetX = 0;
 		
 		switch(tab.objectKind){
 		case objectKinds.unit:
@@ -683,14 +683,14 @@ public class GalleryManager: MonoBehaviour{
 			scale = enemyScale[index];
 			thumbWidth = enemyThumbWidth[index];
 			portraitOffsetX = 0.5f;
-			thumboffsetX = 0.1f;
+			thumbOffsetX = 0.1f;
 			// Per-type nudges that move certain enemy icons to the right within their thumbnails.
 			if (type == 7 || type == 35 || type == 10){
-				thumboffsetX += 0.1f;
+				thumbOffsetX += 0.1f;
 			}else if (type == 8 || type == 13){
-				thumboffsetX += 0.25f;
+				thumbOffsetX += 0.25f;
 			}else if (type == 27){
-				thumboffsetX += 0.5f;
+				thumbOffsetX += 0.5f;
 			}
 			unlocked = true;
 			enemyUnlocked++;
@@ -718,7 +718,7 @@ public class GalleryManager: MonoBehaviour{
 			if (type == 31){
 				sliderIcon = (Transform) Instantiate(PrefabManager.instance.prefabTable[type].Find("CoconutMesh"), new Vector3(sliderItem.position.x - 0.1f, sliderItem.position.y, sliderItem.position.z), Quaternion.identity);
 			}else{
-				sliderIcon = (Transform) Instantiate(PrefabManager.instance.prefabTable[type].Find(GameManager.UppercaseFirst(((objectTypes)type).ToString() + "Mesh")), new Vector3(sliderItem.position.x + thumboffsetX, sliderItem.position.y, sliderItem.position.z), Quaternion.identity);
+				sliderIcon = (Transform) Instantiate(PrefabManager.instance.prefabTable[type].Find(GameManager.UppercaseFirst(((objectTypes)type).ToString() + "Mesh")), new Vector3(sliderItem.position.x + thumbOffsetX, sliderItem.position.y, sliderItem.position.z), Quaternion.identity);
 			}
 			
 			if (sliderIcon != null){
@@ -867,16 +867,16 @@ public class GalleryManager: MonoBehaviour{
 					}
 				}
 				if (tab.objectKind != objectKinds.action){
-					List<Transform> chhillorenNodes = new List<Transform>();
+					List<Transform> childNodes = new List<Transform>();
 					foreach (Transform child in tempPortrait){
-						chhillorenNodes.Add(child);
+						childNodes.Add(child);
 					}
 					// Children are gathered first and removed back to front, so the transform's
 					// child list is not changed while it is being iterated. Only the skeleton, the
 					// shadow and the display meshes are kept.
-					for (int i = chhillorenNodes.Count - 1; i >= 0; i--){
-						if (chhillorenNodes[i].name != "Skeleton" && chhillorenNodes[i].name != "Shadow" && chhillorenNodes[i].name != mesh.name && chhillorenNodes[i] != portraitSpecialMesh){
-							PrefabManager.instance.Trash(chhillorenNodes[i]);
+					for (int i = childNodes.Count - 1; i >= 0; i--){
+						if (childNodes[i].name != "Skeleton" && childNodes[i].name != "Shadow" && childNodes[i].name != mesh.name && childNodes[i] != portraitSpecialMesh){
+							PrefabManager.instance.Trash(childNodes[i]);
 						}
 					}
 					PrefabManager.instance.EmptyTrash();
@@ -1026,23 +1026,23 @@ public class GalleryManager: MonoBehaviour{
 						specialButton.textMeshRenderer.material.color = GuiManager.colorUnit;
 						title.GetComponent<Renderer>().material.color = GuiManager.colorEpic;
 						GuiManager.WrapText(text, unitSpecialText[j]["text"], 8f);
-						int l = GameManager.IndexOfInt(DataManager.unlockList, type);
-						// m stays -1 when the unit has no unlock data. In that case neither the
+						int unlockIndex = GameManager.IndexOfInt(DataManager.unlockList, type);
+						// epicLevel stays -1 when the unit has no unlock data. In that case neither the
 						// buy branch nor the max branch runs, and SetStars shows nothing.
-						int m = -1;
-						if (l >= 0 && DataManager.unlockDataList.Length > l && DataManager.unlockDataList[l] != null){
-							m = DataManager.unlockDataList[l]["amount"];
+						int epicLevel = -1;
+						if (unlockIndex >= 0 && DataManager.unlockDataList.Length > unlockIndex && DataManager.unlockDataList[unlockIndex] != null){
+							epicLevel = DataManager.unlockDataList[unlockIndex]["amount"];
 						}
 						GameManager.SetLayer(specialTitle.transform.parent, 25);
 						// Levels 0 to 2 offer the next level at its price. Level 3 or higher shows
 						// the final effect with no buy button.
-						if (m >= 0 && m < 3){			
-							if (m == 0){
+						if (epicLevel >= 0 && epicLevel < 3){			
+							if (epicLevel == 0){
 								specialTitle.text = TextManager.GetText("first epic level");
 							}else{
 								specialTitle.text = TextManager.GetText("next epic level");
 							}
-							specialText.text = unitSpecialText[j]["epic" + (m + 1)];
+							specialText.text = unitSpecialText[j]["epic" + (epicLevel + 1)];
 							unlockButton.transform.localPosition = unlockSpecialPos;
 							unlockButton.textMesh.text = SManager.GetP(type).ToString();
 							unlockButton.onReleaseProcedure = () =>
@@ -1050,12 +1050,12 @@ public class GalleryManager: MonoBehaviour{
 								GuiManager.instance.ToggleSConfirmWindow(true, null, 12, type);
 							};
 							GameManager.SetLayer(unlockButton.transform, 25);		
-						}else if (m > 2){
+						}else if (epicLevel > 2){
 							specialTitle.text = TextManager.GetText("max epic effect");
 							specialText.text = unitSpecialText[j]["epic3"];
 							GameManager.SetLayer(unlockButton.transform, 1);
 						}
-						SetStars(m);
+						SetStars(epicLevel);
 					}
 				}else if (i >= 0 && DataManager.unitDataList.Length > i && DataManager.unitDataList[i] != null){
 					title.text = DataManager.unitUpgradeDataList[i]["title"];

@@ -114,12 +114,12 @@ public class GameManager : MonoBehaviour
   
   internal int levelCompleteTimer;
   
-  internal Renderer tooltipNotifLeftTransform;
-  internal Renderer tooltipNotifRightTransform;
-  internal Renderer tooltipTrunkLeftTransform;
-  internal Renderer tooltipTrunkRightTransform;
-  internal Renderer tooltipFightLeftTransform;
-  internal Renderer tooltipFightRightTransform;
+  internal Renderer tooltipNotifLeftRenderer;
+  internal Renderer tooltipNotifRightRenderer;
+  internal Renderer tooltipTrunkLeftRenderer;
+  internal Renderer tooltipTrunkRightRenderer;
+  internal Renderer tooltipFightLeftRenderer;
+  internal Renderer tooltipFightRightRenderer;
   
   private bool balanceJustSpawned;
   private Renderer backgroundRenderer;
@@ -153,9 +153,9 @@ public class GameManager : MonoBehaviour
 	
 	private float audioCollectTime = 0;
 	
-	internal int avarageUpgradeLevel;
+	internal int averageUpgradeLevel;
 	
-	private int endlessStartDescreaseTime;
+	private int endlessStartDecreaseTime;
 	
 	internal float levelStart;
 	
@@ -386,9 +386,9 @@ public class GameManager : MonoBehaviour
   /// unchanged when none are selected. maxLevelReached becomes the first level without a win, or
   /// the last index if all are won.
   /// </summary>
-  internal void SetAvarageUpgradeLevel()
+  internal void SetAverageUpgradeLevel()
   {
-    float avarage = 0.0f;
+    float average = 0.0f;
     
     if(GuiManager.instance.selectedUnitButtonTable.Count + GuiManager.instance.selectedActionButtonTable.Count > 0)
     {
@@ -399,7 +399,7 @@ public class GameManager : MonoBehaviour
         index = IndexOfInt(DataManager.unitList, (int)pair.Value.objectType);
         if(DataManager.unitDataList.Length > index && DataManager.unitDataList[index] != null)
         {
-          avarage += DataManager.unitDataList[index]["lv"];
+          average += DataManager.unitDataList[index]["lv"];
         }
       }
       
@@ -408,12 +408,12 @@ public class GameManager : MonoBehaviour
         index = IndexOfInt(DataManager.actionList, (int)pair.Value.objectType);
         if(DataManager.actionDataList.Length > index && DataManager.actionDataList[index] != null)
         {
-          avarage += DataManager.actionDataList[index]["lv"];
+          average += DataManager.actionDataList[index]["lv"];
         }
       }
       
-      avarage = avarage / (GuiManager.instance.selectedUnitButtonTable.Count + GuiManager.instance.selectedActionButtonTable.Count);
-      avarageUpgradeLevel = Mathf.RoundToInt(avarage);
+      average = average / (GuiManager.instance.selectedUnitButtonTable.Count + GuiManager.instance.selectedActionButtonTable.Count);
+      averageUpgradeLevel = Mathf.RoundToInt(average);
     }
     
     for (int i = 1; i < DataManager.levelDataList.Length; i++)
@@ -430,7 +430,7 @@ public class GameManager : MonoBehaviour
   /// This multiplies the current value, so a second call compounds. Past level 13 the result is
   /// clamped to 0.25..0.5.
   /// </summary>
-  internal void SetCarDorDmg()
+  internal void SetCarDotDmg()
   {
     if(level > 0 && level < 7)
     {
@@ -442,7 +442,7 @@ public class GameManager : MonoBehaviour
     }
     else
     {
-      carDotDmg = Mathf.Clamp(carDotDmg * (avarageUpgradeLevel * 0.6f), 0.25f, 0.5f);
+      carDotDmg = Mathf.Clamp(carDotDmg * (averageUpgradeLevel * 0.6f), 0.25f, 0.5f);
     }
   }
   
@@ -812,8 +812,8 @@ public class GameManager : MonoBehaviour
       
       if(objectPoolTable[objectKind].ContainsKey(objectType) == false)
       {
-        List <Transform> newContoller = new List <Transform> ();
-        objectPoolTable[objectKind].Add(objectType, newContoller);
+        List <Transform> newPoolList = new List <Transform> ();
+        objectPoolTable[objectKind].Add(objectType, newPoolList);
         
         List <Transform> newList = new List <Transform> ();
       	objectListTable[objectKind].Add(objectType, newList);
@@ -1439,7 +1439,7 @@ public class GameManager : MonoBehaviour
   /// Recomputes the width from the last surviving tree, or 9 when only the home tree is left. When
   /// the truck is in base mode, the truck and the stop sign are set moving.
   /// </summary>
-  internal void SetLevelWith()
+  internal void SetLevelWidth()
   {
     if(level > 0 && levelTreeList.Count >= 1 && levelTreeList[levelTreeList.Count - 1] != null)
     {
@@ -2019,31 +2019,31 @@ public class GameManager : MonoBehaviour
   {
     if(level == 0)
     {
-      Loader.DebugLog("avarageUpgradeLevel: " + avarageUpgradeLevel);
+      Loader.DebugLog("avarageUpgradeLevel: " + averageUpgradeLevel);
       
       if(maxLevelReached > 56)
       {
-        endlessStartDescreaseTime = 0;
+        endlessStartDecreaseTime = 0;
       }
-      else if(avarageUpgradeLevel < 3)
+      else if(averageUpgradeLevel < 3)
       {
-        endlessStartDescreaseTime = 120;
+        endlessStartDecreaseTime = 120;
       }
-      else if(avarageUpgradeLevel < 4)
+      else if(averageUpgradeLevel < 4)
       {
-        endlessStartDescreaseTime = 90;
+        endlessStartDecreaseTime = 90;
       }
-      else if(avarageUpgradeLevel < 5)
+      else if(averageUpgradeLevel < 5)
       {
-        endlessStartDescreaseTime = 60;
+        endlessStartDecreaseTime = 60;
       }
-      else if(avarageUpgradeLevel < 6)
+      else if(averageUpgradeLevel < 6)
       {
-        endlessStartDescreaseTime = 30;
+        endlessStartDecreaseTime = 30;
       }
       else
       {
-        endlessStartDescreaseTime = 0;
+        endlessStartDecreaseTime = 0;
       }
     }
     
@@ -2066,7 +2066,7 @@ public class GameManager : MonoBehaviour
     {
       if(level == 0)
       {
-        if(levelTime > endlessStartDescreaseTime)  
+        if(levelTime > endlessStartDecreaseTime)  
         {
           // In endless mode, once levelTime passes the start delay, waits shrink by 0.002 s for
           // each second played. At 300 s a 5 s row becomes 4.4 s.
@@ -2316,7 +2316,7 @@ public class GameManager : MonoBehaviour
   {
     int endlessLevelMax = 6;
     
-    if(levelTime >= 120 && levelTime >= endlessStartDescreaseTime * 7)
+    if(levelTime >= 120 && levelTime >= endlessStartDecreaseTime * 7)
     {
       endlessLevelMax = 12;
     }
@@ -2420,7 +2420,7 @@ public class GameManager : MonoBehaviour
       
       if(gameScene == gameScenes.level)
       {
-        DataManager.instance.SPP();
+        DataManager.instance.SavePlayerProgress();
         
         TrackManager.Track(trackEventNames.levelExit);
         TrackManager.Track(trackEventNames.pageExit, 3);
@@ -2432,7 +2432,7 @@ public class GameManager : MonoBehaviour
     }
     else if(gameScene == gameScenes.luckyDraw)
     {
-      DataManager.instance.SPP();
+      DataManager.instance.SavePlayerProgress();
       TrackManager.Track(trackEventNames.pageExit, 10);
     }
     else if(gameScene == gameScenes.mapMenu)
@@ -2477,7 +2477,7 @@ public class GameManager : MonoBehaviour
   /// Uses up one of each selected power-up, never going below 0. It records which ones were used
   /// and sets their flags. Data is saved once per selected item.
   /// </summary>
-  internal void SetpowerUps ()
+  internal void SetPowerUps ()
   {
     for(int i = 0; i < DataManager.lastUsedPowerUps.Length; i++)
     {
@@ -2485,21 +2485,21 @@ public class GameManager : MonoBehaviour
     }
     
     int index = -1;
-    foreach (int unitType in selectedPowerUps)
+    foreach (int powerUpType in selectedPowerUps)
     {
-      index = IndexOfInt(DataManager.inventoryList, unitType);
+      index = IndexOfInt(DataManager.inventoryList, powerUpType);
       
       if(index >= 0 && DataManager.inventoryData.Length > index && DataManager.inventoryData[index] != null)
       {
         DataManager.inventoryData[index]["amount"] = Mathf.Clamp(DataManager.inventoryData[index]["amount"] - 1, 0, DataManager.inventoryData[index]["amount"]);
       }
       
-      if(PrefabManager.instance.iconTable.ContainsKey(unitType) && PrefabManager.instance.iconTable[unitType] != null && !GuiManager.instance.powerUpIcons.Contains(PrefabManager.instance.iconTable[unitType]))
+      if(PrefabManager.instance.iconTable.ContainsKey(powerUpType) && PrefabManager.instance.iconTable[powerUpType] != null && !GuiManager.instance.powerUpIcons.Contains(PrefabManager.instance.iconTable[powerUpType]))
       {
-        GuiManager.instance.powerUpIcons.Add(PrefabManager.instance.iconTable[unitType]);
+        GuiManager.instance.powerUpIcons.Add(PrefabManager.instance.iconTable[powerUpType]);
       }
       
-      switch(unitType)
+      switch(powerUpType)
       {
         case 52:
           powerBurger = true;
@@ -2812,7 +2812,7 @@ public class GameManager : MonoBehaviour
   {
     if(gameState == gameStates.running)
     {
-      if(tooltipNotifLeftTimer > 0 && !tooltipNotifLeftTransform.isVisible && PrefabManager.instance.tooltipTrunkLeft.gameObject.layer != 25 && PrefabManager.instance.tooltipFightLeft.gameObject.layer != 25)
+      if(tooltipNotifLeftTimer > 0 && !tooltipNotifLeftRenderer.isVisible && PrefabManager.instance.tooltipTrunkLeft.gameObject.layer != 25 && PrefabManager.instance.tooltipFightLeft.gameObject.layer != 25)
       {
         if(PrefabManager.instance.tooltipNotifLeft.gameObject.layer != 25)
         {
@@ -2840,7 +2840,7 @@ public class GameManager : MonoBehaviour
   {
     if(gameState == gameStates.running)
     {
-      if(tooltipNotifRightTimer > 0 && !tooltipNotifRightTransform.isVisible && PrefabManager.instance.tooltipTrunkRight.gameObject.layer != 25 && PrefabManager.instance.tooltipFightRight.gameObject.layer != 25)
+      if(tooltipNotifRightTimer > 0 && !tooltipNotifRightRenderer.isVisible && PrefabManager.instance.tooltipTrunkRight.gameObject.layer != 25 && PrefabManager.instance.tooltipFightRight.gameObject.layer != 25)
       {
         if(PrefabManager.instance.tooltipNotifRight.gameObject.layer != 25)
         {
@@ -2872,7 +2872,7 @@ public class GameManager : MonoBehaviour
   {
     if(gameState == gameStates.running)
     {
-      if(tooltipTrunkLeftTimer > 0 && !tooltipTrunkLeftTransform.isVisible)
+      if(tooltipTrunkLeftTimer > 0 && !tooltipTrunkLeftRenderer.isVisible)
       {
         if(PrefabManager.instance.tooltipTrunkLeft.gameObject.layer != 25)
         {
@@ -2910,7 +2910,7 @@ public class GameManager : MonoBehaviour
   {
     if(gameState == gameStates.running)
     {
-      if(tooltipTrunkRightTimer > 0 && !tooltipTrunkRightTransform.isVisible)
+      if(tooltipTrunkRightTimer > 0 && !tooltipTrunkRightRenderer.isVisible)
       {
         if(PrefabManager.instance.tooltipTrunkRight.gameObject.layer != 25)
         {
@@ -2952,7 +2952,7 @@ public class GameManager : MonoBehaviour
   {
     if(gameState == gameStates.running)
     {
-      if(tooltipFightLeftTimer > 0 && !tooltipFightLeftTransform.isVisible)
+      if(tooltipFightLeftTimer > 0 && !tooltipFightLeftRenderer.isVisible)
       {
         if(PrefabManager.instance.tooltipNotifLeft.gameObject.layer == 25)
         {
@@ -2985,7 +2985,7 @@ public class GameManager : MonoBehaviour
   {
     if(gameState == gameStates.running)
     {
-      if(tooltipFightRightTimer > 0 && !tooltipFightRightTransform.isVisible)
+      if(tooltipFightRightTimer > 0 && !tooltipFightRightRenderer.isVisible)
       {
         if(PrefabManager.instance.tooltipNotifRight.gameObject.layer == 25)
         {

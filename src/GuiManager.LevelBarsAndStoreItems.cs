@@ -6,7 +6,7 @@ public partial class GuiManager : MonoBehaviour
 		actionBar = new GameObject("ActionBar").transform;
 		actionBar.parent = levelTopBar;
 		
-		actionBar.localPosition = actionBarPos; float posofset = 0.00f;
+		actionBar.localPosition = actionBarPos; float posOffset = 0.00f;
 		Transform actionButton = null;
 		
 		if(GameManager.level != 1)
@@ -16,14 +16,14 @@ public partial class GuiManager : MonoBehaviour
 				// A zero entry is an empty slot and takes no button or space.
 				if(DataManager.selectedActions[i] != 0)
 				{
-					actionButton = CreateActionButton(DataManager.selectedActions[i], buttonTypes.action, new Vector3(actionBar.position.x + (posofset - PrefabManager.instance.unitButtonEmpty.localScale.x * 0.5f), actionBar.position.y, actionBar.position.z));
+					actionButton = CreateActionButton(DataManager.selectedActions[i], buttonTypes.action, new Vector3(actionBar.position.x + (posOffset - PrefabManager.instance.unitButtonEmpty.localScale.x * 0.5f), actionBar.position.y, actionBar.position.z));
 					actionButton.parent = actionBar;
 
 					ActionSlotResize(actionButton, i, selectedActionsMax);
 					
 					// Each new button is placed left of the previous one, by its half width plus
 					// margin. The running offset is therefore negative and grows.
-					posofset = actionButton.localPosition.x - actionButton.localScale.x * 0.5f - buttonMargin * 1.2f - 0.02f;
+					posOffset = actionButton.localPosition.x - actionButton.localScale.x * 0.5f - buttonMargin * 1.2f - 0.02f;
 				}
 			}
 		}

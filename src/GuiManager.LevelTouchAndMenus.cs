@@ -85,18 +85,18 @@ public partial class GuiManager : MonoBehaviour
 								touchIdle = Time.time;
 								
 								//MOVE
-								playerWorldPos = CameraController.instance.thisCamera.WorldToScreenPoint(PlayerController.instance.thisTransform.position);
+								playerScreenPos = CameraController.instance.thisCamera.WorldToScreenPoint(PlayerController.instance.thisTransform.position);
 								// A dead zone of 10 pixels on each side of the hero's screen
 								// position; a touch within it moves neither way, which keeps the
 								// hero from flipping direction under a finger held on him.
-								if(touch.position.x - 10f > playerWorldPos.x)
+								if(touch.position.x - 10f > playerScreenPos.x)
 								{
 									if(playerRightAllowed)
 									{
 										PlayerController.instance.moveRightProcedure();
 									}
 								}
-								else if(touch.position.x + 10f < playerWorldPos.x)
+								else if(touch.position.x + 10f < playerScreenPos.x)
 								{
 									if(playerLeftAllowed)
 									{
@@ -540,12 +540,12 @@ public partial class GuiManager : MonoBehaviour
 			{
 				// The gallery camera size grows with the touch camera measured against a base size
 				// of 5; a touch camera of 6 gives a factor of 1.2.
-				float deltaOrthographicSize = touchCamera.orthographicSize / 5f;
+				float orthographicSizeFactor = touchCamera.orthographicSize / 5f;
 				GalleryManager.instance.galleryCamera.transform.localPosition = new Vector3(GalleryManager.instance.galleryCamera.transform.localPosition.x, GalleryManager.instance.galleryCamera.transform.localPosition.y - cameraVOffset * 0.5f, GalleryManager.instance.galleryCamera.transform.localPosition.z);
 				Vector3 viewPortPosLeft = touchCamera.WorldToViewportPoint(new Vector3(-7.5f * GalleryManager.instance.transform.localScale.x + 0.19f, -4.9f * GalleryManager.instance.transform.localScale.y, 0f));
 				Vector3 viewPortPosRight = touchCamera.WorldToViewportPoint(new Vector3(7.5f * GalleryManager.instance.transform.localScale.x - 0.19f, -2f * GalleryManager.instance.transform.localScale.y, 0f));
 				GalleryManager.instance.galleryCamera.rect = new Rect(viewPortPosLeft.x, 0f, viewPortPosRight.x - viewPortPosLeft.x, GalleryManager.instance.galleryCamera.rect.height);
-				GalleryManager.instance.galleryCamera.orthographicSize = GalleryManager.instance.galleryCamera.orthographicSize * deltaOrthographicSize;
+				GalleryManager.instance.galleryCamera.orthographicSize = GalleryManager.instance.galleryCamera.orthographicSize * orthographicSizeFactor;
 			}
 		}
 		

@@ -77,7 +77,7 @@ public partial class GuiManager : MonoBehaviour {
         }
 
         // average selected units upgrade level
-        GameManager.instance.SetAvarageUpgradeLevel();
+        GameManager.instance.SetAverageUpgradeLevel();
 
         #region SPECIAL BOSSES
         if(PrefabManager.instance.prefabTable[33] != null) Instantiate(PrefabManager.instance.prefabTable[33], new Vector3(0, 5.2f, 0), Quaternion.identity);
@@ -160,7 +160,7 @@ public partial class GuiManager : MonoBehaviour {
 
     internal IEnumerator LevelUIRoutine2() {
         GameManager.SetLayer(PrefabManager.instance.powerupNext.transform.parent, 1);       // hide power-up next
-        GameManager.instance.SetpowerUps();                                                 // set power-ups
+        GameManager.instance.SetPowerUps();                                                 // set power-ups
 
         SetPowerUpIcons();                                  // power-up icons
         GameManager.instance.PowerUpsActivate();            // power-ups (damage, HP)
@@ -452,7 +452,7 @@ public partial class GuiManager : MonoBehaviour {
             ButtonController cb = null;
             int itemIndex;
             int itemAmount;
-            float offsetIndex = 0.65f;
+            float buttonOffsetX = 0.65f;
 
             if (PrefabManager.instance.consumeMelonButton != null) {
                 itemIndex = GameManager.IndexOfInt(DataManager.inventoryList, (int)objectTypes.inventoryMelon);
@@ -466,14 +466,14 @@ public partial class GuiManager : MonoBehaviour {
                         // copy carries it. The display is capped at 99, while consumeAmount keeps
                         // the real amount, for example 150 shows "99".
                         if (PrefabManager.instance.consumeMelonButton.textMesh != null) PrefabManager.instance.consumeMelonButton.textMesh.text = Mathf.Clamp(itemAmount, 0, 99).ToString();
-                        cb = (ButtonController)Instantiate(PrefabManager.instance.consumeMelonButton, new Vector3(actionBar.position.x - offsetIndex, actionBar.position.y - 1.34f, actionBar.position.z), Quaternion.identity);
+                        cb = (ButtonController)Instantiate(PrefabManager.instance.consumeMelonButton, new Vector3(actionBar.position.x - buttonOffsetX, actionBar.position.y - 1.34f, actionBar.position.z), Quaternion.identity);
                         cb.transform.parent = actionBar;
                         cb.consumeAmount = itemAmount;
                         cb.consumeIndex = itemIndex;
                         consumeButtons.Add(cb);
                         // Only the melon advances the offset. The mushroom lands at 1.98 when a
                         // melon button exists and at 0.65 when it does not.
-                        offsetIndex += 1.33f;
+                        buttonOffsetX += 1.33f;
 
                         //  1 = 0.65    2 = 1.98    3 = 3.31
                     }
@@ -487,7 +487,7 @@ public partial class GuiManager : MonoBehaviour {
 
                     if (itemAmount > 0) {
                         if (PrefabManager.instance.consumeMushroomButton.textMesh != null) PrefabManager.instance.consumeMushroomButton.textMesh.text = Mathf.Clamp(itemAmount, 0, 99).ToString();
-                        cb = (ButtonController)Instantiate(PrefabManager.instance.consumeMushroomButton, new Vector3(actionBar.position.x - offsetIndex, actionBar.position.y - 1.34f, actionBar.position.z), Quaternion.identity);
+                        cb = (ButtonController)Instantiate(PrefabManager.instance.consumeMushroomButton, new Vector3(actionBar.position.x - buttonOffsetX, actionBar.position.y - 1.34f, actionBar.position.z), Quaternion.identity);
                         cb.transform.parent = actionBar;
                         cb.consumeAmount = itemAmount;
                         cb.consumeIndex = itemIndex;

@@ -225,37 +225,37 @@ public partial class GuiManager:MonoBehaviour
 				// the comparison below.
 				int nextLevel = 200;
 				Vector3 nextLevelPos = new Vector3();
-				int levelString;
+				int levelNumber;
 				Transform button=null,nextButton=null,dot1=null,dot2=null;
 				foreach(Transform element in PrefabManager.instance.mapButtons) {
-						levelString = int.Parse(element.name.Remove(0,5));
-						if(!buttonLevelsAdded.Contains(levelString)) {
+						levelNumber = int.Parse(element.name.Remove(0,5));
+						if(!buttonLevelsAdded.Contains(levelNumber)) {
 								// Status 1 means the level is done. Its path dots are shown and
 								// its follow-up levels are opened.
-								if(DataManager.levelDataList[levelString]["status"]==1) {
+								if(DataManager.levelDataList[levelNumber]["status"]==1) {
 										foreach(Transform child in element) {
 												child.gameObject.layer = 25;
 										}
-										if(levelString==1) {
+										if(levelNumber==1) {
 												button = (Transform)Instantiate(PrefabManager.instance.mapButtonTutorialDone,element.position,Quaternion.identity);
 												button.parent = PrefabManager.instance.map;
-												CreateLevelSelectButton(levelString,button);
-										} else if(DataManager.levelDataList[levelString]["unlockKind"]>=0 && CheckCompletedLevelUnlockStatus(levelString)) {
-												if(DataManager.levelDataList[levelString]["unlockKind"]==0) {
+												CreateLevelSelectButton(levelNumber,button);
+										} else if(DataManager.levelDataList[levelNumber]["unlockKind"]>=0 && CheckCompletedLevelUnlockStatus(levelNumber)) {
+												if(DataManager.levelDataList[levelNumber]["unlockKind"]==0) {
 														button = (Transform)Instantiate(PrefabManager.instance.mapButtonAnimal,element.position,Quaternion.identity);
 														button.parent = PrefabManager.instance.map;
-														CreateLevelSelectButton(levelString,button);
-												} else if(DataManager.levelDataList[levelString]["unlockKind"]==8) {
+														CreateLevelSelectButton(levelNumber,button);
+												} else if(DataManager.levelDataList[levelNumber]["unlockKind"]==8) {
 														button = (Transform)Instantiate(PrefabManager.instance.mapButtonItem,element.position,Quaternion.identity);
 														button.parent = PrefabManager.instance.map;
-														CreateLevelSelectButton(levelString,button);
+														CreateLevelSelectButton(levelNumber,button);
 												}
-										} else if(DataManager.levelDataList[levelString]["percent"]!=100) {
-												if(DataManager.levelDataList[levelString]["percent"]<35) {
+										} else if(DataManager.levelDataList[levelNumber]["percent"]!=100) {
+												if(DataManager.levelDataList[levelNumber]["percent"]<35) {
 														button = (Transform)Instantiate(PrefabManager.instance.mapButtonDone25,element.position,Quaternion.identity);
 														button.parent = PrefabManager.instance.map;
 														level25Amount++;
-												} else if(DataManager.levelDataList[levelString]["percent"]<60) {
+												} else if(DataManager.levelDataList[levelNumber]["percent"]<60) {
 														button = (Transform)Instantiate(PrefabManager.instance.mapButtonDone50,element.position,Quaternion.identity);
 														button.parent = PrefabManager.instance.map;
 														level50Amount++;
@@ -264,25 +264,25 @@ public partial class GuiManager:MonoBehaviour
 														button.parent = PrefabManager.instance.map;
 														level75Amount++;
 												}
-												CreateLevelSelectButton(levelString,button);
+												CreateLevelSelectButton(levelNumber,button);
 										} else {
-												CreateLevelSelectButton(levelString,element);
+												CreateLevelSelectButton(levelNumber,element);
 												level100Amount++;
 										}
 
-										buttonLevelsAdded.Add(levelString);
+										buttonLevelsAdded.Add(levelNumber);
 
-										for(int i=0;i<DataManager.levelPaths[levelString].Length;i++) {
-												if(!buttonLevelsAdded.Contains(DataManager.levelPaths[levelString][i])) {
-														nextButton = PrefabManager.instance.mapButtons.Find("Level"+DataManager.levelPaths[levelString][i]);
+										for(int i=0;i<DataManager.levelPaths[levelNumber].Length;i++) {
+												if(!buttonLevelsAdded.Contains(DataManager.levelPaths[levelNumber][i])) {
+														nextButton = PrefabManager.instance.mapButtons.Find("Level"+DataManager.levelPaths[levelNumber][i]);
 
 														if(nextButton!=null) {
-																dot1 = nextButton.Find("Level"+levelString+"Dot1");
+																dot1 = nextButton.Find("Level"+levelNumber+"Dot1");
 																if(dot1!=null && dot1.gameObject.layer!=25) {
 																		dot1.gameObject.layer = 25;
 																}
 
-																dot2 = nextButton.Find("Level"+levelString+"Dot2");
+																dot2 = nextButton.Find("Level"+levelNumber+"Dot2");
 																if(dot2!=null && dot2.gameObject.layer!=25) {
 																		dot2.gameObject.layer = 25;
 																}
@@ -291,34 +291,34 @@ public partial class GuiManager:MonoBehaviour
 														// Only levels that are not yet played get a new
 														// button. A marker on layer 1 has not been replaced
 														// yet.
-														if(nextButton!=null && DataManager.levelDataList[DataManager.levelPaths[levelString][i]]["status"]==0) {
+														if(nextButton!=null && DataManager.levelDataList[DataManager.levelPaths[levelNumber][i]]["status"]==0) {
 																if(nextButton.gameObject.layer==1) {
-																		if(DataManager.levelDataList[DataManager.levelPaths[levelString][i]]["unlockKind"]==0) {
+																		if(DataManager.levelDataList[DataManager.levelPaths[levelNumber][i]]["unlockKind"]==0) {
 																				nextButton=(Transform)Instantiate(PrefabManager.instance.mapButtonAnimal,nextButton.position,Quaternion.identity);
-																		} else if(DataManager.levelDataList[DataManager.levelPaths[levelString][i]]["unlockKind"]==12 || DataManager.levelDataList[DataManager.levelPaths[levelString][i]]["unlockKind"]==8 || DataManager.levelDataList[DataManager.levelPaths[levelString][i]]["unlockKind"]==11) {
+																		} else if(DataManager.levelDataList[DataManager.levelPaths[levelNumber][i]]["unlockKind"]==12 || DataManager.levelDataList[DataManager.levelPaths[levelNumber][i]]["unlockKind"]==8 || DataManager.levelDataList[DataManager.levelPaths[levelNumber][i]]["unlockKind"]==11) {
 																				nextButton=(Transform)Instantiate(PrefabManager.instance.mapButtonItem,nextButton.position,Quaternion.identity);
 																		} else {
 																				nextButton=(Transform)Instantiate(PrefabManager.instance.mapButton,nextButton.position,Quaternion.identity);
 																		}
-																		CreateLevelSelectButton(DataManager.levelPaths[levelString][i],nextButton);
+																		CreateLevelSelectButton(DataManager.levelPaths[levelNumber][i],nextButton);
 																		nextButton.parent = PrefabManager.instance.map;
-																		buttonLevelsAdded.Add(DataManager.levelPaths[levelString][i]);
+																		buttonLevelsAdded.Add(DataManager.levelPaths[levelNumber][i]);
 																}
 
 																// Tracks the lowest open level so the map can be
 																// centred on it. Its position is read from the
 																// instantiated button.
-																if(DataManager.levelPaths[levelString][i]<nextLevel) {
-																		nextLevel=DataManager.levelPaths[levelString][i];
+																if(DataManager.levelPaths[levelNumber][i]<nextLevel) {
+																		nextLevel=DataManager.levelPaths[levelNumber][i];
 																		nextLevelPos=nextButton.position;
 																}
 														}
 												}
 
 										}
-								} else if(levelString==1) {
+								} else if(levelNumber==1) {
 										button = (Transform)Instantiate(PrefabManager.instance.mapButtonTutorial,element.position,Quaternion.identity);
-										CreateLevelSelectButton(levelString,button);
+										CreateLevelSelectButton(levelNumber,button);
 										button.parent = PrefabManager.instance.map;
 										nextLevelPos = element.position;
 								}
@@ -492,18 +492,18 @@ public partial class GuiManager:MonoBehaviour
 						continentUnlockButtons = new GameObject("ContinentUnlockButtons").transform;
 						continentUnlockButtons.transform.parent = PrefabManager.instance.map;
 						
-						int levelString;
+						int levelNumber;
 						Transform button=null;
 						foreach(Transform element in PrefabManager.instance.mapButtons) {
-								levelString = int.Parse(element.name.Remove(0,5));
-								if(levelString!=1 && levelString<=maxLevel) {
+								levelNumber = int.Parse(element.name.Remove(0,5));
+								if(levelNumber!=1 && levelNumber<=maxLevel) {
 										foreach(Transform child in element) {
 												child.gameObject.layer = 25;
 										}
-										if(!buttonLevelsAdded.Contains(levelString)){
-												if(DataManager.levelDataList[levelString]["unlockKind"]==0) {
+										if(!buttonLevelsAdded.Contains(levelNumber)){
+												if(DataManager.levelDataList[levelNumber]["unlockKind"]==0) {
 														button = (Transform)Instantiate(PrefabManager.instance.mapButtonAnimalGrey,element.position,Quaternion.identity);
-												} else if(DataManager.levelDataList[levelString]["unlockKind"]==12 || DataManager.levelDataList[levelString]["unlockKind"]==8 || DataManager.levelDataList[levelString]["unlockKind"]==11) {
+												} else if(DataManager.levelDataList[levelNumber]["unlockKind"]==12 || DataManager.levelDataList[levelNumber]["unlockKind"]==8 || DataManager.levelDataList[levelNumber]["unlockKind"]==11) {
 														button = (Transform)Instantiate(PrefabManager.instance.mapButtonItemGrey,element.position,Quaternion.identity);
 												} else {
 														button = (Transform)Instantiate(PrefabManager.instance.mapButtonGrey,element.position,Quaternion.identity);
@@ -514,7 +514,7 @@ public partial class GuiManager:MonoBehaviour
 														// stays behind the other map buttons.
 														button.localPosition = new Vector3(button.localPosition.x,button.localPosition.y,button.localPosition.z + 0.05f);
 														GameManager.SetLayer(button,25);
-														buttonLevelsAdded.Add(levelString);
+														buttonLevelsAdded.Add(levelNumber);
 												}
 										}
 								}
@@ -681,8 +681,8 @@ public partial class GuiManager:MonoBehaviour
 																		}
 																}
 																if(tooltipTitle!=null) {
-																		Renderer tempText = tooltipTitle.GetComponent<Renderer>();
-																		tempText.material.color = colorRed;
+																		Renderer titleRenderer = tooltipTitle.GetComponent<Renderer>();
+																		titleRenderer.material.color = colorRed;
 																}
 																return;
 														}

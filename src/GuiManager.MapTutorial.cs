@@ -632,7 +632,7 @@ public partial class GuiManager : MonoBehaviour {
 				// Be sure to have enough acorns for free double
 				PulsateButton(aTutorialButton.thisMesh4Renderer,true);
 				
-				Procedure aTutorialprocedure = aTutorialButton.onReleaseProcedure;
+				Procedure aTutorialProcedure = aTutorialButton.onReleaseProcedure;
 				// Opening the tutorial achievement removes the free double option and tops acorns
 				// up to 20 so the paid double can be afforded. Example: with 7 acorns, 13 are
 				// added to acornAC.
@@ -647,10 +647,10 @@ public partial class GuiManager : MonoBehaviour {
 					PulsateButton(AchieveManager.instance.doublePayButton.thisMeshRenderer,true);
 					PrefabManager.instance.tooltipHandGesture.localPosition = new Vector3(AchieveManager.instance.doublePayButton.transform.position.x+1.8f,
 						AchieveManager.instance.doublePayButton.transform.position.y-1.6f,-3);
-					aTutorialButton.onReleaseProcedure = aTutorialprocedure;
+					aTutorialButton.onReleaseProcedure = aTutorialProcedure;
 				};
 				
-				Procedure aDoubbleprocedure = AchieveManager.instance.doublePayButton.onReleaseProcedure;
+				Procedure aDoubleProcedure = AchieveManager.instance.doublePayButton.onReleaseProcedure;
 				// This callback never restores doublePayButton's procedure; the ape claim callback
 				// restores it later to the value saved here.
 				AchieveManager.instance.doublePayButton.onReleaseProcedure += delegate {
@@ -695,7 +695,7 @@ public partial class GuiManager : MonoBehaviour {
 						// The hand is moved to layer 25 and z -10 so it shows over the achievement
 						// window near the close button.
 						GameManager.SetLayer(PrefabManager.instance.tooltipHandGesture,25);
-						AchieveManager.instance.doublePayButton.onReleaseProcedure = aDoubbleprocedure;
+						AchieveManager.instance.doublePayButton.onReleaseProcedure = aDoubleProcedure;
 						AchieveManager.instance.claimAcceptButton.onReleaseProcedure = aAcceptProcedure2;
 					};
 					

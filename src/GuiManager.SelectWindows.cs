@@ -587,7 +587,7 @@ public partial class GuiManager : MonoBehaviour {
 		if ( (button.localScale.x + buttonMargin)*total > borderRight )
 		{
 			float scaleRatio = 1;
-			unitSlotoffset = 0;
+			unitSlotOffset = 0;
 			
 			// The select screen fits one unit fewer per row than the level, so shrinking there
 			// starts after 7 instead of 8.
@@ -602,9 +602,9 @@ public partial class GuiManager : MonoBehaviour {
 				scaleRatio = 0.925f;
 				if ( slot != 0 ) {
 					if ( total > maxUnits+1 ) {
-						unitSlotoffset = 0.20f;
+						unitSlotOffset = 0.20f;
 					} else {
-						unitSlotoffset = 0.011f;
+						unitSlotOffset = 0.011f;
 					}
 				}
 			}
@@ -612,7 +612,7 @@ public partial class GuiManager : MonoBehaviour {
 			button.localScale = button.localScale * scaleRatio;
 			// The x and y shifts keep the shrunk button anchored where the full-size one was, and
 			// each slot gets 2 more z so later slots draw behind earlier ones.
-			button.localPosition = new Vector3( button.localPosition.x - button.localScale.x*((1-scaleRatio)*0.5f) - unitSlotoffset, button.localPosition.y - button.localScale.y*((1-scaleRatio)*0.5f), button.localPosition.z + slot*2);
+			button.localPosition = new Vector3( button.localPosition.x - button.localScale.x*((1-scaleRatio)*0.5f) - unitSlotOffset, button.localPosition.y - button.localScale.y*((1-scaleRatio)*0.5f), button.localPosition.z + slot*2);
 		}
 	}
 	

@@ -491,11 +491,11 @@ public partial class GuiManager:MonoBehaviour {
 			if(DataManager.lastLevelVictory&&DataManager.playedALevelNum>1&&DataManager.language!=languages.cn)
 			{
 				
-				int fbLeftSec=PlayerPrefs.GetInt("PopUpDate"+popUpTypes.rate,0);
+				int ratePopUpDate=PlayerPrefs.GetInt("PopUpDate"+popUpTypes.rate,0);
 				// The rate pop-up needs its stored value to be 0, which means it was never clicked
 				// or closed. It skips the 20-minute popUpDate wait and returns before every other
 				// pop-up.
-				if(fbLeftSec==0&&DataManager.levelDataList[16]["status"]==1)
+				if(ratePopUpDate==0&&DataManager.levelDataList[16]["status"]==1)
 				{
 					ToggleRateWindow(true);
 					return;
@@ -503,8 +503,8 @@ public partial class GuiManager:MonoBehaviour {
 				
 				if(System.DateTime.Now.CompareTo(DataManager.popUpDate)>=0)
 				{
-					int fbLeftSec1=PlayerPrefs.GetInt("PopUpDate"+popUpTypes.facebook,0);
-					if(fbLeftSec1==0&&DataManager.settings["facebook"]==0&&!FB.IsLoggedIn&&DataManager.levelDataList[9]["status"]==1)
+					int facebookPopUpDate=PlayerPrefs.GetInt("PopUpDate"+popUpTypes.facebook,0);
+					if(facebookPopUpDate==0&&DataManager.settings["facebook"]==0&&!FB.IsLoggedIn&&DataManager.levelDataList[9]["status"]==1)
 					{
 						PopUpShow((int)popUpTypes.facebook);
 						return;

@@ -403,10 +403,10 @@ public partial class GuiManager : MonoBehaviour {
 	internal void SetNotifTextSize(int amount, TextMesh notif){
 		// Looks up the circle as a sibling of the text, under the text's parent. Badges without it
 		// keep their default size and scale.
-		Transform parent = notif.transform.parent.Find("UIPinkCircle");
-		if (parent != null){
+		Transform pinkCircle = notif.transform.parent.Find("UIPinkCircle");
+		if (pinkCircle != null){
 			if (amount > 9){
-				parent.localScale = new Vector3(1f, 0.9f, 1f);
+				pinkCircle.localScale = new Vector3(1f, 0.9f, 1f);
 				notif.characterSize = 0.15f;
 			}
 			
@@ -415,12 +415,12 @@ public partial class GuiManager : MonoBehaviour {
 				// decides the size: 50 to 99 gives 0.16, and 100 or more goes back to 0.15 with a
 				// wider circle.
 				notif.characterSize = 0.16f;
-				parent.localScale = new Vector3(1.1f, 1f, 1f);
+				pinkCircle.localScale = new Vector3(1.1f, 1f, 1f);
 			}
 			
 			if (amount > 99){
 				notif.characterSize = 0.15f;
-				parent.localScale = new Vector3(1.3f, 1.1f, 1f);
+				pinkCircle.localScale = new Vector3(1.3f, 1.1f, 1f);
 			}
 		}
 	}

@@ -175,11 +175,11 @@ public partial class GuiManager : MonoBehaviour
 
               // One-shot hook: the original procedure is saved, and the added delegate restores it
               // after its first call. This un-pauses the game on the next move-right.
-              Procedure playerRightprocedure = PlayerController.instance.moveRightProcedure;
+              Procedure playerRightProcedure = PlayerController.instance.moveRightProcedure;
               PlayerController.instance.moveRightProcedure += delegate
               {
                 Time.timeScale = 1;
-                PlayerController.instance.moveRightProcedure = playerRightprocedure;
+                PlayerController.instance.moveRightProcedure = playerRightProcedure;
               };
 
               // With timeScale at 0, this wait ends only after the move-right hook above has set
@@ -350,11 +350,11 @@ public partial class GuiManager : MonoBehaviour
 
             // One-shot hook on the ape button: the first release un-pauses and puts the original
             // handler back.
-            Procedure apeButtonprocedure = selectedUnitButtonTable[(int)objectTypes.ape].onReleaseProcedure;
+            Procedure apeButtonProcedure = selectedUnitButtonTable[(int)objectTypes.ape].onReleaseProcedure;
             selectedUnitButtonTable[(int)objectTypes.ape].onReleaseProcedure += delegate
             {
               Time.timeScale = 1;
-              selectedUnitButtonTable[(int)objectTypes.ape].onReleaseProcedure = apeButtonprocedure;
+              selectedUnitButtonTable[(int)objectTypes.ape].onReleaseProcedure = apeButtonProcedure;
             };
 
             selectedUnitButtonTable[(int)objectTypes.ape].gameObject.layer = 25;
@@ -393,11 +393,11 @@ public partial class GuiManager : MonoBehaviour
 
           // The original release handler is saved so the added delegate can put it back after the
           // first press.
-          Procedure foodButtonprocedure = foodButton.onReleaseProcedure;
+          Procedure foodButtonProcedure = foodButton.onReleaseProcedure;
           foodButton.onReleaseProcedure += delegate
           {
             Time.timeScale = 1;
-            foodButton.onReleaseProcedure = foodButtonprocedure;
+            foodButton.onReleaseProcedure = foodButtonProcedure;
           };
 
           foodButton.gameObject.layer = 25;
@@ -1094,8 +1094,8 @@ public partial class GuiManager : MonoBehaviour
 
         // The marker is placed 0.2 units in front of the map in z and parented to it so it moves
         // with the map.
-        Transform tooltip1 = (Transform)Instantiate(PrefabManager.instance.tooltipStartHere, new Vector3(PrefabManager.instance.map.position.x - 9.64f, PrefabManager.instance.map.position.y - 3.31f, PrefabManager.instance.map.position.z - 0.2f), Quaternion.identity);
-        tooltip1.parent = PrefabManager.instance.map;
+        Transform startHereMarker = (Transform)Instantiate(PrefabManager.instance.tooltipStartHere, new Vector3(PrefabManager.instance.map.position.x - 9.64f, PrefabManager.instance.map.position.y - 3.31f, PrefabManager.instance.map.position.z - 0.2f), Quaternion.identity);
+        startHereMarker.parent = PrefabManager.instance.map;
         break;
 
       case (int)tooltipTypes.mapBtn:
@@ -1251,20 +1251,20 @@ public partial class GuiManager : MonoBehaviour
             yield return new WaitForSeconds(0.1f);
           }
 
-          bool gotmorePowerups = false;
+          bool gotMorePowerups = false;
           // Checks whether any other inventory entry has an amount above zero. If none does, the
           // hand moves on to the next button, and the step waits for the level to run.
           for (int i = 0; i < DataManager.inventoryData.Length; i++)
           {
             if (i != index && DataManager.inventoryData[i]["amount"] > 0)
             {
-              gotmorePowerups = true;
+              gotMorePowerups = true;
               break;
             }
           }
 
           PrefabManager.instance.powerupNext.buttonActive = true;
-          if (gotmorePowerups == false)
+          if (gotMorePowerups == false)
           {
             PrefabManager.instance.powerupNext.transform.localPosition = new Vector3(PrefabManager.instance.powerupNext.transform.localPosition.x, PrefabManager.instance.powerupNext.transform.localPosition.y, PrefabManager.instance.powerupNext.transform.localPosition.z - 3f);
             PrefabManager.instance.tooltipHandGesture.localPosition = new Vector2(PrefabManager.instance.powerupNext.transform.position.x + 2.3f, PrefabManager.instance.powerupNext.transform.position.y - 1.1f);

@@ -11,18 +11,18 @@ public partial class GuiManager : MonoBehaviour
       {
 
         // Get transforms
-        Transform factoryBigmesh = GameManager.instance.factoryBig.Find("FactoryBigMesh").transform;
-        Transform factory1Trans = factoryBigmesh.Find("Factory1");
-        Transform factory2Trans = factoryBigmesh.Find("Factory2");
-        Transform explotionBig = factoryBigmesh.Find("ExplotionBig");
-        Transform shadow1 = factoryBigmesh.Find("Shadow1");
-        Transform shadow2 = factoryBigmesh.Find("Shadow2");
+        Transform factoryBigMesh = GameManager.instance.factoryBig.Find("FactoryBigMesh").transform;
+        Transform factory1Trans = factoryBigMesh.Find("Factory1");
+        Transform factory2Trans = factoryBigMesh.Find("Factory2");
+        Transform explosionBig = factoryBigMesh.Find("ExplotionBig");
+        Transform shadow1 = factoryBigMesh.Find("Shadow1");
+        Transform shadow2 = factoryBigMesh.Find("Shadow2");
         Renderer factory1 = factory1Trans.GetComponent<Renderer>();
         Renderer factory2 = factory2Trans.GetComponent<Renderer>();
 
 
         // Start blowing up factory animation
-        factoryBigmesh.GetComponent<Animation>().Play("explotion");
+        factoryBigMesh.GetComponent<Animation>().Play("explotion");
         yield return new WaitForSeconds(0.2f);
         AudioManager.instance.PlayCollection(audioTypes.explosion, factory1Trans.position, true);
 
@@ -111,9 +111,9 @@ public partial class GuiManager : MonoBehaviour
         // Main upgrade flash
         yield return new WaitForSeconds(0.1f);
         // ExplotionBig is optional; every other child Find has no null check.
-        if (explotionBig != null)
+        if (explosionBig != null)
           {
-            explotionBig.gameObject.SetActive(true);
+            explosionBig.gameObject.SetActive(true);
           }
         factoryMaterialHighlight(factory1);
         AudioManager.instance.PlayCollection(audioTypes.explosion, factory1Trans.position, true);
@@ -160,22 +160,22 @@ public partial class GuiManager : MonoBehaviour
     /// Slot 0 is the main material and slot 1 the GUI material. The renderer needs at least two
     /// shared materials, or the indexing throws.
     /// </summary>
-    void factoryMaterialHighlight(Renderer trans)
+    void factoryMaterialHighlight(Renderer factoryRenderer)
       {
-        Material[] materials = trans.sharedMaterials;
+        Material[] materials = factoryRenderer.sharedMaterials;
         materials[0] = PrefabManager.instance.guiMaterialHighlight; // main material
         materials[1] = PrefabManager.instance.guiMaterialHighlight; // GUI material
         // The array from sharedMaterials is a copy, so changes only take effect once it is
         // assigned back.
-        trans.sharedMaterials = materials;
+        factoryRenderer.sharedMaterials = materials;
       }
 
-    void factoryMaterialDefault(Renderer trans)
+    void factoryMaterialDefault(Renderer factoryRenderer)
       {
-        Material[] materials = trans.sharedMaterials;
+        Material[] materials = factoryRenderer.sharedMaterials;
         materials[0] = PrefabManager.instance.guiMaterial;  // main material
         materials[1] = PrefabManager.instance.guiMaterialOpaque;  // GUI material
-        trans.sharedMaterials = materials;
+        factoryRenderer.sharedMaterials = materials;
       }
 
     /* Animal cheering at beginning of game */
@@ -232,7 +232,7 @@ public partial class GuiManager : MonoBehaviour
         TextMesh detailsText = detailsTextTransform.GetComponent<TextMesh>();
         TextMesh specialTitle = specialTitleTransform.GetComponent<TextMesh>();
         TextMesh specialText = specialTextTransform.GetComponent<TextMesh>();
-        TextMesh stats = levelTextTransform.GetComponent<TextMesh>();
+        TextMesh levelText = levelTextTransform.GetComponent<TextMesh>();
         TextMesh hp = hpTransform.GetComponent<TextMesh>();
         TextMesh dmg = dmgTransform.GetComponent<TextMesh>();
 
@@ -240,7 +240,7 @@ public partial class GuiManager : MonoBehaviour
         if (DataManager.language != languages.en)
           {
             specialTitle.text = TextManager.GetText("epic ability");
-            stats.text = TextManager.GetText("level");
+            levelText.text = TextManager.GetText("level");
             // Chinese needs smaller sizes and shifted positions to fit, and the level number is
             // drawn in the number font.
             if (DataManager.language == languages.cn)
@@ -272,7 +272,7 @@ public partial class GuiManager : MonoBehaviour
                 specialText.characterSize = 0.13f;
                 specialText.lineSpacing = 0.8f;
                 specialTextTransform.position = new Vector3(specialTextTransform.position.x, specialTextTransform.position.y + 0.09f, specialTextTransform.position.z);
-                stats.characterSize = 0.135f;
+                levelText.characterSize = 0.135f;
                 hp.characterSize = 0.12f;
                 dmg.characterSize = 0.12f;
               }
@@ -305,7 +305,7 @@ public partial class GuiManager : MonoBehaviour
         /* Get what to unlock */
         Dictionary<string, int> data = new Dictionary<string, int>();
         Dictionary<string, string> textData = new Dictionary<string, string>();
-        int tempAbility = DataManager.levelDataList[GameManager.level]["unlockType"];
+        int unlockType = DataManager.levelDataList[GameManager.level]["unlockType"];
         // Only kinds 0 (unit) and 8 (skill) are handled. Any other kind leaves textData empty, and
         // the key lookups below throw.
         switch (DataManager.levelDataList[GameManager.level]["unlockKind"])
@@ -314,25 +314,25 @@ public partial class GuiManager : MonoBehaviour
             case 0:
 
 
-                data = DataManager.unitDataList[GameManager.IndexOfInt(DataManager.unitList, tempAbility)];
-                textData = DataManager.unitUpgradeDataList[GameManager.IndexOfInt(DataManager.unitList, tempAbility)];
+                data = DataManager.unitDataList[GameManager.IndexOfInt(DataManager.unitList, unlockType)];
+                textData = DataManager.unitUpgradeDataList[GameManager.IndexOfInt(DataManager.unitList, unlockType)];
                 unlockingText.text = TextManager.GetText("new animal");
 
                 // Layer 25 makes the matching head portrait visible. The child name is built from
                 // the enum name with its first letter in uppercase.
-                unlockWindow.Find("HeadPortraits/UIHead" + GameManager.UppercaseFirst(((objectTypes)tempAbility).ToString()) + "Mesh").gameObject.layer = 25;
+                unlockWindow.Find("HeadPortraits/UIHead" + GameManager.UppercaseFirst(((objectTypes)unlockType).ToString()) + "Mesh").gameObject.layer = 25;
                 detailsTitleTransform.GetComponent<Renderer>().material.color = colorUnitLight;
                 specialTitleTransform.GetComponent<Renderer>().material.color = colorEpicLight;
 
-                WrapText(specialText, GameManager.UppercaseFirst(GalleryManager.unitSpecialText[GameManager.IndexOfInt(DataManager.unitOrder, tempAbility)]["effect"]), textWidth);
+                WrapText(specialText, GameManager.UppercaseFirst(GalleryManager.unitSpecialText[GameManager.IndexOfInt(DataManager.unitOrder, unlockType)]["effect"]), textWidth);
 
                 break;
 
             // skill
             case 8:
 
-                data = DataManager.actionDataList[GameManager.IndexOfInt(DataManager.actionList, tempAbility)];
-                textData = DataManager.actionUpgradeDataList[GameManager.IndexOfInt(DataManager.actionList, tempAbility)];
+                data = DataManager.actionDataList[GameManager.IndexOfInt(DataManager.actionList, unlockType)];
+                textData = DataManager.actionUpgradeDataList[GameManager.IndexOfInt(DataManager.actionList, unlockType)];
                 unlockingText.text = TextManager.GetText("new skill");
                 unlockWindow.Find("HeadPortraits/UITooltipHeadMesh").gameObject.layer = 25;
                 detailsTitleTransform.GetComponent<Renderer>().material.color = colorActionLight;

@@ -95,7 +95,7 @@ public partial class GuiManager : MonoBehaviour {
 		// is what steers the player to buying more.
 		if(DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, (int)objectTypes.upgradeReset)]["amount"] > 0) {
 			int level = 0;
-			int ret = 0;
+			int refund = 0;
 
 			if(objectKind == (int)objectKinds.unit) {
 				// The old level must be read before the next line overwrites it with 1, since both
@@ -114,13 +114,13 @@ public partial class GuiManager : MonoBehaviour {
 			// to reach the current level. Example: at lv 4 this adds GetUpgradeCost for 1, 2 and
 			// 3. At lv 1 or below the loop adds nothing.
 			for(int i = 1; i < level; i++) {
-				ret += DataManager.GetUpgradeCost(objectKind, objectType, i);
+				refund += DataManager.GetUpgradeCost(objectKind, objectType, i);
 			}
 
 			// The refund is taken off the spent total rather than added to a balance. The clamp
 			// keeps it from going below zero if the refund exceeds what is recorded as spent.
 			// Example: spent 50, refund 80 gives 0.
-			DataManager.leafAmountSpent = Mathf.Clamp(DataManager.leafAmountSpent - ret, 0, DataManager.leafAmountSpent);
+			DataManager.leafAmountSpent = Mathf.Clamp(DataManager.leafAmountSpent - refund, 0, DataManager.leafAmountSpent);
 			DataManager.instance.UpdateLeafAmount();
 			
 			// Uses up one reset. The clamp floors the count at zero; the outer check already
@@ -344,9 +344,9 @@ public partial class GuiManager : MonoBehaviour {
 		
 		if(GameManager.instance.gameScene == gameScenes.mapMenu && lv == 0) {
 			if(tempPortrait != null) {
-				Renderer[] ortho = tempPortrait.GetComponentsInChildren<Renderer>();
-				for(int i = 0; i < ortho.Length; i++) {
-					UpgradePortraitToGreyscale(ortho[i]);
+				Renderer[] renderers = tempPortrait.GetComponentsInChildren<Renderer>();
+				for(int i = 0; i < renderers.Length; i++) {
+					UpgradePortraitToGreyscale(renderers[i]);
 				}
 			}
 						
@@ -361,38 +361,38 @@ public partial class GuiManager : MonoBehaviour {
 		// Hides either the plain child or its "...Unlock" child depending on unlock state. For ape
 		// actions the lookup uses the placeTongueBaby unlock and the ape mesh in tempPortrait2.
 		if(objectKind == (int)objectKinds.unit || objectType == (int)objectTypes.placeApeCoconut || objectType == (int)objectTypes.placeApeStick) {
-			int localKind = objectType;
-			int localType = objectType;
+			int unlockType = objectType;
+			int meshType = objectType;
 			tempPortrait3 = tempPortrait;
 
 			if(objectType == (int)objectTypes.placeApeCoconut) {
-				localKind = (int)objectTypes.ape;
-				localType = (int)objectTypes.apeCoconut;
+				unlockType = (int)objectTypes.ape;
+				meshType = (int)objectTypes.apeCoconut;
 				tempPortrait3 = tempPortrait2;
 			} else if(objectType == (int)objectTypes.placeApeStick) {
-				localKind = (int)objectTypes.ape;
-				localType = (int)objectTypes.apeStick;
+				unlockType = (int)objectTypes.ape;
+				meshType = (int)objectTypes.apeStick;
 				tempPortrait3 = tempPortrait2;
 			}
 
 			if(GameManager.instance.gameScene == gameScenes.mapMenu) {
 				if(objectType == (int)objectTypes.player)
-					localKind = (int)objectTypes.playerCap;
+					unlockType = (int)objectTypes.playerCap;
 
-				if(GameManager.IntArrayContains(DataManager.unlockList, localKind)) {
-					if(DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, localKind)]["amount"] > 0) {
-						if(tempPortrait3.Find(GameManager.UppercaseFirst(((objectTypes)localType).ToString())) != null)
-							tempPortrait3.Find(GameManager.UppercaseFirst(((objectTypes)localType).ToString())).gameObject.SetActive(false);
+				if(GameManager.IntArrayContains(DataManager.unlockList, unlockType)) {
+					if(DataManager.unlockDataList[GameManager.IndexOfInt(DataManager.unlockList, unlockType)]["amount"] > 0) {
+						if(tempPortrait3.Find(GameManager.UppercaseFirst(((objectTypes)meshType).ToString())) != null)
+							tempPortrait3.Find(GameManager.UppercaseFirst(((objectTypes)meshType).ToString())).gameObject.SetActive(false);
 					}
 					else {
-						if(tempPortrait3.Find(GameManager.UppercaseFirst(((objectTypes)localType).ToString()) + "Unlock") != null)
-							tempPortrait3.Find(GameManager.UppercaseFirst(((objectTypes)localType).ToString()) + "Unlock").gameObject.SetActive(false);
+						if(tempPortrait3.Find(GameManager.UppercaseFirst(((objectTypes)meshType).ToString()) + "Unlock") != null)
+							tempPortrait3.Find(GameManager.UppercaseFirst(((objectTypes)meshType).ToString()) + "Unlock").gameObject.SetActive(false);
 					}
 				}
 			}
 			else if(GameManager.instance.gameScene == gameScenes.unlockMenu) {
-				if(tempPortrait3.Find(GameManager.UppercaseFirst(((objectTypes)localType).ToString()) + "Unlock") != null)
-					tempPortrait3.Find(GameManager.UppercaseFirst(((objectTypes)localType).ToString()) + "Unlock").gameObject.SetActive(false);
+				if(tempPortrait3.Find(GameManager.UppercaseFirst(((objectTypes)meshType).ToString()) + "Unlock") != null)
+					tempPortrait3.Find(GameManager.UppercaseFirst(((objectTypes)meshType).ToString()) + "Unlock").gameObject.SetActive(false);
 			}
 		}
 		

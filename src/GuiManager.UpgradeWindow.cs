@@ -492,11 +492,11 @@ public partial class GuiManager : MonoBehaviour {
 		AudioManager.instance.PlayCollection(audioTypes.upgrade);
 		
 		// Update Colors
-		Material darkenedGreyscaleMaterial = PrefabManager.instance.guiMaterialDark;
-		PrefabManager.instance.upgradeBG.sharedMaterial = darkenedGreyscaleMaterial;
+		Material darkMaterial = PrefabManager.instance.guiMaterialDark;
+		PrefabManager.instance.upgradeBG.sharedMaterial = darkMaterial;
 		// A running UpgradeEffect is stopped and the colour reset before a new one starts.
 		// Otherwise two fades would fight over the background alpha.
-		if (darkenedGreyscaleMaterial) {
+		if (darkMaterial) {
 			StopCoroutine("UpgradeEffect");
 			PrefabManager.instance.upgradeBG.material.color = colorNormal;
 		}

@@ -264,7 +264,7 @@ public partial class GuiManager : UnityEngine.MonoBehaviour
 	private UnityEngine.Vector2 cameraButtonPos = new UnityEngine.Vector2(0f, -0.2f);
 
 	private System.Collections.ArrayList animationStates = new System.Collections.ArrayList();
-	internal UnityEngine.Vector3 playerWorldPos = new UnityEngine.Vector3(0f, 0f, 0f);
+	internal UnityEngine.Vector3 playerScreenPos = new UnityEngine.Vector3(0f, 0f, 0f);
 	private float touchIdle;
 	private float touchIdleMax = 3;
 
@@ -319,7 +319,7 @@ public partial class GuiManager : UnityEngine.MonoBehaviour
 	private UnityEngine.RaycastHit collectHit;
 	internal UnityEngine.Animation foodHpBarEffectAnim;
 
-	private float unitSlotoffset;
+	private float unitSlotOffset;
 
 	private bool survivalTutorial;
 	private UnityEngine.Transform itemSlide;
@@ -699,15 +699,15 @@ public partial class GuiManager : UnityEngine.MonoBehaviour
 		if (UnityEngine.Input.GetMouseButton(0) && this.buttonCollider == null && GameManager.instance.gameScene == gameScenes.level && GameManager.instance.gameState == gameStates.running && PlayerController.instance != null && PlayerController.instance.actionState != NpcController.actionStates.dead && PlayerController.instance.movable && PlayerController.instance.groundContact != PlayerController.groundContacts.air)
 		{
 			this.touchIdle = UnityEngine.Time.time;
-			this.playerWorldPos = CameraController.instance.thisCamera.WorldToScreenPoint(PlayerController.instance.thisTransform.position);
-			if (UnityEngine.Input.mousePosition.x - 10f > this.playerWorldPos.x)
+			this.playerScreenPos = CameraController.instance.thisCamera.WorldToScreenPoint(PlayerController.instance.thisTransform.position);
+			if (UnityEngine.Input.mousePosition.x - 10f > this.playerScreenPos.x)
 			{
 				if (this.playerRightAllowed)
 				{
 					PlayerController.instance.moveRightProcedure();
 				}
 			}
-			else if (UnityEngine.Input.mousePosition.x + 10f < this.playerWorldPos.x && this.playerLeftAllowed)
+			else if (UnityEngine.Input.mousePosition.x + 10f < this.playerScreenPos.x && this.playerLeftAllowed)
 			{
 				PlayerController.instance.moveLeftProcedure();
 			}

@@ -100,7 +100,7 @@ public class InviteFriends : MonoBehaviour {
 		// The list is built while a login is still in progress as well, since RetrieveFriendsWait
 		// polls until the data arrives.
 		if (DataManager.settings["facebook"] == 1 && ((FB.IsLoggedIn || ScoreManager.instance.FBloggingIn))){
-			InitateFriendsList();
+			InitiateFriendsList();
 		} else {
 			ShowLogin();
 		}
@@ -114,7 +114,7 @@ public class InviteFriends : MonoBehaviour {
 	}
 	
 	
-	private void InitateFriendsList(){
+	private void InitiateFriendsList(){
 		
 		selectedFriends.Clear();
 		selectedFriendsAmountText.text = "Selected: 0";
@@ -344,7 +344,7 @@ public class InviteFriends : MonoBehaviour {
 				GuiManager.instance.StartCoroutine("DragA");
 				
 				if (friendsData.Count == 0 || itemContainer.childCount == 0){
-					InitateFriendsList();
+					InitiateFriendsList();
 				}
 			}
 		} else {
@@ -554,27 +554,27 @@ public class InviteFriends : MonoBehaviour {
 		DataManager.leafAmountAchieved+= rewardAmount;
 		DataManager.instance.UpdateLeafAmount();
 		DataManager.instance.SaveData();
-		List<Dictionary<string, string>> sendTo = new List<Dictionary<string, string>>();
+		List<Dictionary<string, string>> invitedFriends = new List<Dictionary<string, string>>();
 		// Dictionaries are collected first because removing by index inside the loop would shift
 		// the positions that later indices refer to.
 		for (int i = 0;i < selectedFriends.Count;++i){
 			if (friendsData.Count > selectedFriends[i]){
-				sendTo.Add(friendsData[selectedFriends[i]]);
+				invitedFriends.Add(friendsData[selectedFriends[i]]);
 			}
 		}
-		for (int j = 0;j < sendTo.Count;++j){
-			if (friendsData.Contains(sendTo[j])){
-				friendsData.Remove(sendTo[j]);
+		for (int j = 0;j < invitedFriends.Count;++j){
+			if (friendsData.Contains(invitedFriends[j])){
+				friendsData.Remove(invitedFriends[j]);
 			}
 		}
 		AudioManager.instance.PlayCollection(audioTypes.confirmDing);
-		InitateFriendsList();
+		InitiateFriendsList();
 	}
 	
 	private void SaveN(){
 		int i = -1;
 		string clipString = string.Empty;
-		string leafN = string.Empty;
+		string nameEntry = string.Empty;
 		
 		for (int j = 0; j < selectedFriends.Count; ++j){
 			if (friendsData.Count>selectedFriends[j]){
@@ -587,8 +587,8 @@ public class InviteFriends : MonoBehaviour {
 				}
 				// Stores the clipped name plus a time, and replaces any older entry for the same
 				// name, so FilterFriendsData hides the friend next time.
-				leafN = clipString + GameManager.getTime().ToString();
-				if (!DataManager.facebookN.Contains(leafN)) DataManager.facebookN.Add(leafN);
+				nameEntry = clipString + GameManager.getTime().ToString();
+				if (!DataManager.facebookN.Contains(nameEntry)) DataManager.facebookN.Add(nameEntry);
 			}
 		}
 	}

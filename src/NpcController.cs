@@ -554,10 +554,10 @@ public class NpcController : MonoBehaviour {
 		}
 		if (thisTransform.position.x > PlayerController.instance.thisTransform.position.x) {
 			GameManager.instance.tooltipFightRightTimer = 20;
-			GameManager.instance.tooltipFightRightTransform = thisMeshRenderer;
+			GameManager.instance.tooltipFightRightRenderer = thisMeshRenderer;
 		} else if (thisTransform.position.x < PlayerController.instance.thisTransform.position.x) {
 			GameManager.instance.tooltipFightLeftTimer = 20;
-			GameManager.instance.tooltipFightLeftTransform = thisMeshRenderer;
+			GameManager.instance.tooltipFightLeftRenderer = thisMeshRenderer;
 		}
 	}
 

@@ -1451,7 +1451,7 @@ public class ScoreManager : MonoBehaviour {
 
 			if (PrefabManager.instance.facebookSignIn.gameObject.layer != (int)guiLayer.settings) {
 				
-				PrefabManager.instance.facebookSignIn.FaceboookTryAgain();
+				PrefabManager.instance.facebookSignIn.FacebookTryAgain();
 				PrefabManager.instance.facebookSignIn.buttonActive = true;
 				
 			} else {
@@ -1774,7 +1774,7 @@ public class ScoreManager : MonoBehaviour {
 					
 					if (to != null && to.Count > 0) {
 						
-						int dupes = 0;
+						int newInvites = 0;
 						int friendIndex = -1;
 						string addString = string.Empty;
 
@@ -1795,7 +1795,7 @@ public class ScoreManager : MonoBehaviour {
 									
 								} else {
 									
-									dupes++;
+									newInvites++;
 								}
 								
 								addString = request + GameManager.getTime();
@@ -1808,7 +1808,7 @@ public class ScoreManager : MonoBehaviour {
 						
 						if (InviteFriends.instance != null) {
 						
-							InviteFriends.instance.inviteResultAmount = dupes;
+							InviteFriends.instance.inviteResultAmount = newInvites;
 						}
 					}
 				}

@@ -372,7 +372,7 @@ public class TextManager : MonoBehaviour {
 	};
 	
 	// to be translated array of strings 
-	internal static readonly string[] shareSentances_CN = new string[] {	"来森林保卫战帮助我们赶走伐木工们, 森林防御战: 猴子传奇!",
+	internal static readonly string[] shareSentences_CN = new string[] {	"来森林保卫战帮助我们赶走伐木工们, 森林防御战: 猴子传奇!",
 																   			"是该赶走伐木工们的时候了! 帮助我们拯救水深火热的森林!",
 																    		"万恶的伐木工们来了! 我们需要你的帮助!",
 																    		"讨厌! 伐木工们到处都是, 你不来帮助我们吗!?",
@@ -1110,9 +1110,9 @@ public class TextManager : MonoBehaviour {
 			// that language.
 			generalText = generalText_CN;
 			// The array reference itself is replaced, so later writes through
-			// DataManager.shareSentances change shareSentances_CN, and the share text no longer
+			// DataManager.shareSentences change shareSentences_CN, and the share text no longer
 			// depends on the English array.
-			DataManager.shareSentances = shareSentances_CN;
+			DataManager.shareSentences = shareSentences_CN;
 			
 			// Replacing default strings in array with new ones
 			for(int i = 0; i < DataManager.unitUpgradeDataList.Length; i++) {

@@ -344,10 +344,10 @@ public class TreeController : MonoBehaviour {
 			} else if (!visibleRenderer.isVisible) {
 				if (thisTransform.position.x > PlayerController.instance.thisTransform.position.x) {
 					GameManager.instance.tooltipTrunkRightTimer = 20;
-					GameManager.instance.tooltipTrunkRightTransform = visibleRenderer;
+					GameManager.instance.tooltipTrunkRightRenderer = visibleRenderer;
 				} else if (thisTransform.position.x < PlayerController.instance.thisTransform.position.x) {
 					GameManager.instance.tooltipTrunkLeftTimer = 20;
-					GameManager.instance.tooltipTrunkLeftTransform = visibleRenderer;
+					GameManager.instance.tooltipTrunkLeftRenderer = visibleRenderer;
 				}
 			}
 		}
@@ -449,7 +449,7 @@ public class TreeController : MonoBehaviour {
 				}
 			}
 			if (GameManager.level > 0) {
-				GameManager.instance.SetLevelWith ();
+				GameManager.instance.SetLevelWidth ();
 			}
 		}
 	}

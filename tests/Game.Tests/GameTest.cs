@@ -47,7 +47,7 @@ public abstract class GameTest : IDisposable
 	{
 		FieldInfo general = typeof(TextManager).GetField("generalText", BindingFlags.Static | BindingFlags.NonPublic);
 		object generalText = general.GetValue(null);
-		string[] share = DataManager.shareSentances;
+		string[] share = DataManager.shareSentences;
 		var units = (Dictionary<string, string>[])DataManager.unitUpgradeDataList.Clone();
 		var actions = (Dictionary<string, string>[])DataManager.actionUpgradeDataList.Clone();
 		var specials = (Dictionary<string, string>[])DataManager.specialUnlockUpgradeDataList.Clone();
@@ -58,7 +58,7 @@ public abstract class GameTest : IDisposable
 		return delegate {
 			DataManager.language = languages.en;
 			general.SetValue(null, generalText);
-			DataManager.shareSentances = share;
+			DataManager.shareSentences = share;
 			units.CopyTo(DataManager.unitUpgradeDataList, 0);
 			actions.CopyTo(DataManager.actionUpgradeDataList, 0);
 			specials.CopyTo(DataManager.specialUnlockUpgradeDataList, 0);
