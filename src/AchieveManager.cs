@@ -211,14 +211,14 @@ public class AchieveManager : MonoBehaviour {
 			}
 			return 1;
 		case survivalTime:
-			return (int)DataManager.endlessTimeScore;
+			return DataManager.endlessTimeScore;
 		case survivalGames:
 			// Every survival run ends on the defeat screen, which counts it.
 			return DataManager.levelDataList[0]["defeat"];
 		case survivalKills:
 			return DataManager.levelDataList[0]["killed"];
 		case foodSaved:
-			return (int)DataManager.foodAmountSaved;
+			return DataManager.foodAmountSaved;
 		case itemsBought:
 			return DataManager.inventoryData.Length > arg ? DataManager.inventoryData[arg]["buy"] : 0;
 		case unitsMax:

@@ -57,7 +57,7 @@ public class AudioManager : MonoBehaviour {
 		return clips[path];
 	}
 
-	internal AudioClip GetClip(ref audioTypes type) {
+	internal AudioClip GetClip(audioTypes type) {
 		return LoadClip("Sounds/" + type);
 	}
 
@@ -69,7 +69,7 @@ public class AudioManager : MonoBehaviour {
 	/// Plays the sound of type; a positional sound plays where pos is, any other at the manager.
 	/// </summary>
 	internal void PlayCollection(audioTypes type, Vector3 pos, bool positional) {
-		PlayClip(GetClip(ref type), positional ? pos : transform.position);
+		PlayClip(GetClip(type), positional ? pos : transform.position);
 	}
 
 	internal void PlayCollectionDelayed(audioTypes type, Vector3 pos, float delay) {

@@ -360,7 +360,7 @@ public class DailyRewardManager : MonoBehaviour {
 					};
 				}
 					
-			}else if(!show){
+			}else{
 
 				// On hide, the back button is set to close the daily window, so the next back
 				// press leaves the whole screen.
@@ -422,7 +422,7 @@ public class DailyRewardManager : MonoBehaviour {
 		} else {
 			doubleCost = 20;
 		}
-		doublePayButton.textMesh2.text = doubleCost + "" + " x";
+		doublePayButton.textMesh2.text = doubleCost + " x";
 	}
 
 
@@ -455,7 +455,7 @@ public class DailyRewardManager : MonoBehaviour {
 		GiveDoubleAmounts ();
 		AudioManager.instance.PlayCollection (audioTypes.confirmDing);
 		for(int i = 0; i < todayAmountText.Count; i++){
-			((Animation)todayAmountText[i].transform.parent.parent.GetComponent<Animation>()).Play();
+			todayAmountText[i].transform.parent.parent.GetComponent<Animation>().Play();
 		}
 	}
 	/// <summary>

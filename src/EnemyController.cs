@@ -364,7 +364,7 @@ public class EnemyController : NpcController {
         GameManager.SetLayer(thisShadow, 0);
         GameManager.SetLayer(bigTruckSleepCover, 0);
         AudioManager.instance.PlayCollection(audioTypes.explosion, thisTransform.position, true);
-        truckExplotion1.transform.gameObject.layer = 0;
+        truckExplotion1.gameObject.layer = 0;
         truckExplotion2.gameObject.layer = 0;
         truckExplotion1.Play("Explotion", 0, 0);
         // The truck's explosion starts the victory screen.

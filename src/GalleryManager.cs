@@ -532,7 +532,6 @@ public class GalleryManager: MonoBehaviour{
 		toughnessValue.GetComponent<Renderer>().material.color = GuiManager.colorEnemy;	
 		damageValue.GetComponent<Renderer>().material.color = GuiManager.colorEnemy;	
 		text.GetComponent<Renderer>().material.color = GuiManager.colorBrown;
-		text.GetComponent<Renderer>().material.color = GuiManager.colorBrown;
 		ProgressText.GetComponent<Renderer>().material.color = GuiManager.colorBrown;
 		ProgressAmountText.GetComponent<Renderer>().material.color = GuiManager.colorWhite;
 		epicProgressText.GetComponent<Renderer>().material.color = GuiManager.colorBrown;
@@ -927,7 +926,7 @@ public class GalleryManager: MonoBehaviour{
 	internal void itemSelect(int kind, int type){
 		// Does the switching work only when a different portrait is chosen. currentKind and
 		// currentType are still updated on every call.
-		if (portraits.ContainsKey(type) && (Transform) itemPortrait != portraits[type]){
+		if (portraits.ContainsKey(type) && itemPortrait != portraits[type]){
 			if (itemPortrait != null){
 				GameManager.SetLayer(itemPortrait, 1);
 			}
@@ -1067,7 +1066,7 @@ public class GalleryManager: MonoBehaviour{
 						toughness.text = TextManager.GetText("main role");
 						toughnessValue.text = unitText[j]["type"];
 						if ((Vector2)toughnessValue.transform.localPosition != roleValuePos){
-							toughnessValue.transform.localPosition = (Vector3)roleValuePos;
+							toughnessValue.transform.localPosition = roleValuePos;
 						}
 						if (specialButton.textMeshRenderer.material.color != GuiManager.colorEpic){
 							specialButton.textMeshRenderer.material.color = GuiManager.colorEpic;
@@ -1218,7 +1217,7 @@ public class GalleryManager: MonoBehaviour{
 			case objectKinds.unit:
 				title.GetComponent<Renderer>().material.color = GuiManager.colorUnit;
 				toughness.text = TextManager.GetText("main role");
-				toughnessValue.transform.localPosition = (Vector3)roleValuePos;
+				toughnessValue.transform.localPosition = roleValuePos;
 				text.transform.localPosition = defaultTextPos;
 				// Each tab opens on a fixed default item.
 				itemSelect((int)objectKinds.unit, 33);
@@ -1227,7 +1226,7 @@ public class GalleryManager: MonoBehaviour{
 			case objectKinds.action:
 				title.GetComponent<Renderer>().material.color = GuiManager.colorAction;
 				toughness.text = TextManager.GetText("type");
-				toughnessValue.transform.localPosition = (Vector3)typeValuePos;
+				toughnessValue.transform.localPosition = typeValuePos;
 				text.transform.localPosition = actionTextPos;
 				itemSelect((int)objectKinds.action, 31);
 				GameManager.SetLayer(damage.transform, 1);
@@ -1239,7 +1238,7 @@ public class GalleryManager: MonoBehaviour{
 			case objectKinds.enemy:
 				title.GetComponent<Renderer>().material.color = GuiManager.colorEnemy;
 				toughness.text = TextManager.GetText("toughness");
-				toughnessValue.transform.localPosition = (Vector3)toughnessValuePos;
+				toughnessValue.transform.localPosition = toughnessValuePos;
 				text.transform.localPosition = enemyTextPos;
 				itemSelect((int)objectKinds.enemy, 0);
 				GameManager.SetLayer(damage.transform, 25);
@@ -1270,7 +1269,7 @@ public class GalleryManager: MonoBehaviour{
 		// Only buttons whose parent is this tab's container are counted, because sliderButtons
 		// holds the buttons of every tab.
 		foreach (KeyValuePair<int, ButtonController> sButton in sliderButtons){
-			if ((Transform) sButton.Value.thisTransform.parent == tab.scContainerTransform){
+			if (sButton.Value.thisTransform.parent == tab.scContainerTransform){
 				if (sButton.Value.thisTransform.localPosition.x > f){
 					f = sButton.Value.thisTransform.localPosition.x + sButton.Value.thisCollider.bounds.size.x * 0.5f;	
 				}

@@ -288,7 +288,7 @@ public class GameManager : MonoBehaviour
       
       for(int i = 0; i < foodLimit.Length; i++)
       {
-        foodLimit[i] = Mathf.Clamp(Mathf.RoundToInt(foodLimit[i] + (amount * 10)), foodLimit[i], 9999);
+        foodLimit[i] = Mathf.Clamp(foodLimit[i] + (amount * 10), foodLimit[i], 9999);
       }
     }
     
@@ -1364,14 +1364,14 @@ public class GameManager : MonoBehaviour
     if(level == 0)
     {
       // Random.Range(1, 5) with int bounds gives 1 to 4, so endless mode never uses theme 5.
-      SetLevelTheme (Mathf.FloorToInt(UnityEngine.Random.Range(1, 5)));
+      SetLevelTheme (UnityEngine.Random.Range(1, 5));
       
       int xpos2 = 0;
       for(int i = 0; i < DataManager.levelTreePos[0].Length; i++)
       {
         // Endless tree positions are rebuilt each time with gaps of 7 to 10. The shared
         // levelTreePos[0] array is changed in place.
-        xpos2 += Mathf.FloorToInt(UnityEngine.Random.Range(7, 11));
+        xpos2 += UnityEngine.Random.Range(7, 11);
         DataManager.levelTreePos[0][i] = xpos2;
       }
     }
@@ -1609,10 +1609,10 @@ public class GameManager : MonoBehaviour
       ropeController.pointB.transform.position = new Vector2(DataManager.levelTreePos[level][i] - 1.15f, 5.91f);
       ropeController.BuildRope();
 
-  		((Joint)treeControllerTable[levelTreeList[i]].rightJoint).connectedBody = ropeController.ropeRigidbodies[0];
+  		treeControllerTable[levelTreeList[i]].rightJoint.connectedBody = ropeController.ropeRigidbodies[0];
       if(i < levelTreeList.Count - 1)
       {
-  		((Joint)treeControllerTable[levelTreeList[i+1]].leftJoint).connectedBody = ropeController.ropeRigidbodies[ropeController.ropeRigidbodies.Length -1];
+  		treeControllerTable[levelTreeList[i+1]].leftJoint.connectedBody = ropeController.ropeRigidbodies[ropeController.ropeRigidbodies.Length -1];
       }
       
       ropeControllerTable.Add (ropeController.thisTransform, ropeController);

@@ -30,7 +30,7 @@ public partial class GuiManager : MonoBehaviour
 		else // we make special bar for level 1
 		{
 			// Level 1 always gets a single fixed action, type 31, whatever is selected.
-			actionButton = CreateActionButton(31, buttonTypes.action, new Vector3(actionBar.position.x + 0.00f - (PrefabManager.instance.unitButtonEmpty.localScale.x * 0.5f), actionBar.position.y, actionBar.position.z));
+			actionButton = CreateActionButton(31, buttonTypes.action, new Vector3(actionBar.position.x - (PrefabManager.instance.unitButtonEmpty.localScale.x * 0.5f), actionBar.position.y, actionBar.position.z));
 			actionButton.parent = actionBar;
 		}
 	}

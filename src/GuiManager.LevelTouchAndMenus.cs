@@ -59,7 +59,7 @@ public partial class GuiManager : MonoBehaviour
 								buttonCollider = touchHit.collider;
 								if(buttonList.ContainsKey(buttonCollider.transform))
 								{
-									touchController = buttonList[buttonCollider.transform] as ButtonController;
+									touchController = buttonList[buttonCollider.transform];
 									if(touchController != null && touchController.buttonActive)
 									{
 										touchController.OnPress();

@@ -317,7 +317,7 @@ public partial class GuiManager : MonoBehaviour {
     }
 
     #region GUI IN GENERAL
-    void CreateSelectTopBar() {     // T.B.
+    void CreateSelectTopBar() {
         topBarContainer = new GameObject("TopBarContainer").transform;      // body container
         topBarContainer.position = topBarPos;
         topBarContainer.parent = thisTransform;
@@ -374,7 +374,7 @@ public partial class GuiManager : MonoBehaviour {
         selectContinueButton.position = new Vector3(selectContinueButton.position.x - (selectContinueButton.localScale.x * 0.5f), selectContinueButton.position.y, selectContinueButton.position.z);
     }
 
-    void CreateLevelTopBar() {        // L.T.B.    
+    void CreateLevelTopBar() {
         // body container
         topBarContainer = new GameObject("TopBarContainer").transform;
         topBarContainer.position = topBarPos;

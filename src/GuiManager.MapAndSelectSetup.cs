@@ -24,7 +24,6 @@ public partial class GuiManager:MonoBehaviour
 				PrefabManager.instance.mapBackButton.buttonActive = false;
 				PrefabManager.instance.mapAcornAmountButton.buttonActive = false;
 				PrefabManager.instance.mapLeafAmountButton.buttonActive = false;
-				PrefabManager.instance.mapAcornAmountButton.buttonActive = false;
 				GalleryManager.instance.galleryButton.buttonActive = false;
 				if(progress==1 || progress==2 || progress==3 || progress==4 || progress==5) {
 						PrefabManager.instance.mapEndlessButton.buttonActive = false;
@@ -374,7 +373,7 @@ public partial class GuiManager:MonoBehaviour
 				tempBC.size = new Vector3(1,1,1);
 				Rigidbody tempRB = button.gameObject.AddComponent<Rigidbody>();
 				tempRB.isKinematic = true;
-				ButtonController tempButtonCC = button.gameObject.AddComponent<ButtonController>() as ButtonController;
+				ButtonController tempButtonCC = button.gameObject.AddComponent<ButtonController>();
 				tempButtonCC.buttonType = buttonTypes.levelSelect;
 				tempButtonCC.buttonLevel = buttonLevel;
 		}

@@ -217,7 +217,7 @@ public partial class GuiManager : MonoBehaviour {
 			unitPosition = GameManager.IndexOfInt(DataManager.unitList, DataManager.unitOrder[u]);
 			// The same grid position is used whether the slot gets a real button, a locked copy or
 			// nothing, so locked animals still take their place in the order.
-			vec = new Vector3(selectButtons.transform.position.x + (localBarX + PrefabManager.instance.unitButtonEmpty.localScale.x / 2), selectButtons.transform.position.y + (localBarY - PrefabManager.instance.unitButtonEmpty.localScale.y), selectButtons.transform.position.z - 0.01f);
+			vec = new Vector3(selectButtons.position.x + (localBarX + PrefabManager.instance.unitButtonEmpty.localScale.x / 2), selectButtons.position.y + (localBarY - PrefabManager.instance.unitButtonEmpty.localScale.y), selectButtons.position.z - 0.01f);
 			// A level above 0 means the animal is owned and pickable; otherwise a darkened copy
 			// with a lock is shown when a button prefab exists for it.
 			if (DataManager.unitDataList[unitPosition]["lv"] > 0) {
@@ -238,8 +238,8 @@ public partial class GuiManager : MonoBehaviour {
 			}
 			
 			localBarX += selectButtonMarginX;
-			// Wraps to a new row once the running x passes 5 units; with a margin of 1.5 this puts
-			// 5 buttons on a row (0, 1.5, 3, 4.5, then 6 wraps).
+			// Wraps to a new row once the running x passes 5 units; with the margin of 1.85 this puts
+			// 3 buttons on a row (0, 1.85, 3.7, then 5.55 wraps).
 			if ( localBarX > 5 ) {
 				localBarX = 0;
 				localBarY -= selectButtonMarginY;
@@ -280,7 +280,7 @@ public partial class GuiManager : MonoBehaviour {
 		// Unlike the unit loop, this starts at 0, so every entry of actionOrder is laid out.
 		for ( int a = 0; a < DataManager.actionOrder.Length; a++ ) {
 			actionPosition = GameManager.IndexOfInt(DataManager.actionList, DataManager.actionOrder[a]);
-			vec = new Vector3(selectButtons.transform.position.x + (localBarX + PrefabManager.instance.unitButtonEmpty.localScale.x / 2), selectButtons.transform.position.y + (localBarY - PrefabManager.instance.unitButtonEmpty.localScale.y), selectButtons.transform.position.z - 0.01f);
+			vec = new Vector3(selectButtons.position.x + (localBarX + PrefabManager.instance.unitButtonEmpty.localScale.x / 2), selectButtons.position.y + (localBarY - PrefabManager.instance.unitButtonEmpty.localScale.y), selectButtons.position.z - 0.01f);
 			if ( DataManager.actionDataList[actionPosition]["lv"] > 0) {
 				Transform newAction = CreateActionButton(DataManager.actionOrder[a], buttonTypes.actionSelect, vec, 0);
 				newAction.parent = selectButtons;
@@ -329,7 +329,7 @@ public partial class GuiManager : MonoBehaviour {
         	newSelButton = (Transform)Instantiate(PrefabManager.instance.unitButtonEmpty, new Vector3(barContainer.position.x + (localBarX + PrefabManager.instance.unitButtonEmpty.localScale.x*0.5f), barContainer.position.y, barContainer.position.z + 20), Quaternion.identity);
         	newSelButton.parent = barContainer;
         	
-			localBarX = (float)(newSelButton.localPosition.x + newSelButton.localScale.x*0.5f + buttonMargin);
+			localBarX = newSelButton.localPosition.x + newSelButton.localScale.x*0.5f + buttonMargin;
         	newSelButton.gameObject.layer = 25;
       	}
 		
@@ -372,11 +372,11 @@ public partial class GuiManager : MonoBehaviour {
 		
 		Transform wantedButton = null;
 		
-			foreach (Transform child in unitSelectedButtons.transform) {
+			foreach (Transform child in unitSelectedButtons) {
 				// Takes the right edge of the furthest button, so the new pick goes right after
 				// the last one present.
 				if (child.localPosition.x > localBarX) {
-					localBarX = (float)(child.localPosition.x + child.localScale.x*0.5f + buttonMargin);
+					localBarX = child.localPosition.x + child.localScale.x*0.5f + buttonMargin;
 
 				}
 			} 
@@ -477,7 +477,7 @@ public partial class GuiManager : MonoBehaviour {
 			newSelButton = (Transform)Instantiate(PrefabManager.instance.unitButtonEmpty, new Vector3(barContainer.position.x + (localBarX + PrefabManager.instance.unitButtonEmpty.localScale.x/2), barContainer.position.y, barContainer.position.z), Quaternion.identity);
 			newSelButton.parent = barContainer;
         	
-			localBarX = (float)(newSelButton.localPosition.x + newSelButton.localScale.x*0.5f + buttonMargin);
+			localBarX = newSelButton.localPosition.x + newSelButton.localScale.x*0.5f + buttonMargin;
 			newSelButton.gameObject.layer = 25;
 		}
       
@@ -488,8 +488,7 @@ public partial class GuiManager : MonoBehaviour {
 			newSelButton = (Transform)Instantiate(PrefabManager.instance.buySlotButton.transform, new Vector3(barContainer.position.x + (localBarX + PrefabManager.instance.unitButtonEmpty.localScale.x*0.5f), barContainer.position.y, barContainer.position.z), Quaternion.identity);
 			newSelButton.parent = actionSelectBar;
 			
-			ButtonController newButtonC = newSelButton.GetComponent<ButtonController>();
-			newButtonC.objectKind = objectKinds.action;
+			newSelButton.GetComponent<ButtonController>().objectKind = objectKinds.action;
 		}
 	}
 
@@ -527,7 +526,7 @@ public partial class GuiManager : MonoBehaviour {
 		
 		if (button != null) {	//Action selected to be removed: shift the other buttons on the buttonbar to back it up
 			
-			foreach (Transform child in actionSelectedButtons.transform) {
+			foreach (Transform child in actionSelectedButtons) {
 				// Everything right of the removed skill moves left one button width plus margin,
 				// keeping the count-based layout of ActionSelectBarAdd valid.
 				if (child.position.x > button.position.x) {
@@ -673,7 +672,7 @@ public partial class GuiManager : MonoBehaviour {
 						new Vector3(unitBar.position.x + (localBarX + PrefabManager.instance.unitButtonEmpty.localScale.x*0.5f), unitBar.position.y, unitBar.position.z), 0);
 					newButton.parent = unitBar;
 					// Level bar spacing uses 1.7 times the margin, wider than in the select bar.
-					localBarX = (float)(newButton.localPosition.x + newButton.localScale.x*0.5f + buttonMargin*1.7f);
+					localBarX = newButton.localPosition.x + newButton.localScale.x*0.5f + buttonMargin*1.7f;
 					unitCount++;
 				} 
 			}
@@ -681,7 +680,7 @@ public partial class GuiManager : MonoBehaviour {
 			newButton = CreateUnitButton(14, buttonTypes.unit, 
 				new Vector3(unitBar.position.x + PrefabManager.instance.unitButtonEmpty.localScale.x*0.5f, unitBar.position.y, unitBar.position.z), 0);
 			newButton.parent = unitBar;
-			localBarX = (float)(newButton.localPosition.x + newButton.localScale.x*0.5f + buttonMargin*1.7f);
+			localBarX = newButton.localPosition.x + newButton.localScale.x*0.5f + buttonMargin*1.7f;
 			unitCount = 1;
 			selectedUnitsMax = 4;
 		}
@@ -693,7 +692,7 @@ public partial class GuiManager : MonoBehaviour {
 				newButton = (Transform)Instantiate(PrefabManager.instance.unitButtonBlank, new Vector3(unitBar.position.x + (localBarX + PrefabManager.instance.unitButtonBlank.localScale.x*0.5f), unitBar.position.y, unitBar.position.z), Quaternion.identity);
 				newButton.gameObject.layer = 25;
 				newButton.parent = unitBar;
-				localBarX = (float)(newButton.localPosition.x + newButton.localScale.x*0.5f + buttonMargin*1.7f);
+				localBarX = newButton.localPosition.x + newButton.localScale.x*0.5f + buttonMargin*1.7f;
 			}
 		}
 

@@ -58,10 +58,10 @@ public partial class GuiManager : MonoBehaviour {
 			myChildren.Add(child);
 		}
 		foreach (Transform child in myChildren){
-			// Layer 1 is the layer the shown code uses for hidden windows, so children are hidden
+			// Layer 1 is the layer used for hidden windows, so children are hidden
 			// as well as moved to the trash container.
 			GameManager.SetLayer(child, 1);
-			child.transform.SetParent(PrefabManager.instance.trash, false);
+			child.SetParent(PrefabManager.instance.trash, false);
 			child.gameObject.SetActive(false);
 		}
 		myChildren.Clear();

@@ -60,10 +60,8 @@ public partial class GuiManager : MonoBehaviour {
         for (int i = 0; i < GameManager.instance.currentSpawnList.Length / 2; i++) {
             totalTimer += GameManager.instance.currentSpawnList[i, 0];
             if (GameManager.instance.currentSpawnList[i, 1] < 0) {
-                // totalTimer and levelTotalTime are both used in an integer-looking division here;
-                // if both are ints the ratio truncates to 0 until totalTimer reaches
-                // levelTotalTime, so every icon lands at the same x. Icons mark spawn entries
-                // whose second column is negative, placed at the cumulative time reached so far.
+                // Icons mark spawn entries whose second column is negative, placed at the share of
+                // levelTotalTime reached so far.
                 Transform eventIcon = Instantiate(PrefabManager.instance.timerIcon, new Vector3(levelTimer.position.x + (timer.localScale.x * 0.5f - (timer.localScale.x) * (totalTimer / GameManager.instance.levelTotalTime)), levelTimer.position.y + 0.015f, levelTimer.position.z), Quaternion.identity) as Transform;
                 eventIcon.parent = levelTimer;
                 eventIcon.gameObject.layer = 25;
@@ -558,8 +556,7 @@ public partial class GuiManager : MonoBehaviour {
             // step of 3.8.
             Transform[] itemSlides = new Transform[inventoryToolTipShow.Count];
 
-            float xPos;
-            xPos = .3f;
+            float xPos = .3f;
             // With more than three items, both the start offset and the scale change, so the row
             // still fits. For example, 4 items give a scale of 0.9 and an x of (1.9 - 7.6) * 0.9 =
             // -5.13.

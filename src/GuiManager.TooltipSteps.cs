@@ -824,9 +824,6 @@ public partial class GuiManager : MonoBehaviour
           {
             AchieveManager.instance.tabOnline.thisMeshRenderer.sharedMaterial = PrefabManager.instance.guiMaterialDarkMedium;
             AchieveManager.instance.tabOnline.gameObject.layer = 27;
-
-            AchieveManager.instance.tabOnline.thisMeshRenderer.sharedMaterial = PrefabManager.instance.guiMaterialDarkMedium;
-            AchieveManager.instance.tabOnline.transform.gameObject.layer = 27;
           }
 
           ButtonController aTutorialButton = null;
@@ -861,9 +858,6 @@ public partial class GuiManager : MonoBehaviour
           {
             AchieveManager.instance.tabOnline.thisMeshRenderer.sharedMaterial = PrefabManager.instance.guiMaterial;
             AchieveManager.instance.tabOnline.gameObject.layer = 25;
-
-            AchieveManager.instance.tabOnline.thisMeshRenderer.sharedMaterial = PrefabManager.instance.guiMaterial;
-            AchieveManager.instance.tabOnline.transform.gameObject.layer = 25;
           }
 
           foreach (KeyValuePair<Transform, ButtonController> button in buttonList)

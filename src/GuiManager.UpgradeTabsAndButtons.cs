@@ -500,7 +500,7 @@ public partial class GuiManager : MonoBehaviour {
 	
 	private void ToggleButtonLayer() {
 		if(buttonLayer == GameManager.layerButtons) {
-			// 26 is used as the alternate input layer, with no named constant for it.
+			// 26 is the alternate input layer.
 			buttonLayer = 26;
 		} else {
 			buttonLayer = GameManager.layerButtons;
@@ -552,7 +552,7 @@ public partial class GuiManager : MonoBehaviour {
 	}
 
 	private Transform CreateCustomButton(buttonTypes buttonType, Transform buttonPrefab, Vector3 pos) {
-		Transform tempButton = (Transform) Instantiate(buttonPrefab, new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
+		Transform tempButton = (Transform) Instantiate(buttonPrefab, pos, Quaternion.identity);
 		tempButton.gameObject.layer = GameManager.layerButtons;
 		tempButton.parent = thisTransform;
 		tempButton.gameObject.AddComponent<BoxCollider>();
@@ -566,7 +566,7 @@ public partial class GuiManager : MonoBehaviour {
 	}
 	
 	private Transform CreateCheckButton(buttonTypes buttonType, Vector3 pos) {
-		Transform tempButton = (Transform) Instantiate(PrefabManager.instance.checkButton, new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
+		Transform tempButton = (Transform) Instantiate(PrefabManager.instance.checkButton, pos, Quaternion.identity);
 		tempButton.gameObject.layer = GameManager.layerButtons;
 		tempButton.parent = thisTransform;
 		tempButton.gameObject.AddComponent<BoxCollider>();

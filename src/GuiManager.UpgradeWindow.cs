@@ -383,8 +383,8 @@ public partial class GuiManager : MonoBehaviour {
 				break;
 		}
 
-		// The spent leaves are added to leafAmountSpent before UpdateLeafAmount. This suggests the
-		// balance is recalculated from that total rather than subtracted here.
+		// The spent leaves are added to leafAmountSpent; UpdateLeafAmount then works the balance out
+		// from the totals, so nothing is subtracted here.
 		if (lv > 0 && upgradeCost > 0) {
 			UpgradeObject(objectKind, objectType, lv);
 			DataManager.leafAmountSpent += upgradeCost;

@@ -74,18 +74,13 @@ public partial class GuiManager : MonoBehaviour
 					{
 						if(npcController.objectType == objectTypes.jackParachute)
 						{
-							if(npcController.objectType == objectTypes.jackParachute)
+							if(npcController.thisTransform.position.y > npcController.enemyController.thisGroundPosY)
 							{
-								if(npcController.thisTransform.position.y > npcController.enemyController.thisGroundPosY)
-								{
-									continue;
-								}
-								else
-								{
-									npcController.NewActionState(NpcController.actionStates.runAway);
-								}
-
-
+								continue;
+							}
+							else
+							{
+								npcController.NewActionState(NpcController.actionStates.runAway);
 							}
 						}
 						else
@@ -195,7 +190,7 @@ public partial class GuiManager : MonoBehaviour
 		
 		if(GameManager.level != 1)
 		{
-			// "victory" is read before it is incremented below, so 1 or more here means this is at
+			// "victory" is read before it is incremented below, so more than 1 here means this is at
 			// least the third win. Those wins get 30 percent and the second win gets 50 percent of
 			// the new award.
 			if(DataManager.levelDataList[GameManager.level]["victory"] > 1)//0 means 1, 1 means 2
@@ -345,7 +340,7 @@ public partial class GuiManager : MonoBehaviour
 					case 12:
 						if(DataManager.levelDataList[GameManager.level]["status"] == 0)
 						{
-							if(GameManager.IntArrayContains(DataManager.inventoryList, DataManager.levelDataList[GameManager.level]["unlockType"]) != false)
+							if(GameManager.IntArrayContains(DataManager.inventoryList, DataManager.levelDataList[GameManager.level]["unlockType"]))
 							{
 								DataManager.inventoryData[GameManager.IndexOfInt(DataManager.inventoryList, DataManager.levelDataList[GameManager.level]["unlockType"])]["amount"]++;
 								showUnlock = true;
@@ -364,7 +359,7 @@ public partial class GuiManager : MonoBehaviour
 		}
 
 		// Tutorial level 1 is only marked complete after both tutorial passes.
-		if(GameManager.level != 1 || (GameManager.level == 1 && DataManager.tutorialLevel > 1))
+		if(GameManager.level != 1 || DataManager.tutorialLevel > 1)
 		{
 			DataManager.levelDataList[GameManager.level]["status"] = 1;
 		}
@@ -423,7 +418,7 @@ public partial class GuiManager : MonoBehaviour
 		
 		GameManager.SetLayer(PrefabManager.instance.collectedAmountText.transform.parent, 25);
 		AudioManager.instance.PlayCollection(audioTypes.playerCollect);
-		if(skipAwardDisplay != true)
+		if(!skipAwardDisplay)
 		{
 			yield return new WaitForSeconds(0.3f);
 		}
@@ -436,14 +431,14 @@ public partial class GuiManager : MonoBehaviour
 		
 		GameManager.SetLayer(PrefabManager.instance.jacksWhackedAmountText.transform.parent, 25);
 		AudioManager.instance.PlayCollection(audioTypes.playerCollect);
-		if(skipAwardDisplay != true)
+		if(!skipAwardDisplay)
 		{
 			yield return new WaitForSeconds(0.3f);
 		}
 		
 		GameManager.SetLayer(PrefabManager.instance.treesSavedAmountText.transform.parent, 25);
 		AudioManager.instance.PlayCollection(audioTypes.playerCollect);
-		if(skipAwardDisplay != true)
+		if(!skipAwardDisplay)
 		{
 			yield return new WaitForSeconds(0.3f);
 		}
@@ -453,14 +448,14 @@ public partial class GuiManager : MonoBehaviour
 		
 		ScoreManager.instance.VictoryPostScore();
 		
-		if(skipAwardDisplay != true)
+		if(!skipAwardDisplay)
 		{
 			yield return new WaitForSeconds(0.5f);
 		}
 		
 		TrackManager.Track(trackEventNames.victory, treePercentage);
 		
-		GameManager.SetLayer(((Component)PrefabManager.instance.gameOverContinue).transform.parent, 26);
+		GameManager.SetLayer(PrefabManager.instance.gameOverContinue.transform.parent, 26);
 		
 		if(GameManager.level == 1)
 		{
@@ -507,7 +502,7 @@ public partial class GuiManager : MonoBehaviour
 				DataManager.inventoryTooltip[myIndex] == 0)
 				{
 					itemSlide = CreateSUnlockItem(DataManager.levelDataList[GameManager.level]["unlockType"]);
-					if(DataManager.inventoryTooltip.Length > myIndex)DataManager.inventoryTooltip[myIndex] = 1;
+					DataManager.inventoryTooltip[myIndex] = 1;
 				}
 			}
 		}

@@ -21,7 +21,7 @@ public class Intro : MonoBehaviour {
 		
 		if (loadingScreen == null) loadingScreen = GameObject.Find("LoadingScreen").GetComponent<Renderer>();
 		
-		if (logoMesh == null) logoMesh = thisTransform.Find("UIZalneliaLogoMesh").transform;
+		if (logoMesh == null) logoMesh = thisTransform.Find("UIZalneliaLogoMesh");
 		
 		
 		// The logo is shown only in landscape. Hiding it also skips the whole fade sequence in

@@ -70,7 +70,7 @@ public class InviteFriends : MonoBehaviour {
 	
 	private List<int> selectedFriends = new List<int>();
 	
-	private List<System.Collections.Generic.Dictionary<string, string>> friendsData = new List<System.Collections.Generic.Dictionary<string, string>>();
+	private List<Dictionary<string, string>> friendsData = new List<Dictionary<string, string>>();
 	
 	private int rewardAmount;
 	
@@ -99,7 +99,7 @@ public class InviteFriends : MonoBehaviour {
 		
 		// The list is built while a login is still in progress as well, since RetrieveFriendsWait
 		// polls until the data arrives.
-		if (DataManager.settings["facebook"] == 1 && ((FB.IsLoggedIn || ScoreManager.instance.FBloggingIn))){
+		if (DataManager.settings["facebook"] == 1 && (FB.IsLoggedIn || ScoreManager.instance.FBloggingIn)){
 			InitiateFriendsList();
 		} else {
 			ShowLogin();

@@ -193,10 +193,9 @@ public class MovieController : MonoBehaviour
 	private void SoundTruckStart()
 	{
 		AudioManager.instance.PlayCollection(audioTypes.truck, CameraController.instance.audioListener.transform.position,true);
-		audioTypes type = audioTypes.truck;
 		// Starts the looping idle 0.6 seconds before the start clip ends so the two sounds overlap
 		// without a gap; a clip shorter than 0.6 seconds gives a negative delay.
-		Invoke("SoundTruckIdle", AudioManager.instance.GetClip(ref type).length - .6f);
+		Invoke("SoundTruckIdle", AudioManager.instance.GetClip(audioTypes.truck).length - .6f);
 	}
 	private void SoundTimber()
 	{

@@ -740,12 +740,12 @@ public class PrefabManager : MonoBehaviour
     /// Maps numeric ids to spawnable prefabs for the current scene. It is filled only in OwnStart,
     /// for the two menu scenes.
     /// </summary>
-    internal System.Collections.Generic.Dictionary<int, Transform> prefabTable = new System.Collections.Generic.Dictionary<int, Transform>();
+    internal Dictionary<int, Transform> prefabTable = new Dictionary<int, Transform>();
     /// <summary>
     /// Maps the same style of ids to icon objects, kept apart from prefabTable so the same key can
     /// hold both an icon and a prefab.
     /// </summary>
-    internal System.Collections.Generic.Dictionary<int, Transform> iconTable = new System.Collections.Generic.Dictionary<int, Transform>();
+    internal Dictionary<int, Transform> iconTable = new Dictionary<int, Transform>();
     private List<Transform> trashList = new List<Transform>();
     public String title1 = "GLOBAL";
     public String title2 = "MAIN MENU";

@@ -145,16 +145,12 @@ public class RopeController : MonoBehaviour {
 		segmentPos[0] = pointA.transform.position;
 		segmentPos[segments - 1] = pointB.transform.position;
 
-		int distY = segments - 1;
-		
 		// Dividing by segments minus one puts the first point on pointA and the last on pointB.
-		Vector3 segVec = (pointB.transform.position - pointA.transform.position) / distY;
+		Vector3 segVec = (pointB.transform.position - pointA.transform.position) / (segments - 1);
 		
 		for (int i = 0; i < segments; i++)
 		{
-			Vector3 currPos = segVec * i + pointA.transform.position;
-			
-			segmentPos[i] = currPos;
+			segmentPos[i] = segVec * i + pointA.transform.position;
 			
 			if (i == 0)
 			{
@@ -163,7 +159,7 @@ public class RopeController : MonoBehaviour {
 			}
 			else if (i == ropeGameObjects.Length - 1)
 			{
-				ropeGameObjects[ropeGameObjects.Length - 1] = pointB.gameObject; 
+				ropeGameObjects[ropeGameObjects.Length - 1] = pointB; 
 			}
 			else
 			{

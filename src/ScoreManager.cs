@@ -1786,7 +1786,7 @@ public class ScoreManager : MonoBehaviour {
 								
 								// check if the request is already in the friends removed list
 								// if it is, remove it from that list!!!
-								friendIndex = GameManager.FindStartsWith((DataManager.facebookInvites), request);
+								friendIndex = GameManager.FindStartsWith(DataManager.facebookInvites, request);
 								
 								// remove from invites if any invites are added
 								if (friendIndex >= 0) {

@@ -91,7 +91,7 @@ public class ShopController : MonoBehaviour
 
             // Opening and closing move the window on screen (y 0) or off screen (y 500), keeping
             // its z.
-            window.transform.position = new Vector3(0, 0, window.transform.position.z);
+            window.position = new Vector3(0, 0, window.position.z);
 
             if (GuiManager.instance.sWindowOpen)
             {
@@ -115,7 +115,7 @@ public class ShopController : MonoBehaviour
         }
         else
         {
-            window.transform.position = new Vector3(0, 500, window.transform.position.z);
+            window.position = new Vector3(0, 500, window.position.z);
 
             GuiManager.instance.buttonLayer = oldButtonLayer;
 

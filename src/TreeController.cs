@@ -143,7 +143,7 @@ public class TreeController : MonoBehaviour {
 		hpBarGreen = hpBar.Find ("HpBarGreenMesh").GetComponent<Animation> ();
 		hpBarYellow = hpBar.Find ("HpBarYellowMesh").GetComponent<Animation> ();
 		hpBarRed = hpBar.Find ("HpBarRedMesh").GetComponent<Animation> ();
-		hpBarFrame = hpBar.Find ("HpBarFrameMesh").transform;
+		hpBarFrame = hpBar.Find ("HpBarFrameMesh");
 	
 		hpBarGreen ["idle"].speed = 0;
 		hpBarYellow ["idle"].speed = 0;
@@ -411,8 +411,8 @@ public class TreeController : MonoBehaviour {
 				// The neighbours are marked as having lost their rope before this tree leaves
 				// levelTreeList, because the lookup needs its index.
 				NotifyRopeChange ();
-				if(base.IsInvoking("HideHpBar")) {
-					base.CancelInvoke("HideHpBar");
+				if(IsInvoking("HideHpBar")) {
+					CancelInvoke("HideHpBar");
 				}
 				HideHpBar();
 				if (leftJoint.connectedBody != null && leftJoint.connectedBody.transform.parent.gameObject.activeSelf) {

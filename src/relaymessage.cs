@@ -6,11 +6,6 @@ using UnityEngine;
 /// </summary>
 public class RelayMessage : MonoBehaviour
 {
-    public RelayMessage()
-    {
-    }
-
-    // Methods
     private void AttackEffect(int i)
     {
         if (this.npcController != null)
@@ -30,6 +25,5 @@ public class RelayMessage : MonoBehaviour
         }
     }
 
-    // Fields
     public NpcController npcController;
 }
