@@ -406,7 +406,7 @@ public class AchieveManager : MonoBehaviour {
 		if (PrefabManager.instance.fadeScreen.gameObject.layer == 1)
 			GuiManager.instance.StartCoroutine(GuiManager.instance.ToggleFadeScreen(true));
 		// As the daily claim window: buttons and drag on 29 and 40 while it shows.
-		GuiManager.instance.buttonLayer = 29;
+		GuiManager.instance.buttonLayer = GameManager.layerPopup;
 		GuiManager.instance.sLayer = 40;
 		float horizontalIncrement = -1.4f;
 		if (claimLeaf > 0) {
@@ -438,7 +438,7 @@ public class AchieveManager : MonoBehaviour {
 		GuiManager.instance.backButtonProcedure = delegate {
 			AchieveManager.instance.ToggleWindow(true, true);
 		};
-		GuiManager.instance.buttonLayer = 25;
+		GuiManager.instance.buttonLayer = GameManager.layerButtons;
 		GuiManager.instance.sLayer = 28;
 		if (PrefabManager.instance.fadeScreen.gameObject.layer != 1)
 			GuiManager.instance.StartCoroutine(GuiManager.instance.ToggleFadeScreen(true));
@@ -454,12 +454,12 @@ public class AchieveManager : MonoBehaviour {
 			DataManager.instance.UpdateAcornAmount(true);
 			DataManager.instance.SaveData();
 		} else {
-			GuiManager.instance.ToggleConfirmWindow(PrefabManager.instance.windowBuyAcorn.transform.parent, true, 31);
+			GuiManager.instance.ToggleConfirmWindow(PrefabManager.instance.windowBuyAcorn.transform.parent, true, (int)guiLayer.confirm);
 		}
 	}
 
 	internal void DoubleFree() {
-		GuiManager.instance.ToggleConfirmWindow(PrefabManager.instance.AdsConfirmWindow, true, 31);
+		GuiManager.instance.ToggleConfirmWindow(PrefabManager.instance.AdsConfirmWindow, true, (int)guiLayer.confirm);
 	}
 
 	internal void DoubleReward() {

@@ -168,7 +168,7 @@ public class ActionController : MonoBehaviour {
 			if (npc != null && npc.objectType == objectTypes.ape && npc.actionState != NpcController.actionStates.dead && Mathf.Abs(npc.thisTransform.position.x - thisTransform.position.x) < 0.6f) {
 				Vector3 pos = npc.thisTransform.position;
 				npc.Remove();
-				GameManager.instance.AddObject(0, objectType == objectTypes.placeApeCoconut ? (int)objectTypes.apeCoconut : (int)objectTypes.apeStick, pos);
+				GameManager.instance.AddObject((int)objectKinds.unit, objectType == objectTypes.placeApeCoconut ? (int)objectTypes.apeCoconut : (int)objectTypes.apeStick, pos);
 				Remove();
 				return;
 			}
@@ -204,9 +204,9 @@ public class ActionController : MonoBehaviour {
 	internal void Remove() {
 		CancelInvoke();
 		GameManager.SetLayer(thisTransform, 1);
-		if (GameManager.instance.objectPoolTable[8][(int)objectType].Contains(thisTransform)) {
+		if (GameManager.instance.objectPoolTable[(int)objectKinds.action][(int)objectType].Contains(thisTransform)) {
 			return;
 		}
-		GameManager.instance.RemoveObject(8, (int)objectType, thisTransform, -1);
+		GameManager.instance.RemoveObject((int)objectKinds.action, (int)objectType, thisTransform, -1);
 	}
 }

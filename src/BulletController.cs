@@ -108,6 +108,6 @@ public class BulletController : MonoBehaviour {
 		targetController = null;
 		treeController = null;
 		GameManager.SetLayer(thisTransform, 1);
-		GameManager.instance.RemoveObject(4, (int)objectType, thisTransform, -1);
+		GameManager.instance.RemoveObject((int)objectKinds.bullet, (int)objectType, thisTransform, -1);
 	}
 }

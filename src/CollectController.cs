@@ -180,7 +180,7 @@ public class CollectController : MonoBehaviour {
 	}
 
 	private bool InPool() {
-		return GameManager.instance.objectPoolTable.ContainsKey(2) && GameManager.instance.objectPoolTable[2].ContainsKey((int)objectType) && GameManager.instance.objectPoolTable[2][(int)objectType].Contains(thisTransform);
+		return GameManager.instance.objectPoolTable.ContainsKey((int)objectKinds.pickup) && GameManager.instance.objectPoolTable[(int)objectKinds.pickup].ContainsKey((int)objectType) && GameManager.instance.objectPoolTable[(int)objectKinds.pickup][(int)objectType].Contains(thisTransform);
 	}
 
 	/// <summary>
@@ -198,6 +198,6 @@ public class CollectController : MonoBehaviour {
 		}
 		treeController = null;
 		thisTransform.parent = null;
-		GameManager.instance.RemoveObject(2, (int)objectType, thisTransform, -1);
+		GameManager.instance.RemoveObject((int)objectKinds.pickup, (int)objectType, thisTransform, -1);
 	}
 }

@@ -326,7 +326,7 @@ public class DailyRewardManager : MonoBehaviour {
 							GuiManager.instance.StartCoroutine (GuiManager.instance.ToggleFadeScreen (true));
 						// While the claim window is open, the button and sort layers are raised to
 						// 29 and 40. The hide branch restores 25 and 28.
-						GuiManager.instance.buttonLayer = 29;
+						GuiManager.instance.buttonLayer = GameManager.layerPopup;
 						GuiManager.instance.sLayer = 40;
 						Transform reward = null;
 						float horizontalIncrement = -2.2f;
@@ -369,7 +369,7 @@ public class DailyRewardManager : MonoBehaviour {
 				GuiManager.instance.backButtonProcedure = delegate {
 					DailyRewardManager.instance.ToggleWindow (true, true);
 				};
-				GuiManager.instance.buttonLayer = 25;
+				GuiManager.instance.buttonLayer = GameManager.layerButtons;
 				GuiManager.instance.sLayer = 28;
 				if (PrefabManager.instance.fadeScreen.gameObject.layer != 1)
 					GuiManager.instance.StartCoroutine (GuiManager.instance.ToggleFadeScreen (true));
@@ -438,12 +438,12 @@ public class DailyRewardManager : MonoBehaviour {
 			DataManager.instance.UpdateAcornAmount (true);
 			DataManager.instance.SaveData ();
 		} else {
-			GuiManager.instance.ToggleConfirmWindow (PrefabManager.instance.windowBuyAcorn.transform.parent, true, 31);
+			GuiManager.instance.ToggleConfirmWindow (PrefabManager.instance.windowBuyAcorn.transform.parent, true, (int)guiLayer.confirm);
 		}
 	}
 
 	internal void DoubleFree() {
-		GuiManager.instance.ToggleConfirmWindow (PrefabManager.instance.AdsConfirmWindow, true, 31);
+		GuiManager.instance.ToggleConfirmWindow (PrefabManager.instance.AdsConfirmWindow, true, (int)guiLayer.confirm);
 	}
 	/// <summary>
 	/// Both double buttons are disabled first, so each claim can be doubled at most once per

@@ -419,7 +419,7 @@ public class EnemyController : NpcController {
                 treeController.TakeDamage(enemyController);
 				break;
 			case attackTypes.ranged:
-				bullet = GameManager.instance.AddObject(4, (int)bulletType, new Vector2(thisCollider.bounds.center.x + bulletXOffset, thisCollider.bounds.max.y + bulletYOffset));
+				bullet = GameManager.instance.AddObject((int)objectKinds.bullet, (int)bulletType, new Vector2(thisCollider.bounds.center.x + bulletXOffset, thisCollider.bounds.max.y + bulletYOffset));
 				GameManager.instance.bulletControllerTable [bullet].Shoot (enemyController);
 				break;
 			}

@@ -557,13 +557,13 @@ public class GalleryManager: MonoBehaviour{
 			CatSwitch(tabControllers[0]);
 			GuiManager.instance.galleryWindowOpen = true;
 			GuiManager.instance.StartCoroutine("DragS");
-			TrackManager.Track(trackEventNames.pageEnter, 9);
+			TrackManager.Track(trackEventNames.pageEnter, (int)trackPages.gallery);
 		}else{
 			GuiManager.instance.StopCoroutine("DragS");
 			GuiManager.instance.dragTransform = null;
 			GuiManager.instance.StartCoroutine(GuiManager.instance.ToggleWindow(window, fadeOut, fadeIn, galleryCamera));
 			GuiManager.instance.galleryWindowOpen = false;
-			TrackManager.Track(trackEventNames.pageExit, 9);
+			TrackManager.Track(trackEventNames.pageExit, (int)trackPages.gallery);
 		}
 	}
 	
@@ -934,7 +934,7 @@ public class GalleryManager: MonoBehaviour{
 			itemAnim = portraitsAnim[type];
 			GameManager.SetLayer(itemPortrait, 25);
 			// The special toggle is only offered for units (kind 0) that have a special mesh.
-			if (kind == 0 && portraitsSpecial.ContainsKey(type) && portraitsSpecial[type] != null){
+			if (kind == (int)objectKinds.unit && portraitsSpecial.ContainsKey(type) && portraitsSpecial[type] != null){
 				portraitsSpecial[type].gameObject.layer = 1;
 				GameManager.SetLayer(specialButton.transform, 25);
 				specialButton.objectKind = (objectKinds)kind;
@@ -994,7 +994,7 @@ public class GalleryManager: MonoBehaviour{
 				portraitsSpecial[currentType].GetComponent<Renderer>().sharedMaterial = PrefabManager.instance.unitMaterial;
 			}
 		}
-		GuiManager.instance.buttonLayer = 25;
+		GuiManager.instance.buttonLayer = GameManager.layerButtons;
 		UnlockAnimate(currentType);
 		AudioManager.instance.PlayCollection(audioTypes.upgrade);
 	}
@@ -1011,7 +1011,7 @@ public class GalleryManager: MonoBehaviour{
 		
 		switch(kind){
 			
-			case 0:
+			case (int)objectKinds.unit:
 				#region units
 				int i = GameManager.IndexOfInt(DataManager.unitList, type);
 				int j = GameManager.IndexOfInt(DataManager.unitOrder, type);
@@ -1093,7 +1093,7 @@ public class GalleryManager: MonoBehaviour{
 				}
 				break;
 				#endregion
-			case 8:
+			case (int)objectKinds.action:
 				#region actions
 				i = GameManager.IndexOfInt(DataManager.actionList, type);
 				j = GameManager.IndexOfInt(DataManager.actionOrder, type);
@@ -1120,7 +1120,7 @@ public class GalleryManager: MonoBehaviour{
 				}
 				break;
 				#endregion
-			case 1:
+			case (int)objectKinds.enemy:
 				#region enemies
 				i = GameManager.IndexOfInt(DataManager.enemyList, type);
 				if (enemyText.Length > i && enemyText[i] != null){

@@ -622,14 +622,14 @@ public class GameManager : MonoBehaviour
        PrepareObject (objectKind, objectType);
     }
     
-    if(objectKind == 1 || objectKind == 0)
+    if(objectKind == (int)objectKinds.enemy || objectKind == (int)objectKinds.unit)
 		{
       addNpcController = null;
       addNpcController = npcControllerTable[objectPoolTable[objectKind][objectType][0]];
       
 		  if(addNpcController != null)
 		  {
-  		  if(objectKind == 1 || objectType == 5)
+  		  if(objectKind == (int)objectKinds.enemy || objectType == 5)
   		  {
           // newPos.y == 0 means "choose a spawn point". Any caller-given y is kept as passed,
           // except for types 38 and 45, which are always repositioned.
@@ -668,7 +668,7 @@ public class GameManager : MonoBehaviour
   		  }
   		  
   		  
-        if(objectKind == 0 && newPos.y == 0 && objectType != 18 && objectType != 15)
+        if(objectKind == (int)objectKinds.unit && newPos.y == 0 && objectType != 18 && objectType != 15)
         {
           int rightOffset = NewOffset (rightPosOffsets);
           addNpcController.SetMeshOffset (rightOffset, NewZOffset (rightOffset));
@@ -738,7 +738,7 @@ public class GameManager : MonoBehaviour
         
         addNpcController.thisTransform.position = newPos;
         
-        if(objectKind == 1)
+        if(objectKind == (int)objectKinds.enemy)
         {
           addNpcController.thisTransform.rotation = Quaternion.AngleAxis(0, Vector3.forward);
           
@@ -757,7 +757,7 @@ public class GameManager : MonoBehaviour
     {
     	objectPoolTable[objectKind][objectType][0].position = newPos;
     	
-    	if (objectKind == 4)
+    	if (objectKind == (int)objectKinds.bullet)
 			{
         addBulletController = null;
         addBulletController = bulletControllerTable[objectPoolTable[objectKind][objectType][0]];
@@ -769,7 +769,7 @@ public class GameManager : MonoBehaviour
 				activeBulletController.Add (addBulletController);
 			}
 			}
-			else if(objectKind == 8)
+			else if(objectKind == (int)objectKinds.action)
 			{
 				actionControllerTable[objectPoolTable[objectKind][objectType][0]].DefaultStart();
 			}
@@ -824,7 +824,7 @@ public class GameManager : MonoBehaviour
       
       switch (objectKind)
       {
-      	case 0 :
+      	case (int)objectKinds.unit :
       
           npcControllerTable.Add(prepareTransform, prepareTransform.GetComponent <NpcController> ());
           
@@ -835,7 +835,7 @@ public class GameManager : MonoBehaviour
           
         break;
 
-				case 1 :
+				case (int)objectKinds.enemy :
           
           npcControllerTable.Add(prepareTransform, prepareTransform.GetComponent <NpcController> ());
           
@@ -846,7 +846,7 @@ public class GameManager : MonoBehaviour
           
         break;
 
-        case 2 :
+        case (int)objectKinds.pickup :
         
           collectControllerTable.Add (prepareTransform, prepareTransform.GetComponent <CollectController> ());
           
@@ -857,7 +857,7 @@ public class GameManager : MonoBehaviour
           
         break;
 
-        case 8 :
+        case (int)objectKinds.action :
         
           actionControllerTable.Add (prepareTransform, prepareTransform.GetComponent <ActionController> ());
           
@@ -868,7 +868,7 @@ public class GameManager : MonoBehaviour
           
         break;
         
-        case 4 :
+        case (int)objectKinds.bullet :
         
           bulletControllerTable.Add (prepareTransform, prepareTransform.GetComponent <BulletController> ());
           
@@ -955,7 +955,7 @@ public class GameManager : MonoBehaviour
     objectListTable[objectKind][objectType].Remove(objectTransform);
     objectPoolTable[objectKind][objectType].Add(objectTransform);
     
-    if(objectKind == 1 || objectKind == 0)
+    if(objectKind == (int)objectKinds.enemy || objectKind == (int)objectKinds.unit)
     {
   		removeNpcController = npcControllerTable[objectTransform];
   		
@@ -969,13 +969,13 @@ public class GameManager : MonoBehaviour
   		  zPosOffsets[objectOffset][removeNpcController.thisZOffset] = Mathf.Clamp(zPosOffsets[objectOffset][removeNpcController.thisZOffset] - 1, 0, 100);
   		}
   		
-	    if(objectKind == 1 || objectType == 5)
+	    if(objectKind == (int)objectKinds.enemy || objectType == 5)
 	    {
   		  if(objectOffset >= 0)
   		  {
   		    leftPosOffsets[objectOffset] = Mathf.Clamp(leftPosOffsets[objectOffset] - 1, 0, 100);
   		  }
-  		  if(objectKind == 1)
+  		  if(objectKind == (int)objectKinds.enemy)
   		  {
   			  objectTransform.gameObject.layer = 13;
   		  }
@@ -984,7 +984,7 @@ public class GameManager : MonoBehaviour
   			  objectTransform.gameObject.layer = 16;
   		  }
 	    }
-	    else if(objectKind == 0)
+	    else if(objectKind == (int)objectKinds.unit)
 	    {
   			objectTransform.gameObject.layer = 16;
   		  
@@ -994,11 +994,11 @@ public class GameManager : MonoBehaviour
   		  }
 	    }
 	  }
-	  else if(objectKind == 2 && objectTransform.gameObject.layer != 0)
+	  else if(objectKind == (int)objectKinds.pickup && objectTransform.gameObject.layer != 0)
 	  {
 			SetLayer(objectTransform, 0);
 	  }
-	  else if (objectKind == 4)
+	  else if (objectKind == (int)objectKinds.bullet)
 		{
 			activeBulletController.Remove(bulletControllerTable[objectTransform]);
 		}
@@ -1163,7 +1163,7 @@ public class GameManager : MonoBehaviour
         levelTotalTime += currentSpawnList[i, 0];
 	      if(currentSpawnList[i, 1] >= 0)
 	      {
-          PrepareObject(1, currentSpawnList[i, 1]);
+          PrepareObject((int)objectKinds.enemy, currentSpawnList[i, 1]);
 	        yield return new WaitForSeconds (0.01f);
           enemiesAmount ++;
 	      }
@@ -1175,97 +1175,97 @@ public class GameManager : MonoBehaviour
       
       for(int i = 0; i < 14; i++)
       {
-        PrepareObject(1, 00);
+        PrepareObject((int)objectKinds.enemy, 00);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 14; i++)
       {
-        PrepareObject(1, 07);
+        PrepareObject((int)objectKinds.enemy, 07);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 14; i++)
       {
-        PrepareObject(1, 34);
+        PrepareObject((int)objectKinds.enemy, 34);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 14; i++)
       {
-        PrepareObject(1, 35);
+        PrepareObject((int)objectKinds.enemy, 35);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 14; i++)
       {
-        PrepareObject(1, 08);
+        PrepareObject((int)objectKinds.enemy, 08);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 14; i++)
       {
-        PrepareObject(1, 09);
+        PrepareObject((int)objectKinds.enemy, 09);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 14; i++)
       {
-        PrepareObject(1, 00);
+        PrepareObject((int)objectKinds.enemy, 00);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 14; i++)
       {
-        PrepareObject(1, 10);
+        PrepareObject((int)objectKinds.enemy, 10);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 14; i++)
       {
-        PrepareObject(1, 12);
+        PrepareObject((int)objectKinds.enemy, 12);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 14; i++)
       {
-        PrepareObject(1, 13);
+        PrepareObject((int)objectKinds.enemy, 13);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 8; i++)
       {
-        PrepareObject(1, 27);
+        PrepareObject((int)objectKinds.enemy, 27);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 18; i++)
       {
-        PrepareObject(1, 37);
+        PrepareObject((int)objectKinds.enemy, 37);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 14; i++)
       {
-        PrepareObject(1, 38);
+        PrepareObject((int)objectKinds.enemy, 38);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 14; i++)
       {
-        PrepareObject(1, 42);
+        PrepareObject((int)objectKinds.enemy, 42);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 14; i++)
       {
-        PrepareObject(1, 43);
+        PrepareObject((int)objectKinds.enemy, 43);
         yield return new WaitForSeconds (0.01f);
       }
       
       for(int i = 0; i < 14; i++)
       {
-        PrepareObject(1, 45);
+        PrepareObject((int)objectKinds.enemy, 45);
         yield return new WaitForSeconds (0.01f);
       }
     }
@@ -1275,14 +1275,14 @@ public class GameManager : MonoBehaviour
     {
       for(int i = 0; i < 15; i++)
       {
-        PrepareObject(1, 34);
+        PrepareObject((int)objectKinds.enemy, 34);
         
         yield return new WaitForSeconds (0.01f);
       }
 
       for(int i = 0; i < 15; i++)
       {
-        PrepareObject(1, 35);
+        PrepareObject((int)objectKinds.enemy, 35);
         
         yield return new WaitForSeconds (0.01f);
       }
@@ -1291,14 +1291,14 @@ public class GameManager : MonoBehaviour
     {
       for(int i = 0; i < 15; i++)
       {
-        PrepareObject(1, 00);
+        PrepareObject((int)objectKinds.enemy, 00);
         
         yield return new WaitForSeconds (0.01f);
       }
 
       for(int i = 0; i < 15; i++)
       {
-        PrepareObject(1, 07);
+        PrepareObject((int)objectKinds.enemy, 07);
         
         yield return new WaitForSeconds (0.01f);
       }
@@ -1480,7 +1480,7 @@ public class GameManager : MonoBehaviour
     }
     else
     {
-      AddObject (1, 49, new Vector3(levelWidth + bigTruckOffset, 1.69f, -1f));
+      AddObject ((int)objectKinds.enemy, 49, new Vector3(levelWidth + bigTruckOffset, 1.69f, -1f));
     }
     
     stopSign = (Transform)Instantiate (PrefabManager.instance.stopSign, new Vector3(levelWidth + 2.6f, -0.5f, -6.5f), Quaternion.identity);
@@ -1652,42 +1652,42 @@ public class GameManager : MonoBehaviour
 	{
 	  // Five of this pickup per tree, plus five more. With 4 trees plus the home tree, that is 5 *
 	  // 6 = 30.
-	  PrepareObject(2, 06, 5 * (treeControllerTable.Count + 1));
+	  PrepareObject((int)objectKinds.pickup, 06, 5 * (treeControllerTable.Count + 1));
     yield return new WaitForSeconds (0.02f);
 
-	  PrepareObject(2, 28, 15);
+	  PrepareObject((int)objectKinds.pickup, 28, 15);
     yield return new WaitForSeconds (0.02f);
 
-    PrepareObject(2, 30, 15);
+    PrepareObject((int)objectKinds.pickup, 30, 15);
     yield return new WaitForSeconds (0.02f);
     
-    PrepareObject(2, 29, 15);
+    PrepareObject((int)objectKinds.pickup, 29, 15);
     yield return new WaitForSeconds (0.02f);
     
-    PrepareObject(2, 66, 30);
+    PrepareObject((int)objectKinds.pickup, 66, 30);
     yield return new WaitForSeconds (0.02f);
     
     if(level == 0)
     {
-      PrepareObject(2, 68, 10);
+      PrepareObject((int)objectKinds.pickup, 68, 10);
       yield return new WaitForSeconds (0.02f);
       
-      PrepareObject(2, 52, 6);
+      PrepareObject((int)objectKinds.pickup, 52, 6);
       yield return new WaitForSeconds (0.02f);
       
-      PrepareObject(2, 67, 6);
+      PrepareObject((int)objectKinds.pickup, 67, 6);
       yield return new WaitForSeconds (0.02f);
       
-      PrepareObject(2, 50, 6);
+      PrepareObject((int)objectKinds.pickup, 50, 6);
       yield return new WaitForSeconds (0.02f);
       
-      PrepareObject(2, 51, 6);
+      PrepareObject((int)objectKinds.pickup, 51, 6);
       yield return new WaitForSeconds (0.02f);
       
-      PrepareObject(2, 54, 6);
+      PrepareObject((int)objectKinds.pickup, 54, 6);
       yield return new WaitForSeconds (0.02f);
       
-      PrepareObject(2, 53, 6);
+      PrepareObject((int)objectKinds.pickup, 53, 6);
     }
 	}
   
@@ -1844,9 +1844,9 @@ public class GameManager : MonoBehaviour
       float unitHP = 0f;
       float enemyHP = 0f;
   
-  	  if(objectListTable.ContainsKey(0))
+  	  if(objectListTable.ContainsKey((int)objectKinds.unit))
       {
-  		  foreach (KeyValuePair <int, List <Transform>> objectListTypes in objectListTable[0])
+  		  foreach (KeyValuePair <int, List <Transform>> objectListTypes in objectListTable[(int)objectKinds.unit])
         {
   		    for(int j = 0; j < objectListTypes.Value.Count; j++)
             {
@@ -1867,9 +1867,9 @@ public class GameManager : MonoBehaviour
   		  
   		  if(unitHP > 0)
   		  {
-    		  if(objectListTable.ContainsKey(1))
+    		  if(objectListTable.ContainsKey((int)objectKinds.enemy))
           {
-    			  foreach (KeyValuePair <int, List <Transform>> objectListTypes in objectListTable[1])
+    			  foreach (KeyValuePair <int, List <Transform>> objectListTypes in objectListTable[(int)objectKinds.enemy])
             {
   			      for(int j = 0; j < objectListTypes.Value.Count; j++)
                 {
@@ -1917,7 +1917,7 @@ public class GameManager : MonoBehaviour
               }
             }
             
-            enemy = AddObject(1, enemyType);
+            enemy = AddObject((int)objectKinds.enemy, enemyType);
             
             if(enemy != null)
             {
@@ -2145,7 +2145,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-          AddObject(1, currentSpawnList[i, 1]);
+          AddObject((int)objectKinds.enemy, currentSpawnList[i, 1]);
         }
       }
       else
@@ -2245,7 +2245,7 @@ public class GameManager : MonoBehaviour
 	      else
 	      {
   	  		bool complete = true;
-  	  		foreach (KeyValuePair <int, List <Transform>> objectListTypes in objectListTable[1])
+  	  		foreach (KeyValuePair <int, List <Transform>> objectListTypes in objectListTable[(int)objectKinds.enemy])
  		      {
 		        foreach (Transform enemy in objectListTypes.Value)
 		        {
@@ -2595,9 +2595,9 @@ public class GameManager : MonoBehaviour
     
     float buff = 0.3f;
 
-    if(objectListTable.ContainsKey(0))
+    if(objectListTable.ContainsKey((int)objectKinds.unit))
     {
-  	  foreach (KeyValuePair <int, List <Transform>> objectListTypes in objectPoolTable[0])
+  	  foreach (KeyValuePair <int, List <Transform>> objectListTypes in objectPoolTable[(int)objectKinds.unit])
       {
 	      for(int j = 0; j < objectListTypes.Value.Count; j++)
         {
@@ -2641,9 +2641,9 @@ public class GameManager : MonoBehaviour
 	  {
 	  	mushroomEffect = true;
 	  	
-  	  if(objectListTable.ContainsKey(1))
+  	  if(objectListTable.ContainsKey((int)objectKinds.enemy))
       {
-  	    foreach (KeyValuePair <int, List <Transform>> objectListTypes in objectListTable[1])
+  	    foreach (KeyValuePair <int, List <Transform>> objectListTypes in objectListTable[(int)objectKinds.enemy])
         {
           for(int j = 0; j < objectListTypes.Value.Count; j++)
           {
@@ -2672,9 +2672,9 @@ public class GameManager : MonoBehaviour
   {
     AudioManager.instance.PlayCollection(audioTypes.melonMend);
     
-    if(objectListTable.ContainsKey(0))
+    if(objectListTable.ContainsKey((int)objectKinds.unit))
     {
-      foreach (KeyValuePair <int, List <Transform>> objectListTypes in objectListTable[0])
+      foreach (KeyValuePair <int, List <Transform>> objectListTypes in objectListTable[(int)objectKinds.unit])
       {
         for(int j = 0; j < objectListTypes.Value.Count; j++)
         {

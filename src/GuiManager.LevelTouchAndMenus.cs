@@ -262,7 +262,7 @@ public partial class GuiManager : MonoBehaviour
 	{
 		// Layer 40 blocks main-menu buttons until MainMenuUIRoutine finishes its intro and sets 25
 		// or 26.
-		buttonLayer = 40;
+		buttonLayer = (int)guiLayer.none;
 		
 		if(PrefabManager.instance.loadingScreen.sharedMaterial.GetFloat("_Fade") != 1f)
 		{
@@ -409,7 +409,7 @@ public partial class GuiManager : MonoBehaviour
 		// buttons.
 		if(!popUpShowing)
 		{
-			buttonLayer = 25;
+			buttonLayer = GameManager.layerButtons;
 		}
 		else
 		{
@@ -677,7 +677,7 @@ public partial class GuiManager : MonoBehaviour
 			MapMenuShow();
 			if(!popUpShowing && !shopAcornWindow.windowOpen && !shopLeafWindow.windowOpen)
 			{
-				buttonLayer = 25;
+				buttonLayer = GameManager.layerButtons;
 			}
 			else
 			{
@@ -695,7 +695,7 @@ public partial class GuiManager : MonoBehaviour
 	internal IEnumerator MapMenuBack()
 	{
 		// Layer 40 blocks map buttons while the bars hide and the main menu loads.
-		buttonLayer = 40;
+		buttonLayer = (int)guiLayer.none;
 		HideTooltip();
 		PrefabManager.instance.mapMenuTopBar.Play("TopBarHide");
 		PrefabManager.instance.mapMenuBottomBar.Play("BottomBarHide");

@@ -60,7 +60,7 @@ public partial class GuiManager : MonoBehaviour {
         // cost is spread over frames. A slot value of 0 means the slot is empty.
         for (int i = 0; i < selectedUnitsMax; i++) {                                                    // pre-instantiate prefabs
             if (DataManager.selectedUnits[i] != 0) {
-                GameManager.instance.PrepareObject(0, DataManager.selectedUnits[i], 20);
+                GameManager.instance.PrepareObject((int)objectKinds.unit, DataManager.selectedUnits[i], 20);
                 yield return new WaitForSeconds(0.01f);
             }
         }
@@ -534,7 +534,7 @@ public partial class GuiManager : MonoBehaviour {
             if (state) {        // pause
                 // While paused the button layer is 26 instead of 25. Resume sets it back to 25, so
                 // the two branches must stay paired.
-                buttonLayer = 26;
+                buttonLayer = (int)guiLayer.pauseMenuLevel;
                 // The fade material is shared, so this 0.5 fade shows on every renderer using it
                 // until resume resets it to 0.
                 PrefabManager.instance.fadeScreen.GetComponent<Renderer>().sharedMaterial.SetFloat("_Fade", 0.5f);        // fade scene out
@@ -558,7 +558,7 @@ public partial class GuiManager : MonoBehaviour {
                 PrefabManager.instance.fadeScreen.gameObject.layer = 1;
                 PrefabManager.instance.fadeScreen.GetComponent<Renderer>().sharedMaterial.SetFloat("_Fade", 0.0f);        // unfade scene
 
-                buttonLayer = 25;
+                buttonLayer = GameManager.layerButtons;
                 // This overwrites the 1.0 set on resume, so the saved pre-pause scale is what
                 // finally applies.
                 Time.timeScale = oldTimeScale;    // old time scale value

@@ -508,7 +508,7 @@ public partial class GuiManager : MonoBehaviour {
 			PrefabManager.instance.buyUnlockMapButton.onReleaseProcedure = delegate {
 				// buttonLayer is set to 25 first and then to 26 three lines down; only the second
 				// value is left in place.
-				instance.buttonLayer = 25;
+				instance.buttonLayer = GameManager.layerButtons;
 				instance.dragLayer = 40;
 				GameManager.SetLayer(PrefabManager.instance.buyUnlockMapItem.transform,26);
 				instance.buttonLayer = 26;
@@ -541,7 +541,7 @@ public partial class GuiManager : MonoBehaviour {
 				ToggleSConfirmWindow(false,PrefabManager.instance.buyUnlockMapItem,-1,-1,0);
 				closeButton.gameObject.SetActive(true);
 				GameManager.SetLayer(PrefabManager.instance.tooltipHandGesture,1);
-				instance.buttonLayer = 25;
+				instance.buttonLayer = GameManager.layerButtons;
 				NewTooltip(34,true);
 				// Only the stored progress is set here and step 5 is not called; it runs the next
 				// time the tutorial is started with that value.

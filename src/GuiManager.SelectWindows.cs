@@ -9,7 +9,7 @@ public partial class GuiManager : MonoBehaviour {
 		// Layer 40 is held while the windows animate and is only set back to 25 after the show
 		// clip has nearly finished, so clicks during the switch are kept from reaching the
 		// half-moved buttons.
-		buttonLayer = 40;
+		buttonLayer = (int)guiLayer.none;
 		
 		if (unitSelectWindow != null && !unitSelectWindowShowing) {
 			if (unitSelectedButtons != null) {
@@ -57,7 +57,7 @@ public partial class GuiManager : MonoBehaviour {
 				NewTooltip(15, false);
 			}
 			
-			buttonLayer = 25;
+			buttonLayer = GameManager.layerButtons;
 			
 		} else if (unitSelectWindow == null || unitSelectWindowShowing) {
 			if (actionSelectedButtons != null) {
@@ -102,7 +102,7 @@ public partial class GuiManager : MonoBehaviour {
 				NewTooltip(16, false);
 			}
 			
-			buttonLayer = 25;
+			buttonLayer = GameManager.layerButtons;
 		} 
 		
 		yield break;

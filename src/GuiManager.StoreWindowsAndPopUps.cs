@@ -156,7 +156,7 @@ public partial class GuiManager:MonoBehaviour {
 					// screen that is still showing.
 					if(sItem.objectType==objectTypes.mapUnlock||sItem.objectType==objectTypes.unitSlotAdd||sItem.objectType==objectTypes.actionSlotAdd)
 					{
-						buttonLayer=25;
+						buttonLayer=GameManager.layerButtons;
 						if(PrefabManager.instance.fadeScreen!=null&&PrefabManager.instance.fadeScreen.gameObject.layer!=1)
 						{
 							PrefabManager.instance.fadeScreen.sharedMaterial.SetFloat("_Fade",0f);
@@ -727,6 +727,6 @@ public partial class GuiManager:MonoBehaviour {
 		// Layer 30 and the open shop windows keep their own button layer; in every other case
 		// clicks return to the base layer 25.
 		if(buttonLayer!=30&&!shopAcornWindow.windowOpen&&!shopLeafWindow.windowOpen)
-		{buttonLayer=25;}
+		{buttonLayer=GameManager.layerButtons;}
 	}
 }

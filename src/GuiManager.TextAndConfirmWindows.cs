@@ -265,7 +265,7 @@ public partial class GuiManager : MonoBehaviour {
 				
 				GameManager.SetLayer(PrefabManager.instance.rateSubmitYes.transform.parent, 26);
 				
-				SavePopUpDate(1, -1);
+				SavePopUpDate((int)popUpTypes.rate, -1);
 				popUpShowing = true;
 				
 				// Sets the earliest time for the next pop-up to 30 minutes from now.
@@ -280,7 +280,7 @@ public partial class GuiManager : MonoBehaviour {
 				// The button layer returns to 25 only when no other window that owns the button
 				// layer is open, so closing this prompt does not unlock buttons under those
 				// windows.
-				if (buttonLayer != 30 && !sWindowOpen && !upgradeWindowOpen && !dailyWindowOpen) buttonLayer = 25;
+				if (buttonLayer != 30 && !sWindowOpen && !upgradeWindowOpen && !dailyWindowOpen) buttonLayer = GameManager.layerButtons;
 			}
 		}
 	}

@@ -409,16 +409,16 @@ public partial class GuiManager : MonoBehaviour {
             }
         }
 
-        if (GameManager.instance.objectListTable.ContainsKey(0)) {
-            foreach (KeyValuePair<int, List<Transform>> objectListTypes in GameManager.instance.objectListTable[0]) {
+        if (GameManager.instance.objectListTable.ContainsKey((int)objectKinds.unit)) {
+            foreach (KeyValuePair<int, List<Transform>> objectListTypes in GameManager.instance.objectListTable[(int)objectKinds.unit]) {
                 for (int i = 0; i < objectListTypes.Value.Count; i++) {
                     GameManager.instance.npcControllerTable[objectListTypes.Value[i]].NewActionState(NpcController.actionStates.runAway);
                 }
             }
         }
 
-        if (GameManager.instance.objectListTable.ContainsKey(1)) {
-            foreach (KeyValuePair<int, List<Transform>> objectListTypes in GameManager.instance.objectListTable[1]) {
+        if (GameManager.instance.objectListTable.ContainsKey((int)objectKinds.enemy)) {
+            foreach (KeyValuePair<int, List<Transform>> objectListTypes in GameManager.instance.objectListTable[(int)objectKinds.enemy]) {
                 for (int i = 0; i < objectListTypes.Value.Count; i++) {
                     npcController = GameManager.instance.npcControllerTable[objectListTypes.Value[i]];
                     if (npcController.actionState != NpcController.actionStates.dead) {

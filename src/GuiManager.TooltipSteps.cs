@@ -255,7 +255,7 @@ public partial class GuiManager : MonoBehaviour
           // to the point-reached hint.
           foreach (KeyValuePair<Transform, CollectController> pair in GameManager.instance.collectControllerTable)
           {
-            if (pair.Value.objectType == objectTypes.acorn && pair.Value.thisTransform.gameObject.layer == 12)
+            if (pair.Value.objectType == objectTypes.acorn && pair.Value.thisTransform.gameObject.layer == collectLayer)
             {
               gotAcorn = true;
               break;
@@ -266,7 +266,7 @@ public partial class GuiManager : MonoBehaviour
           {
             foreach (KeyValuePair<Transform, CollectController> pair in GameManager.instance.collectControllerTable)
             {
-              if (pair.Value.objectType == objectTypes.acorn && pair.Value.gameObject.layer == 12)
+              if (pair.Value.objectType == objectTypes.acorn && pair.Value.gameObject.layer == collectLayer)
               {
                 // Converts the acorn's world position to screen space with the game camera, then
                 // back to world space with the touch camera, so the hand lines up on the GUI

@@ -407,7 +407,7 @@ public partial class GuiManager : MonoBehaviour
       {
         // Buttons stay on layer 40 while the loading screen is in use; it drops back to 25 only
         // after a fade out outside the map menu.
-        buttonLayer = 40;
+        buttonLayer = (int)guiLayer.none;
         // Layer 1 means the loading screen is hidden, so this call fades it in; any other layer
         // fades it out.
         if (PrefabManager.instance.loadingScreen.gameObject.layer == 1)
@@ -449,7 +449,7 @@ public partial class GuiManager : MonoBehaviour
 
             if (GameManager.instance.gameScene != gameScenes.mapMenu)
               {
-                buttonLayer = 25;
+                buttonLayer = GameManager.layerButtons;
               }
           }
 
@@ -461,7 +461,7 @@ public partial class GuiManager : MonoBehaviour
     internal IEnumerator ToggleSmallWindow(Transform window)
       {
 
-        buttonLayer = 40;
+        buttonLayer = (int)guiLayer.none;
         // Check if animating in or out
         if (window.position.y >= 10)
           {
@@ -535,7 +535,7 @@ public partial class GuiManager : MonoBehaviour
               {
                 dragLayer = 27;
               }
-            buttonLayer = 25;
+            buttonLayer = GameManager.layerButtons;
           }
       }
 
@@ -545,12 +545,12 @@ public partial class GuiManager : MonoBehaviour
     /// </summary>
     internal IEnumerator ToggleWindow(Transform window, bool fadeOut = true, bool fadeIn = true, Camera specialCamera = null)
       {
-        int bLayer = 25;
+        int bLayer = GameManager.layerButtons;
         // sLayer and buttonLayer are raised to 40 for the whole transition so input is blocked;
         // sLayer gets its saved value back at the end.
         int sLayerTemp = sLayer;
         oldButtonLayer = buttonLayer;
-        buttonLayer = 40;
+        buttonLayer = (int)guiLayer.none;
         sLayer = 40;
 
         // Fade loading screen in
@@ -570,7 +570,7 @@ public partial class GuiManager : MonoBehaviour
               }
 
             // Reset layer (mostly for manual storage window)
-            bLayer = 25;
+            bLayer = GameManager.layerButtons;
 
             window.position = new Vector3(0f, 0f, window.position.z);
             StopCoroutine("DragMap");
@@ -716,9 +716,9 @@ public partial class GuiManager : MonoBehaviour
     /// </summary>
     internal IEnumerator ToggleWindowAnimation(Transform window)
       {
-        int bLayer = 25;
+        int bLayer = GameManager.layerButtons;
         oldButtonLayer = buttonLayer;
-        buttonLayer = 40;
+        buttonLayer = (int)guiLayer.none;
 
         // Get start position
         float startY = 10;

@@ -135,7 +135,7 @@ public partial class GuiManager : MonoBehaviour {
 			
 			AudioManager.instance.PlayCollection(audioTypes.confirmDing);
 			
-			AchieveManager.CheckAStatus(7);
+			AchieveManager.CheckAStatus((int)achievementTypes.upgradeAll);
 		}
 	}
 	

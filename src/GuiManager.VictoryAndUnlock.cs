@@ -62,9 +62,9 @@ public partial class GuiManager : MonoBehaviour
 		
 		// Group 1 NPCs run away. Parachuting ones still above their ground height are skipped, so
 		// they are not sent running in mid-air.
-		if(GameManager.instance.objectListTable.ContainsKey(1))
+		if(GameManager.instance.objectListTable.ContainsKey((int)objectKinds.enemy))
 		{
-			foreach(KeyValuePair<int, List<Transform>> objectListTypes in GameManager.instance.objectListTable[1])
+			foreach(KeyValuePair<int, List<Transform>> objectListTypes in GameManager.instance.objectListTable[(int)objectKinds.enemy])
 			{
 				for(var i = 0; i < objectListTypes.Value.Count; i++)
 				{
@@ -93,9 +93,9 @@ public partial class GuiManager : MonoBehaviour
 		}
 		
 		// Group 0 animals that are still alive cheer.
-		if(GameManager.instance.objectListTable.ContainsKey(0))
+		if(GameManager.instance.objectListTable.ContainsKey((int)objectKinds.unit))
 		{
-			foreach(KeyValuePair<int, List<Transform>> objectListTypes in GameManager.instance.objectListTable[0])
+			foreach(KeyValuePair<int, List<Transform>> objectListTypes in GameManager.instance.objectListTable[(int)objectKinds.unit])
 			{
 				for(var i = 0; i < objectListTypes.Value.Count; i++)
 				{
@@ -125,9 +125,9 @@ public partial class GuiManager : MonoBehaviour
 		
 		yield return new WaitForSeconds(0.5f);
 		
-		if(GameManager.instance.objectListTable.ContainsKey(2))
+		if(GameManager.instance.objectListTable.ContainsKey((int)objectKinds.pickup))
 		{
-			foreach(KeyValuePair<int, List<Transform>> objectListTypes in GameManager.instance.objectListTable[2])
+			foreach(KeyValuePair<int, List<Transform>> objectListTypes in GameManager.instance.objectListTable[(int)objectKinds.pickup])
 			{
 				for(var i = 0; i < objectListTypes.Value.Count; i++)
 				{
@@ -511,12 +511,12 @@ public partial class GuiManager : MonoBehaviour
 		{
 			if(DataManager.tutorialLevel == 1)
 			{
-				NewTooltip(21, true);
+				NewTooltip((int)tooltipTypes.mapEndButton, true);
 			}
 		}
 		else if(GameManager.level == 66)
 		{
-			NewTooltip(23, false);
+			NewTooltip((int)tooltipTypes.endlessPowerups, false);
 		}
 		
 		unlockArrow = GameObject.FindGameObjectWithTag("unlockArrow");
@@ -571,7 +571,7 @@ public partial class GuiManager : MonoBehaviour
 			unlockArrow.layer = 1;
 		}
 		
-		buttonLayer = 25;
+		buttonLayer = GameManager.layerButtons;
 		// Touch input now goes through the GUI camera on this object instead of the scene camera.
 		touchCamera = thisTransform.GetComponent<Camera>();
 

@@ -5,7 +5,7 @@ public partial class GuiManager : UnityEngine.MonoBehaviour
 	private NpcController npcController;
 	private CollectController collectController;
 
-	public int buttonLayer = 25;
+	public int buttonLayer = GameManager.layerButtons;
 	private int collectLayer = 12;
 	public int oldButtonLayer = 25;
 	public int dragLayer = 27;

@@ -526,7 +526,7 @@ public class InviteFriends : MonoBehaviour {
 			if (PrefabManager.instance.fadeScreen.gameObject.layer == 1){
 				GuiManager.instance.StartCoroutine(GuiManager.instance.ToggleFadeScreen(true));
 			}
-			GuiManager.instance.buttonLayer = 29;
+			GuiManager.instance.buttonLayer = GameManager.layerPopup;
 			GuiManager.instance.sLayer = 40;
 			GameManager.SetLayer(rewardWindow, GuiManager.instance.buttonLayer);
 			GuiManager.instance.SaveBackButtonProcedure();
@@ -539,7 +539,7 @@ public class InviteFriends : MonoBehaviour {
 			
 			GuiManager.instance.SetOldBackButtonProcedure();
 			GuiManager.instance.backButtonProcedure = delegate() { InviteFriends.instance.ToggleWindow(); };
-			GuiManager.instance.buttonLayer = 25;
+			GuiManager.instance.buttonLayer = GameManager.layerButtons;
 			GuiManager.instance.sLayer = 28;
 			if (PrefabManager.instance.fadeScreen.gameObject.layer != 1){
 				GuiManager.instance.StartCoroutine(GuiManager.instance.ToggleFadeScreen(true));

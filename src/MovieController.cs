@@ -131,7 +131,7 @@ public class MovieController : MonoBehaviour
 	private void NextScene()
 	{
 		// Set before loading so the GUI buttons use layer 40 in the next scene.
-		GuiManager.instance.buttonLayer = 40;
+		GuiManager.instance.buttonLayer = (int)guiLayer.none;
 		// Run on GameManager rather than on this object, so the load keeps going when this
 		// behaviour stops or is destroyed with the scene.
 		GameManager.instance.StartCoroutine(GameManager.instance.LoadScene(Loader.nextScene));

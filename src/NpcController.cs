@@ -411,7 +411,7 @@ public class NpcController : MonoBehaviour {
 		if (targetController != null && IsAlive(targetController) && Distance(targetController) <= attackRange) {
 			GameManager.instance.FightCheck();
 			if (attackType == attackTypes.ranged) {
-				bullet = GameManager.instance.AddObject(4, (int)bulletType, new Vector2(thisCollider.bounds.center.x + bulletXOffset, thisCollider.bounds.max.y + bulletYOffset));
+				bullet = GameManager.instance.AddObject((int)objectKinds.bullet, (int)bulletType, new Vector2(thisCollider.bounds.center.x + bulletXOffset, thisCollider.bounds.max.y + bulletYOffset));
 				GameManager.instance.bulletControllerTable[bullet].Shoot(this);
 			} else {
 				targetController.TakeDamage(this);
@@ -622,7 +622,7 @@ public class NpcController : MonoBehaviour {
 	}
 
 	private void DropItem(int type, ref Vector3 dropPos) {
-		Transform item = GameManager.instance.AddObject(2, type, dropPos);
+		Transform item = GameManager.instance.AddObject((int)objectKinds.pickup, type, dropPos);
 		if (type == (int)objectTypes.acorn) {
 			GameManager.instance.acornLevelDrop++;
 		}
@@ -649,7 +649,7 @@ public class NpcController : MonoBehaviour {
 	/// Back to the pool of its kind, giving back its lane.
 	/// </summary>
 	internal void Remove() {
-		int kind = enemyController != null ? 1 : 0;
+		int kind = enemyController != null ? (int)objectKinds.enemy : (int)objectKinds.unit;
 		if (GameManager.instance.objectPoolTable.ContainsKey(kind) && GameManager.instance.objectPoolTable[kind].ContainsKey((int)objectType) && GameManager.instance.objectPoolTable[kind][(int)objectType].Contains(thisTransform)) {
 			return;
 		}

@@ -12,7 +12,7 @@ public class ShopController : MonoBehaviour
     public ButtonController[] shopButtons;
 
     private int oldDragLayer = 27;
-    private int oldButtonLayer = 25;
+    private int oldButtonLayer = GameManager.layerButtons;
     private int oldSLayer = 28;
 
     public void Awake()
@@ -77,7 +77,7 @@ public class ShopController : MonoBehaviour
             }
             else
             {
-                oldButtonLayer = 25;
+                oldButtonLayer = GameManager.layerButtons;
             }
 
             // Saved before the overrides below; reopening while already open is impossible because

@@ -187,7 +187,7 @@ public class TreeController : MonoBehaviour {
 	internal void SpawnFoodInstant ()
 	{
 		for (int i=0; i<foodSlotList.Count; i++) {
-			foodTransform = GameManager.instance.AddObject (2, 6, foodSlotList [i]);
+			foodTransform = GameManager.instance.AddObject ((int)objectKinds.pickup, 6, foodSlotList [i]);
 			if (foodTransform) {
 				collectController = GameManager.instance.collectControllerTable [foodTransform];
 				foodControllers.Add (collectController);
@@ -208,7 +208,7 @@ public class TreeController : MonoBehaviour {
 			randomFoodSlot = Random.Range (0, foodSlotList.Count);
 			foodPos = foodSlotList [randomFoodSlot];
 			foodSlotList.RemoveAt (randomFoodSlot);
-			foodTransform = GameManager.instance.AddObject (2, 6, foodPos);
+			foodTransform = GameManager.instance.AddObject ((int)objectKinds.pickup, 6, foodPos);
 			if (foodTransform) {
 				collectController = GameManager.instance.collectControllerTable [foodTransform];
 				foodControllers.Add (collectController);
