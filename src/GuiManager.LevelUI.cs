@@ -259,8 +259,8 @@ public partial class GuiManager : MonoBehaviour {
         bool newGame = true;        // is first game
         Dictionary<string, List<int>> saves;
         // Check save slots 1 to 3. Any active slot means this is not a first game.
-        for (int y = 1; y < 4; y++) {
-            saves = DataManager.instance.GetSaveTable(y);       // get save x
+        for (int slot = 1; slot < 4; slot++) {
+            saves = DataManager.instance.GetSaveTable(slot);    // get save slot
             if (saves["active"][0] != 0) {          // save exists
                 newGame = false;
                 break;

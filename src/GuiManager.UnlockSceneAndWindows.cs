@@ -485,7 +485,7 @@ public partial class GuiManager : MonoBehaviour
               }
 
             // Skip setup window if no saved game
-            if (window == PrefabManager.instance.saveSlotWindow && (!Loader.debugMode && DataManager.instance.variablesforSaving.saveSlot1["active"][0] == 0 && DataManager.instance.variablesforSaving.saveSlot2["active"][0] == 0 && DataManager.instance.variablesforSaving.saveSlot3["active"][0] == 0))
+            if (window == PrefabManager.instance.saveSlotWindow && (!Loader.debugMode && DataManager.instance.variablesForSaving.saveSlot1["active"][0] == 0 && DataManager.instance.variablesForSaving.saveSlot2["active"][0] == 0 && DataManager.instance.variablesForSaving.saveSlot3["active"][0] == 0))
               {
                 StartCoroutine(SetSaveSlot(1));
                 yield break;

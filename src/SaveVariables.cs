@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace SaveModels
 {
 	/// <summary>
-	/// The three save slots as DataManager keeps them (DataManager.instance.variablesforSaving).
+	/// The three save slots as DataManager keeps them (DataManager.instance.variablesForSaving).
 	/// Each slot is one table of named int lists: "active" [0|1] says whether the slot holds a game,
 	/// and DataManager.SaveData writes the rest of the game into it (totals, levels, units, skills,
 	/// unlocks, inventory, tooltips, picks, achievements). Stored through PlayerPrefs as JSON, one key per slot.

@@ -504,13 +504,13 @@ public class ScoreManager : MonoBehaviour {
 			
 			switch(i) {
 			case 1:
-				slot = DataManager.instance.variablesforSaving.saveSlot1;
+				slot = DataManager.instance.variablesForSaving.saveSlot1;
 				break;
 			case 2:
-				slot = DataManager.instance.variablesforSaving.saveSlot2;
+				slot = DataManager.instance.variablesForSaving.saveSlot2;
 				break;
 			case 3:
-				slot = DataManager.instance.variablesforSaving.saveSlot3;
+				slot = DataManager.instance.variablesForSaving.saveSlot3;
 				break;
 			}
 			

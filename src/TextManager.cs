@@ -532,10 +532,6 @@ public class TextManager : MonoBehaviour {
 	};
 
 	
-	/// <summary>
-	/// The declared length 8 must equal the number of initialisers, or the C# compiler rejects the
-	/// array. The same rule applies to the other sized arrays in this class.
-	/// </summary>
 	internal static readonly Dictionary<string, string>[] actionUpgradeDataList_CN = new Dictionary<string, string>[8]{ 
     // Data for unit 1:
     new Dictionary<string, string>(){
