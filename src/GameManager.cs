@@ -2019,7 +2019,7 @@ public class GameManager : MonoBehaviour
   {
     if(level == 0)
     {
-      Loader.DebugLog("avarageUpgradeLevel: " + averageUpgradeLevel);
+      Loader.DebugLog("averageUpgradeLevel: " + averageUpgradeLevel);
       
       if(maxLevelReached > 56)
       {
